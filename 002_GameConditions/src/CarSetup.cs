@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CarSetup : MonoBehaviour
+{
+	public Material[] mat;
+	public MeshRenderer body;
+	
+	public virtual void Start()
+	{
+		// The upper bound is exclusive, giving indices 0 to Length-1; an empty array throws.
+		int num = Random.Range(0, mat.Length);
+		body.material = mat[num];
+		// This removes only the script, not the car.
+		Object.Destroy(this);
+	}
+}

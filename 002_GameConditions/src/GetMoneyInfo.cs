@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class GetMoneyInfo : MonoBehaviour
+{
+	public GetMoneyInfo()
+	{
+	}
+
+	public virtual void Start()
+	{
+		StartCoroutine(Idle());
+	}
+
+	public virtual IEnumerator Idle()
+	{
+		while (true)
+		{
+			// Shows the reward offer only while a video is ready; otherwise blanks the label so no
+			// stale offer remains.
+			string text = (AdManager.IsVideoReady() ? Trl.Get("tGetMoneyInfo") + "$2000" : string.Empty);
+			((TextMesh)GetComponent(typeof(TextMesh))).text = text;
+			yield return new WaitForSeconds((float)1);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
