@@ -1,0 +1,62 @@
+// The stand-in engine's input driver (not Unity's code): what a player does, set for the next frame.
+using System.Linq;
+using UnityEngine;
+
+namespace StandIn
+{
+    public static class Driver
+    {
+        /// <summary>A key press: down on the next frame, up on the one after.</summary>
+        public static void Key(KeyCode k)
+        {
+            Input.pending.Add(() =>
+            {
+                Input.held.Add(k); Input.down.Add(k);
+                Input.pending.Add(() => { Input.held.Remove(k); Input.up.Add(k); });
+            });
+        }
+        public static void Hold(KeyCode k) { Input.pending.Add(() => { Input.held.Add(k); Input.down.Add(k); }); }
+        public static void Release(KeyCode k) { Input.pending.Add(() => { if (Input.held.Remove(k)) Input.up.Add(k); }); }
+
+        /// <summary>Typed text: Input.inputString on the next frame, and the IMGUI text field of the next pass.</summary>
+        public static void Type(string text)
+        {
+            Input.pending.Add(() => Input.typed += text);
+            GUI.Type(text);
+        }
+
+        public static void MouseMove(Vector2 p) { Input.pending.Add(() => Input.mousePosition = p); }
+        public static void MouseDown(Vector2 p, int button = 0) { Input.pending.Add(() => { Input.mousePosition = p; Input.held.Add(KeyCode.Mouse0 + button); Input.down.Add(KeyCode.Mouse0 + button); }); }
+        public static void MouseUp(Vector2 p, int button = 0) { Input.pending.Add(() => { Input.mousePosition = p; if (Input.held.Remove(KeyCode.Mouse0 + button)) Input.up.Add(KeyCode.Mouse0 + button); }); }
+        public static void Wheel(float amount) { Input.pending.Add(() => Input.wheel = amount); }
+
+        /// <summary>The touches of the next frame (they last that frame; Began/Moved become Stationary after it).</summary>
+        public static void Touches(params Touch[] touches) { Input.pending.Add(() => Input.touches = touches); }
+
+        /// <summary>Where on the screen the object's collider (or the object) is, seen by the first camera that sees it.</summary>
+        public static Vector2? ScreenPointOf(GameObject go)
+        {
+            var col = go.GetComponent<Collider>();
+            Vector3 at = col ? col.bounds.center : go.transform.position;
+            foreach (var cam in Camera.allCameras.Reverse())
+            {
+                if ((cam.cullingMask & (1 << go.layer)) == 0) continue;
+                Vector3 s = cam.WorldToScreenPoint(at);
+                if (s.z <= 0f) continue;
+                if (col && !(Physics.Raycast(cam.ScreenPointToRay(s), out RaycastHit hit, float.PositiveInfinity, cam.cullingMask) && hit.collider == col)) continue;
+                return new Vector2(s.x, s.y);
+            }
+            return null;
+        }
+
+        /// <summary>Mouse down over the object on the next frame, up on the one after: a player's tap.</summary>
+        public static bool Tap(GameObject go)
+        {
+            Vector2? p = ScreenPointOf(go);
+            if (p == null) return false;
+            MouseDown(p.Value);
+            Input.pending.Add(() => Input.pending.Add(() => { Input.mousePosition = p.Value; if (Input.held.Remove(KeyCode.Mouse0)) Input.up.Add(KeyCode.Mouse0); }));
+            return true;
+        }
+    }
+}

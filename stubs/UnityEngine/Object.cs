@@ -1,0 +1,362 @@
+// Stand-in for Unity's object model (not Unity's code): Object, GameObject, Component, Behaviour,
+// MonoBehaviour and the messages the engine sends them. The frame loop that drives them is StandIn.Engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
+
+    public class Object
+    {
+        static int nextId = 1;
+        internal bool destroyed;
+        internal readonly int id = nextId++;
+        string objName;
+
+        public virtual string name { get { return objName; } set { objName = value; } }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() { return id; }
+        public override string ToString() { return (objName ?? "") + " (" + GetType().FullName + ")"; }
+        public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && destroyed; }
+        public override int GetHashCode() { return id; }
+
+        internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+        public static implicit operator bool(Object o) { return Alive(o); }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = !Alive(a), bn = !Alive(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, position, rotation, parent); }
+        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, null, null, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, null, null, parent); }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = Engine.AllComponents().Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).Cast<Object>().ToList();
+            if (type.IsAssignableFrom(typeof(GameObject))) found.AddRange(Engine.AllObjects().Where(g => g.activeInHierarchy));
+            Array arr = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+            return (Object[])arr;
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfFlag = true;
+        internal bool keepOnLoad;
+        internal bool awakeDone;
+        string tagName = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] types) : this(name, true)
+        {
+            foreach (var t in types) AddComponent(t);
+        }
+        internal GameObject(string name, bool register)
+        {
+            this.name = name;
+            var tr = new Transform();
+            tr.go = this;
+            tr.awoken = true;
+            components.Add(tr);
+            Engine.Register(tr);
+            awakeDone = true;
+            Engine.Register(this);
+        }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get { return tagName; } set { tagName = value; } }
+        public int layer { get; set; }
+        public bool activeSelf { get { return activeSelfFlag; } }
+        public bool activeInHierarchy { get { return !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool CompareTag(string t) { return tagName == t; }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public void SetActive(bool value)
+        {
+            if (value == activeSelfFlag) return;
+            bool was = activeInHierarchy;
+            activeSelfFlag = value;
+            bool now = activeInHierarchy;
+            if (was != now) Engine.ActivationChanged(this, now);
+        }
+
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.go = this;
+            components.Add(c);
+            Engine.Register(c);
+            if (activeInHierarchy) Engine.Awaken(c);
+            return c;
+        }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => Alive(c) && type.IsInstanceOfType(c)); }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(string type) { return components.FirstOrDefault(c => Alive(c) && c.GetType().Name == type); }
+        public Component[] GetComponents(Type type) { return ToArray(components.Where(c => Alive(c) && type.IsInstanceOfType(c)), type); }
+        public T[] GetComponents<T>() { return (T[])(object)GetComponents(typeof(T)); }
+        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            var list = new List<Component>();
+            Collect(transform, type, includeInactive, list);
+            return ToArray(list, type);
+        }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return (T[])(object)GetComponentsInChildren(typeof(T), includeInactive); }
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent(type);
+                if (c) return c;
+            }
+            return null;
+        }
+        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+
+        static void Collect(Transform t, Type type, bool inactive, List<Component> list)
+        {
+            if (!inactive && !t.gameObject.activeInHierarchy) return;
+            list.AddRange(t.gameObject.components.Where(c => Alive(c) && type.IsInstanceOfType(c)));
+            foreach (var ch in t.children.ToList()) Collect(ch, type, inactive, list);
+        }
+        static Component[] ToArray(IEnumerable<Component> items, Type type)
+        {
+            var l = items.ToList();
+            Type el = typeof(Component).IsAssignableFrom(type) ? type : typeof(Component);
+            Array arr = Array.CreateInstance(el, l.Count);
+            for (int i = 0; i < l.Count; i++) arr.SetValue(l[i], i);
+            return (Component[])arr;
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!activeInHierarchy) return;
+            bool received = Messages.Send(this, methodName, value, true);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            for (Transform t = transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy) received |= Messages.Send(t.gameObject, methodName, value, true);
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            foreach (var c in GetComponentsInChildren<Transform>()) received |= Messages.Send(c.gameObject, methodName, value, true);
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            string[] parts = name.TrimStart('/').Split('/');
+            bool rooted = name.StartsWith("/");
+            foreach (var go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+                Transform t = go.transform;
+                bool ok = true;
+                for (int i = parts.Length - 2; i >= 0 && ok; i--)
+                {
+                    t = t.parent;
+                    ok = t != null && t.name == parts[i];
+                }
+                if (ok && (!rooted || t.parent == null)) return go;
+            }
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+        }
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
+    }
+
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, started;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go?.transform; } }
+        public override string name { get { return go?.name; } set { if (go != null) go.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public bool CompareTag(string t) { return go.CompareTag(t); }
+
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName) { go.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledFlag = true;
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                if (value == enabledFlag) return;
+                enabledFlag = value;
+                if (awoken && go.activeInHierarchy) Messages.Call(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal MonoBehaviour owner;
+        internal object waitFor;
+        internal float resumeAt;
+        internal bool done;
+        internal Coroutine() { }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) return null;
+            if (!go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { owner = this };
+            co.stack.Push(routine);
+            coroutines.Add(co);
+            Engine.Advance(co);
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            return StartCoroutine(Messages.Invoke(this, methodName, value, true) as IEnumerator);
+        }
+        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in coroutines.Where(c => c.stack.Contains(routine)).ToList()) StopCoroutine(co);
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var co in coroutines.Where(c => c.stack.Last().GetType().Name.Contains("<" + methodName + ">")).ToList()) StopCoroutine(co);
+        }
+        public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) StopCoroutine(co); }
+
+        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

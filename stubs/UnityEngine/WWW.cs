@@ -1,0 +1,76 @@
+// Stand-in for Unity's WWW and WWWForm (not Unity's code): a real HTTP request done in the background;
+// a coroutine that yields it waits until it is done.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
+        public void AddField(string name, int value) { AddField(name, value.ToString()); }
+        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+    }
+
+    public class WWW : IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static int inFlight;
+        /// <summary>How many requests are still out.</summary>
+        public static int InFlight { get { return inFlight; } }
+        readonly Task task;
+        byte[] body = new byte[0];
+        string err;
+        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+
+        public string url { get; }
+        public WWW(string url) : this(url, (HttpContent)null) { }
+        public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
+        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0])) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, Content(postData, headers)) { }
+
+        static HttpContent Content(byte[] data, Dictionary<string, string> headers)
+        {
+            var c = new ByteArrayContent(data ?? new byte[0]);
+            if (headers != null)
+                foreach (var h in headers)
+                    if (!c.Headers.TryAddWithoutValidation(h.Key, h.Value)) { }
+            return c;
+        }
+
+        WWW(string url, HttpContent post)
+        {
+            this.url = url;
+            System.Threading.Interlocked.Increment(ref inFlight);
+            task = Task.Run(async () =>
+            {
+                try
+                {
+                    HttpResponseMessage r = post == null ? await client.GetAsync(url) : await client.PostAsync(url, post);
+                    body = await r.Content.ReadAsByteArrayAsync();
+                    responseHeaders = r.Headers.Concat(r.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(",", h.Value));
+                    responseHeaders["STATUS"] = "HTTP/1.1 " + (int)r.StatusCode + " " + r.ReasonPhrase;
+                    if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+                catch (Exception e) { err = e.InnerException?.Message ?? e.Message; }
+                finally { System.Threading.Interlocked.Decrement(ref inFlight); }
+            });
+        }
+
+        public bool isDone { get { return task.IsCompleted; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public string error { get { return isDone ? err : null; } }
+        public string text { get { return isDone ? Encoding.UTF8.GetString(body) : ""; } }
+        public byte[] bytes { get { return isDone ? body : new byte[0]; } }
+        public Texture2D texture { get { return new Texture2D(2, 2); } }
+        public void Dispose() { }
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
+    }
+}
