@@ -10,7 +10,23 @@ namespace Host
         public static void RegisterAll()
         {
             RegisterAdScenes();
+            RegisterMuiScenes();
+            RegisterCloudScenes();
+            RegisterShopScenes();
+            RegisterStartScenes();
+            RegisterMissionScenes();
+            RegisterWaveScenes();
+            RegisterButtonScenes();
         }
+
+        // Each area's scenes, in a file of its own.
+        static partial void RegisterMuiScenes();
+        static partial void RegisterCloudScenes();
+        static partial void RegisterShopScenes();
+        static partial void RegisterStartScenes();
+        static partial void RegisterMissionScenes();
+        static partial void RegisterWaveScenes();
+        static partial void RegisterButtonScenes();
 
         /// <summary>A camera tagged MainCamera looking down +z from (0, 0, -10).</summary>
         public static Camera MainCamera()

@@ -295,3 +295,13 @@ namespace UnityEngine.UI
     }
     public class Image : Graphic { public float fillAmount = 1f; }
 }
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+}
