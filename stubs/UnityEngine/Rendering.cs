@@ -85,7 +85,19 @@ namespace UnityEngine
         }
         public Material[] materials { get { return new[] { material }; } set { if (value != null && value.Length > 0) material = value[0]; } }
         public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { if (value != null && value.Length > 0) sharedMaterial = value[0]; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        /// <summary>A text's box comes from its text: each character is half its character size wide, a line as high as the size.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                var tm = GetComponent<TextMesh>();
+                if (tm == null) return new Bounds(transform.position, transform.lossyScale);
+                string[] lines = (tm.text ?? "").Split('\n');
+                float size = tm.characterSize * (tm.fontSize > 0 ? tm.fontSize / 13f : 1f);
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.position, new Vector3(lines.Max(l => l.Length) * size * 0.5f * s.x, lines.Length * size * s.y, 0f));
+            }
+        }
         public int sortingOrder { get; set; }
         public bool castShadows { get; set; }
         public bool receiveShadows { get; set; }
