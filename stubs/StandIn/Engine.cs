@@ -21,6 +21,7 @@ namespace StandIn
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static string pendingScene;
         static float realTime;
+        static List<Component> deferredAwake;
 
         public static string ActiveScene { get; internal set; } = "";
         public static int FrameCount { get; private set; }
@@ -59,6 +60,7 @@ namespace StandIn
 
         internal static void Awaken(Component c)
         {
+            if (deferredAwake != null) { deferredAwake.Add(c); return; }
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
             Messages.Call(c, "Awake");
@@ -284,7 +286,13 @@ namespace StandIn
             foreach (var go in objects.Where(o => !o.destroyed && o.transform.parent == null && !o.keepOnLoad).ToList()) DestroyNow(go);
             destroyQueue.RemoveAll(d => !Object.Alive(d.obj));
             ActiveScene = scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase));
+            // As in a loaded scene, every object and field is in place before the first Awake.
+            deferredAwake = new List<Component>();
             Safe(scenes[ActiveScene]);
+            var wake = deferredAwake;
+            deferredAwake = null;
+            foreach (var c in wake)
+                if (!c.destroyed && c.gameObject.activeInHierarchy) Awaken(c);
             SceneManager.RaiseLoaded();
         }
     }
