@@ -78,7 +78,7 @@ public class DialogWindow : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (Input.GetKey(MUI_Input.backKeyCode))
+		if (Input.GetKeyDown(MUI_Input.backKeyCode))
 		{
 			StartCoroutine(Hide());
 		}

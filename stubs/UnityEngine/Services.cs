@@ -153,6 +153,8 @@ namespace UnityEngine
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[OpenURL] " + url); }
         public static void Quit() { HasQuit = true; Debug.Log("[Application.Quit]"); QuitRequested?.Invoke(); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        /// <summary>By build index: the scenes in the order the host registered them.</summary>
+        public static void LoadLevel(int index) { var names = Engine.SceneNames.ToList(); if (index >= 0 && index < names.Count) LoadLevel(names[index]); else Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings."); }
         public static void CaptureScreenshot(string filename) { ScreenCapture.CaptureScreenshot(filename); }
         public static void CaptureScreenshot(string filename, int superSize) { ScreenCapture.CaptureScreenshot(filename); }
     }
