@@ -220,6 +220,7 @@ public class MUI_Input : MonoBehaviour
         {
 			MUIObject.SendMessage("Up", SendMessageOptions.DontRequireReceiver);
 			MUIObject = null;
+			moveSlider = false;
 		}
 
 		Zoom();

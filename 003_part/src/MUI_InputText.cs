@@ -442,7 +442,10 @@ public class MUI_InputText : MonoBehaviour
             
 			yield return new WaitForSeconds(0.3f);
 
-			touchKeyboard.text = textBefore;
+			if (touchKeyboard != null)
+			{
+				touchKeyboard.text = textBefore;
+			}
         }
 
         // ---- onscreen keyboard ----
@@ -453,7 +456,7 @@ public class MUI_InputText : MonoBehaviour
                 yield return null;
             }
 
-            if (touchKeyboard.done)
+            if (touchKeyboard != null && touchKeyboard.done)
             {
                 SetText(touchKeyboard.text, touchKeyboard.text.Length);
             }
