@@ -69,9 +69,13 @@ namespace Host
             cam.cullingMask = LayerMask.GetMask("MUI");
             camGo.AddComponent<MUI_Input>();
 
-            var init = new GameObject("Settings").AddComponent<MUI_Init>();
+            // MUI_Init works in Awake, so its object is woken once the fields are set
+            var settings = new GameObject("Settings");
+            settings.SetActive(false);
+            var init = settings.AddComponent<MUI_Init>();
             init.objectToCall = new GameObject("Game", typeof(MuiGameSettings));
             init.functionToCall = "SaveSettings";
+            settings.SetActive(true);
 
             var soundGo = new GameObject("MUI_Sound");
             soundGo.AddComponent<AudioSource>().playOnAwake = false;
