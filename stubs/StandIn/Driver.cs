@@ -12,9 +12,19 @@ namespace StandIn
             Input.pending.Add(() =>
             {
                 Input.held.Add(k); Input.down.Add(k);
+                Input.typed += Typed(k);
                 Input.pending.Add(() => { Input.held.Remove(k); Input.up.Add(k); });
             });
         }
+        /// <summary>What the key adds to Input.inputString: its character, "\b" for Backspace, "\n" for Return.</summary>
+        static string Typed(KeyCode k)
+        {
+            if (k >= KeyCode.A && k <= KeyCode.Z || k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 || k == KeyCode.Space) return ((char)k).ToString();
+            if (k == KeyCode.Backspace) return "\b";
+            if (k == KeyCode.Return || k == KeyCode.KeypadEnter) return "\n";
+            return "";
+        }
+
         public static void Hold(KeyCode k) { Input.pending.Add(() => { Input.held.Add(k); Input.down.Add(k); }); }
         public static void Release(KeyCode k) { Input.pending.Add(() => { if (Input.held.Remove(k)) Input.up.Add(k); }); }
 
