@@ -21,6 +21,11 @@ public class CloudSave_Game : CloudSave_GameInterface
 		return Trl.GetLanguage();
 	}
 
+	public override string TranslateText(string trl)
+	{
+		return Trl.Get(trl);
+	}
+
 	public override string GetGameID()
 	{
 		return gameID;
@@ -82,7 +87,7 @@ public class CloudSave_Game : CloudSave_GameInterface
 
 	public override void PlaySound(SoundType sndType)
 	{
-		if (sndType == SoundType.NEW_CLOUD_SAVE_DETECTED)
+		if (sndType == SoundType.ClickButton)
 		{
 			MUI_Sound.Play(0);
 		}
@@ -148,16 +153,16 @@ public class CloudSave_Game : CloudSave_GameInterface
 	{
 		if (save1 == save2)
 		{
-			return CompareSaveResult.EQUAL;
+			return CompareSaveResult.Equal;
 		}
 		// An empty save counts as older than any non-empty one, and two empty saves are equal.
 		if (save1.Length == 0)
 		{
-			return (save2.Length <= 0) ? CompareSaveResult.EQUAL : CompareSaveResult.THIS_OLDER;
+			return (save2.Length <= 0) ? CompareSaveResult.Equal : CompareSaveResult.Worse;
 		}
 		if (save2.Length == 0)
 		{
-			return CompareSaveResult.THIS_NEWER;
+			return CompareSaveResult.Better;
 		}
 		int[] array = new int[6];
 		int[] array2 = new int[6];
@@ -182,15 +187,15 @@ public class CloudSave_Game : CloudSave_GameInterface
 			}
 		}
 		// Newer only if some counter is higher and none lower; {5,3} against {4,3} is newer, {5,2}
-		// against {4,3} is DIFFERENT.
+		// against {4,3} is Conflict.
 		if (num <= 0)
 		{
-			return (num2 > 0) ? CompareSaveResult.THIS_OLDER : CompareSaveResult.EQUAL;
+			return (num2 > 0) ? CompareSaveResult.Worse : CompareSaveResult.Equal;
 		}
 		if (num2 <= 0)
 		{
-			return CompareSaveResult.THIS_NEWER;
+			return CompareSaveResult.Better;
 		}
-		return CompareSaveResult.DIFFERENT;
+		return CompareSaveResult.Conflict;
 	}
 }

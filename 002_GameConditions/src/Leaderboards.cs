@@ -15,8 +15,16 @@ public class Leaderboards : MonoBehaviour {
 		WaitForSignIn ();
 	}
 	public virtual void WaitForSignIn () {
+		MyGPGS.Instance.SignIn ();
+		StartCoroutine (WhenSignedIn ());
+	}
+	IEnumerator WhenSignedIn () {
+		while (!MyGPGS.Instance.IsSignedIn ()) yield return null;
+		OnSignIn ();
 	}
 	public virtual void OnSignIn () {
+		text.text = Trl.Get ("tSignedIn");
+		MyGPGS.Instance.ShowLeaderboards ();
 	}
 	/// <summary>
 	/// The loading flag makes repeated presses load the scene only once. The 0.3 s wait ends before

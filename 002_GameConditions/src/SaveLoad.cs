@@ -231,6 +231,7 @@ if (s=="Mis")
 	 dataArr[4] += UnityBuiltins.parseInt(spl[i]);
 	 i++;
 	 dataArr[3] += MissionManager.GetStars(lvl, UnityBuiltins.parseInt(spl[i])) ;
+	 i++;
    }
  }
  

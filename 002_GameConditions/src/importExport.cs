@@ -72,6 +72,12 @@ public class ImportExport : MonoBehaviour {
 		return true;
 	}
 	public virtual void WaitForSignIn () {
+		MyGPGS.Instance.SignIn ();
+		StartCoroutine (WhenSignedIn ());
+	}
+	IEnumerator WhenSignedIn () {
+		while (!MyGPGS.Instance.IsSignedIn ()) yield return null;
+		OnSignIn ();
 	}
 	public virtual void OnSignIn () {
 		text.text = Trl.Get ("tSignedIn");
@@ -85,6 +91,14 @@ public class ImportExport : MonoBehaviour {
 		Import ();
 	}
 	public virtual void Import () {
+		MyGPGS.Instance.LoadFromCloud (SAVE_SLOT, true);
+		StartCoroutine (WhenDownloaded ());
+	}
+	IEnumerator WhenDownloaded () {
+		while (!MyGPGS.Instance.IsDownloaded ()) yield return null;
+		stateCloud = MyGPGS.Instance.GetData (SAVE_SLOT);
+		textCloud.text = PrintData (stateCloud);
+		SetupInportExportButtons ();
 	}
 	/// <summary>
 	/// Local ahead or equal offers export only. Cloud strictly ahead offers import only. A mixed
@@ -111,6 +125,7 @@ public class ImportExport : MonoBehaviour {
 		buttonExport.SetActive (false);
 		buttonImport.SetActive (false);
 		text.text = Trl.Get ("tGameExported");
+		MyGPGS.Instance.SaveToCloud (SAVE_SLOT, stateLocal);
 		// Mirrors the export locally so later comparisons treat the cloud copy as matching local.
 		stateCloud = stateLocal;
 		textCloud.text = PrintData (stateLocal);
