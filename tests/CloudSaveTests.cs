@@ -63,6 +63,13 @@ namespace Tests
             Tap("Login_OK");
         }
 
+        /// <summary>Sets the local save (ApplyLoadString counts itself in OtherSaveChanges, which is set back to 0).</summary>
+        protected static void Local(int cash, int upgrades, int missions)
+        {
+            SaveLoad.ApplyLoadString(SaveWith(cash, upgrades, missions));
+            SaveWrapper.SetInt("OtherSaveChanges", 0);
+        }
+
         protected static string SaveWith(int cash, int upgrades, int missions)
         {
             return "Cash&" + cash + "&Upg&" + string.Concat(Enumerable.Range(0, upgrades).Select(i => i + "&")) + "End&Mis&"
@@ -194,13 +201,6 @@ namespace Tests
 
     public class CloudSaveMenuTests : CloudTest
     {
-        /// <summary>Sets the local save (ApplyLoadString counts itself in OtherSaveChanges, which is set back to 0).</summary>
-        static void Local(int cash, int upgrades, int missions)
-        {
-            SaveLoad.ApplyLoadString(SaveWith(cash, upgrades, missions));
-            SaveWrapper.SetInt("OtherSaveChanges", 0);
-        }
-
         [Fact]
         public void MenuUploadsDownloadsConfirmsAndShowsConflicts()
         {
