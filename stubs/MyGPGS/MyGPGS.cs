@@ -12,8 +12,7 @@ public class MyGPGS
     public static MyGPGS Instance { get { return instance ?? (instance = new MyGPGS()); } }
     static MyGPGS() { Engine.Resetting += () => instance = null; }
 
-    /// <summary>Seconds that signing in and downloading take.</summary>
-    public static float Delay = 0.5f;
+    const float Delay = 0.5f; // seconds that signing in and downloading take
 
     bool signedIn, downloaded;
     readonly Dictionary<string, int> achievements = new Dictionary<string, int>();
