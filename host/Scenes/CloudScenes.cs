@@ -34,6 +34,7 @@ namespace Host
                 MainCamera().gameObject.AddComponent<MUI_Input>();
                 var go = new GameObject("ImportExport");
                 go.SetActive(false);
+                go.AddComponent<ScreenFade>();
                 var ie = go.AddComponent<ImportExport>();
                 ie.text = Label(go, "Text", "", -6, 4.5f);
                 ie.textLabelTop = Label(go, "LabelTop", "", -6, 3.5f);
@@ -50,6 +51,7 @@ namespace Host
                 MainCamera().gameObject.AddComponent<MUI_Input>();
                 var go = new GameObject("Leaderboards");
                 go.SetActive(false);
+                go.AddComponent<ScreenFade>();
                 go.AddComponent<Leaderboards>().text = Label(go, "Text", "", -6, 4.5f);
                 MuiButton(go, "Back", "Back", "Back", 5, -4);
                 go.SetActive(true);
