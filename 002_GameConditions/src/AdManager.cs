@@ -297,6 +297,40 @@ using Boo.Lang;
 		return -1;
 	}
 
+	/// <summary>
+	/// Takes the ad settings from the server's config block (one "key=value" a line; a repeated key
+	/// adds a line) and stores them under the PlayerPrefs keys that Start and ReadPriorityConfig read.
+	/// </summary>
+	public static void LoadedConfigFromNet(string vals)
+	{
+		string[] keys = new string[] { "InterstitialPriorityConfig", "BannerPriorityConfig", "RewardPriorityConfig", "IronSourceConfig" };
+		string[] found = new string[keys.Length];
+		string[] lines = vals.Split("\n"[0]);
+
+		for (int i = 0; i < lines.Length; i++)
+		{
+			string line = lines[i].TrimEnd('\r');
+			int pos = IndexOf(line, '=');
+			for (int k = 0; pos > 0 && k < keys.Length; k++)
+			{
+				if (string.Equals(line.Substring(0, pos).Trim(), keys[k], System.StringComparison.OrdinalIgnoreCase))
+				{
+					found[k] = found[k] == null ? line.Substring(pos + 1) : found[k] + "\n" + line.Substring(pos + 1);
+				}
+			}
+		}
+
+		for (int k = 0; k < keys.Length; k++)
+		{
+			if (found[k] != null)
+			{
+				Debug.Log("Ads: " + keys[k] + " from net: " + found[k]);
+				PlayerPrefs.SetString(keys[k], found[k]);
+			}
+		}
+		PlayerPrefs.Save();
+	}
+
 	public static string GetSystemLanguageID()
 	{
 		SystemLanguage systemLanguage = Application.systemLanguage;
@@ -945,6 +979,24 @@ using Boo.Lang;
 		return GetRewardVideoReadyType() != AdsType.num;
 	}
 	
+	/// <summary>
+	/// Shows a rewarded video whose completion pays the player the $2000 that GetMoneyInfo offers.
+	/// </summary>
+	public static bool StartVideo()
+	{
+		return ShowRewardVideoAd(new VideoCashReward());
+	}
+
+	private class VideoCashReward : ICallable
+	{
+		public object Call(object[] args)
+		{
+			SaveWrapper.SetInt("Cash", SaveWrapper.GetInt("Cash") + 2000);
+			SaveWrapper.Save();
+			return null;
+		}
+	}
+
 	public static bool ShowRewardVideoAd(ICallable rewardCallback)
 	{
 		AdsType readyType = GetRewardVideoReadyType();

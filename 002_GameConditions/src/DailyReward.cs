@@ -79,7 +79,7 @@ public class DailyReward : MonoBehaviour
                 if (day == 1 && month == 6 && row > 0)
                 {
                     str += "\nSpecial Bonus: " + Format.Cash(3 * row * 500);
-                    cash += 5 * row * 500;
+                    cash += 3 * row * 500;
                 }
 
                 str += "\n\n" + Trl.Get("tuDailyRewardTotal") + "  " + Format.Cash(cash);

@@ -21,7 +21,7 @@ public class GetMoneyInfo : MonoBehaviour
 		{
 			// Shows the reward offer only while a video is ready; otherwise blanks the label so no
 			// stale offer remains.
-			string text = (AdManager.IsVideoReady() ? Trl.Get("tGetMoneyInfo") + "$2000" : string.Empty);
+			string text = (AdManager.IsAvailableRewardVideoAd() ? Trl.Get("tGetMoneyInfo") + "$2000" : string.Empty);
 			((TextMesh)GetComponent(typeof(TextMesh))).text = text;
 			yield return new WaitForSeconds((float)1);
 		}

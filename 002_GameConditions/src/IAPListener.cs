@@ -195,8 +195,10 @@ public class IAPListener : IStoreListener
     {
         ShopManagerBase.Log("IAP: Listener RestorePurchases");
 
-        if (restoringTransactions)
+        if (restoringTransactions || this.appleExtensions == null)
             return;
+        restoringTransactions = true;
+        this.appleExtensions.RestoreTransactions(OnTransactionsRestored);
     }
 
     private void OnTransactionsRestored(bool success)

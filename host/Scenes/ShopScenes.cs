@@ -1,0 +1,37 @@
+// The shop ("shop", a menu scene: no banner there) with its purchase, cash, reward and extras objects,
+// and the AdMobController_Test panel ("AdMobTest", not a menu scene: AdManager's banner shows there).
+using StandIn;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static partial void RegisterShopScenes()
+        {
+            Engine.RegisterScene("shop", () =>
+            {
+                new GameObject("MUI_Camera").AddComponent<Camera>();
+                Make("Shop", typeof(ShopManagerBase));
+                Make("Cash", typeof(TextMesh), typeof(CashInShop));
+                Make("GetMoneyInfo", typeof(TextMesh), typeof(GetMoneyInfo));
+                Make("VideoStarter", typeof(VideoStarter));
+
+                var daily = Make("DailyReward", typeof(TextMesh), typeof(DailyReward)).GetComponent<DailyReward>();
+                daily.text = daily.GetComponent<TextMesh>();
+                daily.button = new GameObject("DailyRewardButton");
+
+                var extras = Make("Extras", typeof(ExtrasScreen)).GetComponent<ExtrasScreen>();
+                extras.teaser = new[] { new GameObject("Teaser1") };
+
+                Make("ActiveBanner", typeof(MeshRenderer), typeof(ActiveBanner));
+                Make("ExtrasAmazonLink", typeof(DestroyOnAmazon));
+            });
+            Engine.RegisterScene("AdMobTest", () =>
+            {
+                MainCamera();
+                Make("AdMobController_Test", typeof(AdMobController_Test)).GetComponent<AdMobController_Test>().bannerId = "";
+            });
+        }
+    }
+}
