@@ -31,6 +31,13 @@ namespace Tests
             Assert.True(AdManager.AreAdActive());
 
             StandInStore.Pays = true;
+            StandInStore.SigningKey = "forged";
+            Shop.Purchase("Upgrade110");
+            Run(1f);
+            Assert.True(Logged("Invalid receipt"));
+            Assert.False(SaveWrapper.HasKey("Upgrade110"));
+
+            StandInStore.SigningKey = "standin-store-key";
             Shop.Purchase("Upgrade110");
             Run(1f);
             Assert.True(Logged("IAP:  productReceipt.productID Upgrade110"));

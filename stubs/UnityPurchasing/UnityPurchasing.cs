@@ -118,10 +118,12 @@ namespace UnityEngine.Purchasing
         public static readonly HashSet<string> Owned = new HashSet<string>();
         internal static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
         internal const string Key = "standin-store-key";
+        /// <summary>The key the store signs receipts with; a test may set another to forge them.</summary>
+        public static string SigningKey = Key;
 
         static StandInStore()
         {
-            StandIn.Engine.Resetting += () => { Pays = false; Owned.Clear(); Prices.Clear(); };
+            StandIn.Engine.Resetting += () => { Pays = false; SigningKey = Key; Owned.Clear(); Prices.Clear(); };
         }
 
         readonly IStoreListener listener;
@@ -183,7 +185,7 @@ namespace UnityEngine.Purchasing
         internal static string Sign(string productId, string transactionId, DateTime date)
         {
             string payload = productId + "|" + transactionId + "|" + date.Ticks;
-            return payload + "|" + Signature(Encoding.UTF8.GetBytes(StandInStore.Key), payload);
+            return payload + "|" + Signature(Encoding.UTF8.GetBytes(StandInStore.SigningKey), payload);
         }
     }
 
