@@ -41,7 +41,7 @@ namespace Tests
             Shop.Purchase("Upgrade110");
             Run(1f);
             Assert.True(Logged("IAP:  productReceipt.productID Upgrade110"));
-            Assert.True(SaveWrapper.HasKey("Upgrade110"));
+            Assert.True(SaveWrapper.HasKey("Upgrade110") && SaveWrapper.HasKey("Upgrade170"));
             Assert.False(AdManager.AreAdActive());
 
             // A new device: the store still knows what was bought.
@@ -51,8 +51,7 @@ namespace Tests
             Shop.Restore();
             Run(1f);
             Assert.True(Logged("Shop: restored Upgrade110") && Logged("Shop: restore finished"));
-            Assert.True(SaveWrapper.HasKey("Upgrade110"));
-            Assert.False(SaveWrapper.HasKey("Upgrade170"));
+            Assert.True(SaveWrapper.HasKey("Upgrade110") && SaveWrapper.HasKey("Upgrade170"));
             NoErrors();
         }
 

@@ -85,6 +85,8 @@ public class ShopManagerBase : MonoBehaviour
 	{
 		SaveWrapper.SetInt(sku, 1);
 		SaveWrapper.Save();
+		// AreAdActive writes "Upgrade170" too once ads are bought off; CheckBannerOff then hides the banner.
+		AdManager.AreAdActive();
 		AdManager.CheckBannerOff();
 	}
 }
