@@ -195,7 +195,7 @@ public class IAPListener : IStoreListener
     {
         ShopManagerBase.Log("IAP: Listener RestorePurchases");
 
-        if (restoringTransactions || this.appleExtensions == null)
+        if (restoringTransactions)
             return;
         restoringTransactions = true;
         this.appleExtensions.RestoreTransactions(OnTransactionsRestored);
