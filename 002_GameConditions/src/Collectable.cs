@@ -23,6 +23,6 @@ public class Collectable : MonoBehaviour
 			return;
 		}
 		// Only soldier-tagged colliders trigger this, and the soldier handles the pickup.
-		other.gameObject.SendMessage("FoundCollectible", gameObject);
+		other.gameObject.SendMessage("FoundBox");
 	}
 }

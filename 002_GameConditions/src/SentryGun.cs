@@ -93,7 +93,7 @@ if (v) {
 // The circle is a child, so the parent scale is divided out: range 10 at scale 2 gives 5.
 float tscale = gun.range/transform.localScale.x;
 range.transform.localScale = new Vector3(tscale,tscale,tscale);
-soldierMenu.SetGrenade(0);soldierMenu.SetMolotov(0);soldierMenu.SetDynamite(0);
+soldierMenu.SetGrenade(0);soldierMenu.SetMolotov(0);soldierMenu.SetDynamite(0);soldierMenu.SetAcidGrenade(0);soldierMenu.SetFreezeGrenade(0);
 soldierMenu.SetAccuracy(GetUpgradePrice());
 PrintStats();
 }

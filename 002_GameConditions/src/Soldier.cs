@@ -39,6 +39,8 @@ public class Soldier : MonoBehaviour
 
     public GameObject spot;
 
+    public GameObject inHand;
+
     private AudioSource audioSrc;
 
     private string animIdle = "MD-soldierIdle-Shotgun";
@@ -55,7 +57,7 @@ public class Soldier : MonoBehaviour
 
     public float maxHP = 100f;
 
-    public int[] maxGrenades = new int[2];
+    public int[] maxGrenades = new int[5];
 
     public SetupClass setup;
 
@@ -1339,6 +1341,10 @@ public class Soldier : MonoBehaviour
         if (state != STATE_IDLE)
             yield break;
         anim.CrossFade(animAim, 0.5f);
+    }
+
+    public virtual void Main()
+    {
     }
 
     public virtual NavMeshAgent GetAgent()

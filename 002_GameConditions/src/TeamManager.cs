@@ -1177,8 +1177,8 @@ public class TeamManager : MonoBehaviour
 			UI_InfoText.gameObject.SetActive(true);
 
 			if(UI_InfoText.gameObject.activeInHierarchy)			
-			if(tutorialStep > 0) UI_InfoText.gameObject.SendMessage("PulseOn");
-			else UI_InfoText.gameObject.SendMessage("PulseOff");
+			if(tutorialStep > 0) UI_InfoText.gameObject.SendMessage("StartPulse");
+			else UI_InfoText.gameObject.SendMessage("StopPulse");
 
 			int sLevel = 0;
 			if(soldierScript) 
@@ -1342,6 +1342,7 @@ public class TeamManager : MonoBehaviour
 		int num = GetMemberIndex(activeMember);
 		if(num < 0) return;
 		
+		sellPrice = soldierScript ? soldierScript.GetSellPrice() : sentryGunScript ? sentryGunScript.GetSellPrice() : 0;
 		AddCash(sellPrice);
 
 		// aliveMember is cleared while member[num] still holds the object. The slot counts as free
@@ -2352,6 +2353,10 @@ public class TeamManager : MonoBehaviour
 		}
 		confirmAction = "";
 	}
+
+	// A pinch in progress (PinchZoom) holds taps and drags back, as MUI_Input.zoom does.
+	public void StartZoom() { MUI_Input.zoom = true; mouseDown = false; }
+	public void EndZoom() { MUI_Input.zoom = false; }
 
 	public void Zoom(float a)
 	{

@@ -110,7 +110,7 @@ public class grenade : UnityEngine.MonoBehaviour
             if (setFire) {
                 monsterScript.SetFireMonster(hitPos, damageRange, damage);
             } else {
-                monsterScript.HitMonster(hitPos, damageRange, damage);
+                monsterScript.HitMonster(hitPos, damageRange, new UnityEngine.Vector4(hitPos.x, 0, hitPos.z, -damage));
             }
         }
         if (targetGO != null) {

@@ -1,0 +1,54 @@
+// Stand-in for Unity's navigation (UnityEngine.AI, not Unity's code): there is no baked mesh, so an agent
+// walks straight towards its destination at its speed each frame, and every path is complete with two
+// corners (from the agent to the point).
+namespace UnityEngine.AI
+{
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
+    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+
+    public class NavMeshPath
+    {
+        public Vector3[] corners = new Vector3[0];
+        public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
+    }
+
+    // A MonoBehaviour here only so that the stand-in's frame loop moves it (Unity's is a Behaviour).
+    public class NavMeshAgent : MonoBehaviour
+    {
+        public float speed = 3.5f;
+        public float stoppingDistance;
+        public bool isStopped;
+        public bool autoTraverseOffMeshLink = true;
+        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public Vector3 destination { get; set; }
+        public bool hasPath { get; private set; }
+        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
+
+        public bool SetDestination(Vector3 target)
+        {
+            destination = target;
+            hasPath = true;
+            return true;
+        }
+
+        public void ResetPath() { hasPath = false; }
+
+        public bool CalculatePath(Vector3 target, NavMeshPath path)
+        {
+            path.corners = new[] { transform.position, target };
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+
+        void Update()
+        {
+            if (!hasPath || isStopped) return;
+            Vector3 way = destination - transform.position;
+            float step = speed * Time.deltaTime;
+            if (way.magnitude <= step) { transform.position = destination; hasPath = false; return; }
+            transform.position += way.normalized * step;
+            Vector3 flat = new Vector3(way.x, 0, way.z);
+            if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+        }
+    }
+}
