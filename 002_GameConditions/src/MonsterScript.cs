@@ -315,7 +315,7 @@ public class MonsterScript : MonoBehaviour
             }
         }
         for (i = cnt; i < num; i++)
-            gos[cnt] = null;
+            gos[i] = null;
         return gos;
     }
 
