@@ -19,8 +19,9 @@ namespace Host
 
         static GameObject Prefab(GameObject holder, string name, params System.Type[] components)
         {
-            var go = Make(name, components);
+            var go = new GameObject(name);
             go.transform.SetParent(holder.transform, false);
+            foreach (var t in components) go.AddComponent(t);
             return go;
         }
 
@@ -33,8 +34,7 @@ namespace Host
             z.kind = kind;
             z.hpMul = hpMul;
             z.speed = speed;
-            var body = Make("Body", typeof(MeshRenderer), typeof(GetRandomTexture));
-            body.transform.SetParent(go.transform, false);
+            var body = Prefab(go, "Body", typeof(MeshRenderer), typeof(GetRandomTexture));
             body.GetComponent<GetRandomTexture>().textures = new Texture[] { new Texture2D(4, 4) { name = name + "Skin" } };
             return go;
         }
@@ -53,8 +53,7 @@ namespace Host
             Resources.Register("Frozen", new Shader { name = "Frozen" });
 
             GameObject player = Prefab(holder, "Player");
-            GameObject data = Make("Scripts", typeof(SpawnerData));
-            data.transform.SetParent(player.transform, false);
+            GameObject data = Prefab(player, "Scripts", typeof(SpawnerData));
             data.GetComponent<SpawnerData>().prefab = new[] { zombie, zombie, crawler };
             Resources.Register("Player", player);
             Make("CreatePlayer", typeof(CreatePlayer));
