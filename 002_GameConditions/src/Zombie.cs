@@ -173,11 +173,11 @@ public class Zombie : MonoBehaviour
 		Destroy(gameObject);
 	}
 
-	/// <summary>Asks zombieSFX for a voice from here.</summary>
+	/// <summary>Asks zombieSFX for a voice from here; a boss's request is not turned into a common one.</summary>
 	void Voice()
 	{
 		zombieSFX.play = true;
 		zombieSFX.playPos = transform.position;
-		zombieSFX.boss = boss;
+		if(boss) zombieSFX.boss = true;
 	}
 }
