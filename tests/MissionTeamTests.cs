@@ -307,5 +307,123 @@ namespace Tests
             Assert.True(m.hits > hits);
             NoErrors();
         }
+        [Fact]
+        public void ApcBulldozerAndDroneAreBoughtAtTheirPriceAndFightAndMissilesHitWhereTheyLand()
+        {
+            Start(140, 111, 203);
+            team.AddCash(9000);
+            var apc = GameObject.Find("APC");
+            Target nearApc = Monster(apc.transform.position + new Vector3(-6, 0, 0));
+            Tap("APC");
+            Tap("Yes");
+            Assert.True(apc.GetComponent<APC>().isActivated);
+            Assert.Equal(9200 - 2000, team.GetCash());
+            Run(4f);
+            Assert.True(nearApc.hits > 0);
+            Assert.Equal(500f * nearApc.hits, nearApc.damage);
+
+            var dozer = GameObject.Find("Bulldozer");
+            Target nearDozer = Monster(dozer.transform.position + new Vector3(0, 0, 6));
+            Tap("Bulldozer");
+            Tap("Yes");
+            Assert.Equal(9200 - 4000, team.GetCash());
+            Tap("Bulldozer");
+            Run(2f);
+            Assert.True(nearDozer.dozer > 0);
+            Assert.NotEqual(new Vector3(3, 0, 11), dozer.transform.position);
+
+            Assert.Equal("$4,000", team.droneButton.transform.Find("Text").GetComponent<TextMesh>().text);
+            Tap("Drone");
+            Tap("Yes");
+            Assert.Equal(9200 - 8000, team.GetCash());
+            Assert.False(team.droneButton.activeSelf);
+            Target nearDrone = Monster(new Vector3(3, 0, -7));
+            Run(4f);
+            Assert.True(nearDrone.damage >= 1000);
+
+            Target far = Monster(new Vector3(-10, 0, 0));
+            var missile = (GameObject)Object.Instantiate(Resources.Load("Missile"), new Vector3(10, 2, 0), Quaternion.identity);
+            missile.GetComponent<Missile>().SetData(new Vector3(-10, 0, 0), MonsterScript.instance, 300);
+            Run(2f);
+            Assert.Equal(300f, far.damage);
+            Assert.True(missile == null);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TimeCameraInfoTokensSettingsAndPrivacyWork()
+        {
+            SaveWrapper.SetInt("Shield", 1);
+            SaveWrapper.SetInt("AnyUnit", 1);
+            Start(202);
+            Run(2.1f);
+            Tap("Faster");
+            Tap("Faster");
+            Assert.Equal(3f, Time.timeScale);
+            Tap("Pause");
+            Assert.Equal(0f, Time.timeScale);
+            Tap("Play");
+            Tap("Spot1");
+            Tap("Recruit1");
+            Assert.Equal(0f, Time.timeScale);
+            Tap("No");
+            Assert.Equal(0f, Time.timeScale);
+            Driver.Key(KeyCode.Escape);
+            Frames(3);
+            Assert.False(team.spawnMenuButtons.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Driver.Key(KeyCode.Escape);
+            Frames(3);
+            Assert.True(team.confirmWindow.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            Tap("No");
+            Assert.Equal(1f, Time.timeScale);
+
+            team.AddCash(1000);
+            GameObject soldier = Recruit("Spot1", 1);
+            Assert.False(team.sideMenu.activeSelf);
+            Tap("Info");
+            Assert.True(team.sideMenu.activeSelf);
+            Tap("Shield");
+            Assert.True(team.IsShieldActive());
+            Assert.Equal(0, SaveWrapper.GetInt("Shield"));
+            Tap("Spot2");
+            Tap("Recruit");
+            Tap("AnyUnit");
+            Assert.True(team.sbutton[1].activeSelf);
+            Tap("Recruit2");
+            Tap("Yes");
+            Assert.NotNull(team.GetSoldierOnSpot(GameObject.Find("Spot2")));
+            Assert.False(team.sbutton[1].activeSelf);
+            Assert.Equal(0, SaveWrapper.GetInt("AnyUnit"));
+
+            Transform rig = team.transform;
+            soldier = team.GetSoldierOnSpot(GameObject.Find("Spot2"));
+            rig.position = new Vector3(-15, 0, 20);
+            Tap("Center");
+            Assert.Equal(soldier.transform.position.z, rig.position.z, 3);
+            Assert.Equal(soldier.transform.position.x + 6, rig.position.x, 3);
+
+            Tap("SaveSettings");
+            Assert.Equal(1, PlayerPrefs.GetInt("MUI_data"));
+            Tap("Privacy");
+            Assert.Contains(UnityEngine.Analytics.DataPrivacy.Url, Application.OpenedUrls);
+
+            Vector3 p = rig.position;
+            Driver.Hold(KeyCode.RightArrow); Frames(5); Driver.Release(KeyCode.RightArrow); Frames(1);
+            Assert.True(rig.position.z > p.z);
+            float y = team.pCamera.position.y;
+            Driver.Wheel(-1); Frames(1); Driver.Wheel(0); Run(1f);
+            Assert.True(team.pCamera.position.y > y + 2);
+            y = team.pCamera.position.y;
+            Driver.Touches(new Touch { fingerId = 0, position = new Vector2(600, 300), phase = TouchPhase.Began }, new Touch { fingerId = 1, position = new Vector2(700, 300), phase = TouchPhase.Began });
+            Frames(1);
+            Driver.Touches(new Touch { fingerId = 0, position = new Vector2(550, 300), deltaPosition = new Vector2(-50, 0), phase = TouchPhase.Moved }, new Touch { fingerId = 1, position = new Vector2(750, 300), deltaPosition = new Vector2(50, 0), phase = TouchPhase.Moved });
+            Frames(1);
+            Frames(1);
+            Run(1f);
+            Assert.True(team.pCamera.position.y < y);
+            NoErrors();
+        }
     }
 }
