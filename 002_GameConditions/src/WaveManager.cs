@@ -35,7 +35,6 @@ public class WaveManager : MonoBehaviour
 		// One frame, so TeamManager has loaded the saved mission and the Spawners have started.
 		yield return null;
 		team = TeamManager.instance;
-		team.waveManager = this;
 		spawners = (Spawner[]) GetComponents(typeof(Spawner));
 		int index = MissionManager.mIndexD;
 		wave = Mathf.Max(SaveWrapper.GetInt("SaveMission" + index), 1);
