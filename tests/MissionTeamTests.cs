@@ -151,9 +151,13 @@ namespace Tests
         [Fact]
         public void TurretAimsWhereToldFiresAlongItsLaneAndAutoAimsAfterItsUpgrade()
         {
-            Start(38, 84);
-            team.AddCash(2000);
+            Start(38, 84, 238);
+            team.AddCash(2500);
+            Vector3 acidman = Recruit("Spot2", 23).transform.position;
+            Assert.True(GameObject.Find("ThrowAcid").activeSelf);
             GameObject turret = Recruit("Spot1", 8);
+            Assert.Null(GameObject.Find("ThrowAcid"));
+            team.Hit(acidman, 1, 100000);
             var gun = turret.GetComponent<SentryGun>();
             Vector3 pos = turret.transform.position;
             Target ahead = Monster(pos + new Vector3(0, 0, 8));
@@ -253,6 +257,14 @@ namespace Tests
             Run(1.5f);
             Assert.False(RewardManager.alive);
             Assert.Equal(grenades + 2, s.grenades[0]);
+
+            var pickup = new GameObject("Pickup");
+            pickup.transform.position = soldier.transform.position + Vector3.up;
+            pickup.AddComponent<Rigidbody>();
+            pickup.AddComponent<BoxCollider>().isTrigger = true;
+            pickup.AddComponent<Collectable>();
+            Frames(2);
+            Assert.Equal(grenades + 4, s.grenades[0]);
             NoErrors();
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's navigation (UnityEngine.AI, not Unity's code): there is no baked mesh, so an agent
-// walks straight towards its destination at its speed each frame, and every path is complete with two
-// corners (from the agent to the point).
+// walks straight towards its destination at its speed each frame, staying at its own height as on a flat
+// mesh, and every path is complete with two corners (from the agent to the point).
 namespace UnityEngine.AI
 {
     public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
@@ -22,7 +22,7 @@ namespace UnityEngine.AI
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public Vector3 destination { get; set; }
         public bool hasPath { get; private set; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
+        public float remainingDistance { get { return hasPath ? Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(destination.x, destination.z)) : 0f; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -44,11 +44,11 @@ namespace UnityEngine.AI
         {
             if (!hasPath || isStopped) return;
             Vector3 way = destination - transform.position;
+            way.y = 0;
             float step = speed * Time.deltaTime;
-            if (way.magnitude <= step) { transform.position = destination; hasPath = false; return; }
+            if (way.magnitude <= step) { transform.position += way; hasPath = false; return; }
             transform.position += way.normalized * step;
-            Vector3 flat = new Vector3(way.x, 0, way.z);
-            if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+            transform.rotation = Quaternion.LookRotation(way);
         }
     }
 }
