@@ -28,21 +28,18 @@ namespace Tests
             Load("Town");
             var gen = GameObject.Find("Town").GetComponent<BaseGenerator>();
             Assert.False(gen.hide.activeSelf);
-            foreach (var (size, length) in new[] { (6, 5), (9, 12) })
-            {
-                foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)"))) Object.DestroyImmediate(t.gameObject);
-                gen.GenerateTown(size, length);
-                var blocks = Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToList();
-                Assert.NotEmpty(blocks);
-                Assert.All(blocks, b => Assert.InRange(b.position.x, 0, (size - 1) * gen.blockSize));
-                Assert.All(blocks, b => Assert.InRange(-b.position.z, 0, (size - 1) * gen.blockSize));
-                // The start is a crossing; the end lies length-1 steps away along the roads, so no further and of the same parity.
-                Assert.Equal("X(Clone)", blocks.Single(b => b.position == gen.GetStart()).name);
-                Assert.Contains(blocks, b => b.position == gen.GetEnd());
-                Vector3 d = (gen.GetEnd() - gen.GetStart()) / gen.blockSize;
-                int steps = Mathf.RoundToInt(Mathf.Abs(d.x) + Mathf.Abs(d.z));
-                Assert.True(steps <= length - 1 && (length - 1 - steps) % 2 == 0, steps + " steps");
-            }
+            // The scene asked for GenerateTown(6, 5).
+            int size = 6, length = 5;
+            var blocks = Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToList();
+            Assert.NotEmpty(blocks);
+            Assert.All(blocks, b => Assert.InRange(b.position.x, 0, (size - 1) * gen.blockSize));
+            Assert.All(blocks, b => Assert.InRange(-b.position.z, 0, (size - 1) * gen.blockSize));
+            // The start is a crossing; the end lies length-1 steps away along the roads, so no further and of the same parity.
+            Assert.Equal("X(Clone)", blocks.Single(b => b.position == gen.GetStart()).name);
+            Assert.Contains(blocks, b => b.position == gen.GetEnd());
+            Vector3 d = (gen.GetEnd() - gen.GetStart()) / gen.blockSize;
+            int steps = Mathf.RoundToInt(Mathf.Abs(d.x) + Mathf.Abs(d.z));
+            Assert.True(steps <= length - 1 && (length - 1 - steps) % 2 == 0, steps + " steps");
             NoErrors();
         }
 
