@@ -401,6 +401,9 @@ namespace Host
             foreach (var go in new[] { spots, box, apc, uiCam, team }) go.SetActive(true);
             BuildWavePieces();
             tm.waveManager = scripts.GetComponent<WaveManager>();
+            // The pointer starts in the middle of the window, not in the stand-in's corner, where the
+            // team's edge scrolling would run the map away at once.
+            Driver.MouseMove(new Vector2(Screen.width / 2, Screen.height / 2));
         }
     }
 }
