@@ -61,14 +61,14 @@ namespace Host
 
         static AudioClip[] Clips(string name) { return new[] { new AudioClip { name = name } }; }
 
-        static GameObject MGun(GameObject holder, string name, float delay, float damage, float range, float accuracy, int rounds)
+        static GameObject MGun(GameObject holder, string name, float delay, float damage, float range, float accuracy, int rounds, bool register = true)
         {
             var go = MChild(holder, name, typeof(AudioSource), typeof(Gun));
             var gun = go.GetComponent<Gun>();
             gun.gunName = name; gun.delay = delay; gun.damage = damage; gun.range = range; gun.accuracy = accuracy; gun.maxRounds = rounds;
             gun.fire = MChild(go, "Fire");
             gun.missileFake = MChild(go, "MissileFake");
-            Resources.Register(name, go);
+            if (register) Resources.Register(name, go);
             return go;
         }
 
@@ -81,17 +81,16 @@ namespace Host
             return go;
         }
 
-        static GameObject MTurret(GameObject holder, string name, GameObject gunPrefab)
+        /// <summary>A turret prefab; its gun is built in place (not a copy of a gun prefab, which would wake and
+        /// take the upgrades twice).</summary>
+        static GameObject MTurret(GameObject holder, string name, float delay, float damage, float range)
         {
             var go = MChild(holder, name, typeof(BoxCollider), typeof(SentryGun));
             var sg = go.GetComponent<SentryGun>();
             sg.myName = "t" + name;
             sg.barrel = MChild(go, "Barrel").transform;
             sg.targ = MChild(sg.barrel.gameObject, "Target").transform;
-            var gun = Object.Instantiate(gunPrefab);
-            gun.name = "Gun";
-            gun.transform.SetParent(sg.barrel, false);
-            sg.gun = gun.GetComponent<Gun>();
+            sg.gun = MGun(sg.barrel.gameObject, "Gun", delay, damage, range, 1, 0, false).GetComponent<Gun>();
             Resources.Register(name, go);
             return go;
         }
@@ -137,12 +136,14 @@ namespace Host
             freeze.GetComponent<Grenade>().setFreeze = true;
             var bomb = MGrenade(prefabs, "AirstrikeBomb", 5, 35);
 
-            var turret = MTurret(prefabs, "SentryGun", machinegun);
-            var turretFlame = MTurret(prefabs, "SentryFlamethrower", flame);
+            var turret = MTurret(prefabs, "SentryGun", 0.2f, 30, 14);
+            var turretFlame = MTurret(prefabs, "SentryFlamethrower", 0.3f, 40, 8);
             turretFlame.GetComponent<SentryGun>().flamethrower = true;
-            var turretHeavy = MTurret(prefabs, "SentryHeavy", sniper);
-            var turretTesla = MTurret(prefabs, "SentryTesla", electro);
+            turretFlame.GetComponent<SentryGun>().gun.napalm = true;
+            var turretHeavy = MTurret(prefabs, "SentryHeavy", 2f, 300, 25);
+            var turretTesla = MTurret(prefabs, "SentryTesla", 1f, 150, 12);
             turretTesla.GetComponent<SentryGun>().tesla = true;
+            turretTesla.GetComponent<SentryGun>().gun.electro = true;
 
             Resources.Register("range_circle", MChild(prefabs, "range_circle", typeof(MeshRenderer)));
 
