@@ -27,6 +27,8 @@ namespace Tests
             MissionManager.mission = 1;
             MissionManager.difficulty = 0;
             MUI_data.Init();
+            MUI_Input.zoom = false;
+            MUI_Input.drag = false;
         }
 
         void Start(params int[] upgrades)
