@@ -31,18 +31,20 @@ namespace Tests
 
         /// <summary>
         /// What a new start of the program sees: the static state of these areas as it was before
-        /// the first test (a type's initializer runs only once in a process, so its values are kept).
+        /// any test ran (a type's initializer runs only once in a process, so its values are kept).
         /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void CaptureFirstValues()
+        {
+            firstValues = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+            foreach (var t in new[] { typeof(AdManager), typeof(KeyboardShortcuts), typeof(TestingHelper), typeof(MUI_setup_Scaler),
+                typeof(GameConfig), typeof(TranslateUpdater), typeof(Trl), typeof(MUI_Input), typeof(ShopManagerBase) })
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsLiteral) firstValues[f] = f.GetValue(null);
+        }
+
         protected static void NewStart()
         {
-            if (firstValues == null)
-            {
-                firstValues = new System.Collections.Generic.Dictionary<FieldInfo, object>();
-                foreach (var t in new[] { typeof(AdManager), typeof(KeyboardShortcuts), typeof(TestingHelper), typeof(MUI_setup_Scaler),
-                    typeof(GameConfig), typeof(TranslateUpdater), typeof(Trl), typeof(MUI_Input), typeof(ShopManagerBase) })
-                    foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && !f.IsLiteral) firstValues[f] = f.GetValue(null);
-            }
             foreach (var kv in firstValues)
             {
                 object v = kv.Value;
