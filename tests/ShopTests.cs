@@ -129,6 +129,25 @@ namespace Tests
         }
 
         [Fact]
+        public void FreeBonusHintShowsWhileTheConfigOffersAFreeItemAndOnlyForItsTime()
+        {
+            GameConfig.LoadedConfigFromNet("FreeBonusItemSku=*\n");
+            Load("shop");
+            GameObject hint = GameObject.Find("FreeBonusHint");
+            Assert.Equal("tIAPGetBonusAnySecondItemInfo", Text("FreeBonusHint"));
+            Frames(2);
+            Assert.True(hint.GetComponent<Renderer>().enabled && hint.GetComponent<Collider>().enabled);
+            Run(61f);
+            Assert.False(hint.GetComponent<Renderer>().enabled || hint.GetComponent<Collider>().enabled);
+
+            GameConfig.LoadedConfigFromNet("");
+            Load("shop");
+            Frames(2);
+            Assert.False(GameObject.Find("FreeBonusHint").GetComponent<Renderer>().enabled);
+            NoErrors();
+        }
+
+        [Fact]
         public void CashInShopShowsSavedCashFormatted()
         {
             Load("shop");

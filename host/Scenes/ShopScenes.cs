@@ -24,6 +24,13 @@ namespace Host
                 var extras = Make("Extras", typeof(ExtrasScreen)).GetComponent<ExtrasScreen>();
                 extras.teaser = new[] { new GameObject("Teaser1") };
 
+                // The free-bonus hint: shown by ShowGameCondition while FreeBonusItemInfo says it may be.
+                var hint = Make("FreeBonusHint", typeof(TextMesh), typeof(MeshRenderer), typeof(BoxCollider), typeof(FreeBonusItemInfo), typeof(ShowGameCondition));
+                hint.GetComponent<FreeBonusItemInfo>().freeBonusItemIconText = hint.GetComponent<TextMesh>();
+                var hintCondition = hint.GetComponent<ShowGameCondition>();
+                hintCondition.showOnlyIfCallbackObject = hint;
+                hintCondition.showOnlyIfCallbackFunction = "GameCondition_CanShowFreeBonusItem";
+
                 Make("ActiveBanner", typeof(MeshRenderer), typeof(ActiveBanner));
                 Make("ExtrasAmazonLink", typeof(DestroyOnAmazon));
             });
