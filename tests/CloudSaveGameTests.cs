@@ -123,14 +123,12 @@ namespace Tests
         [Fact]
         public void PopUpCloudStaysAwayOnceCloudStorageWasUsed()
         {
-            Load("CloudSave");
-            new GameObject("PopUpCloud").AddComponent<PopUpCloud>();
-            Frames(2);
+            Load("mainmenu");
             Assert.True(Active("PopUpCloud"));
+            Load("CloudSave");
             SignUp("fay@example.org", "secret1");
-            new GameObject("PopUpCloud2").AddComponent<PopUpCloud>();
-            Frames(2);
-            Assert.False(Active("PopUpCloud2"));
+            Load("mainmenu");
+            Assert.False(Active("PopUpCloud"));
         }
     }
 }

@@ -128,6 +128,7 @@ namespace Tests
 
             GameObject.Find("scripts").SendMessage("EndGame");
             Frames(1);
+            Assert.Equal("mainmenu", Engine.ActiveScene);
             Assert.False(SaveWrapper.HasKey("SaveMission1"));
             PlayerPrefs.Load();
             Assert.False(SaveWrapper.HasKey("SaveMission1"));

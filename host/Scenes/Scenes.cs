@@ -10,6 +10,7 @@ namespace Host
         public static void RegisterAll()
         {
             RegisterAdScenes();
+            RegisterMenuScene();
             RegisterMuiScenes();
             RegisterCloudScenes();
             RegisterShopScenes();
