@@ -17,10 +17,6 @@ public class MUI_setup_TextArea : MonoBehaviour
 	{
 		TextMesh textMesh = GetComponent<TextMesh>();
 		Renderer textRenderer = GetComponent<Renderer>();
-		if (!textMesh || !textRenderer)
-		{
-			return;
-		}
 		float width = W;
 		for (Transform tr = transform.parent; tr; tr = tr.parent)
 		{

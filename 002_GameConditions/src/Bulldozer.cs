@@ -30,7 +30,7 @@ public class Bulldozer : MonoBehaviour
 
 	public void Go()
 	{
-		if (!isActivated || driving) return;
+		if (driving) return;
 		StartCoroutine(Drive());
 	}
 

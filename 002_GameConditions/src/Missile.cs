@@ -37,7 +37,7 @@ public class Missile : MonoBehaviour
 		transform.position = target;
 		fly = false;
 		if (explPrefab) Instantiate(explPrefab, target, Quaternion.identity);
-		if (monsterScript) monsterScript.HitMonster(target, damageRange, new Vector4(target.x, 0, target.z, damage));
+		if (monsterScript) monsterScript.HitMonster(target, damageRange, new Vector4(target.x, 0, target.z, -damage));
 		Destroy(gameObject);
 	}
 }

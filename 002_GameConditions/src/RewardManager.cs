@@ -27,7 +27,7 @@ public class RewardManager : MonoBehaviour
 	/// <summary>Drops the crate on the spot; false while a crate is already lying there.</summary>
 	public bool SpawnBox(GameObject spot)
 	{
-		if (alive || !spot) return false;
+		if (alive) return false;
 		myPos = spot.transform.position;
 		transform.position = myPos;
 		if (box) box.SetActive(true);

@@ -101,7 +101,7 @@ public class Zombie : MonoBehaviour
 		{
 			nextAttack = t + attackDelay;
 			if(agent) agent.isStopped = true;
-			team.Hit(transform.position, attackRange + 0.5f, damage);
+			team.Hit(new Vector3(transform.position.x, target.transform.position.y, transform.position.z), attackRange + 0.5f, damage);
 			Voice();
 		}
 	}

@@ -6,7 +6,7 @@ public static class CloudSave_Utils
 
 	public static bool TestValidEmailFormat(string email)
 	{
-		return email != null && emailFormat.IsMatch(email);
+		return emailFormat.IsMatch(email);
 	}
 
 	/// <summary>

@@ -65,7 +65,7 @@ public static class MUI_data
 
 	public static void SetFloat(int index, float value)
 	{
-		level[index] = Mathf.Clamp01(value);
+		level[index] = value;
 	}
 
 	public static void Save()
