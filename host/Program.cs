@@ -27,6 +27,8 @@ namespace Host
             {
                 if (!Commands.Run(line, Console.Out)) break;
             }
+            // The program ends: as in Unity, PlayerPrefs are written on quitting.
+            PlayerPrefs.Save();
             return 0;
         }
     }

@@ -117,7 +117,9 @@ namespace StandIn
                     if (!email.Contains("@")) return Error("tCloudErrorInvalidEmail", 101);
                     if (accounts.ContainsKey(email)) return Error("tCloudErrorEmailAlreadyRegistered", 102);
                     accounts[email] = NewAccount(Field(f, "password"));
-                    return Ok(("session_id", NewSession(email)), ("save", ""));
+                    string first = Field(f, "local_save");
+                    if (first.Length > 0) saves[saveKey(email)] = first;
+                    return Ok(("session_id", NewSession(email)), ("save", first));
                 case "login":
                     if (!accounts.TryGetValue(email, out Account acc) || acc.hash != Hash(Field(f, "password"), acc.salt))
                         return Error("tCloudErrorWrongEmailOrPassword", 103);

@@ -90,7 +90,7 @@ namespace StandIn
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(Flags))
                 {
-                    if (f.IsInitOnly || f.IsLiteral) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
                     if (!engineType && !Serialized(f)) continue;
                     f.SetValue(dst, Copy(f.GetValue(src), map, engineType));
                 }
@@ -129,7 +129,7 @@ namespace StandIn
                     return nl;
             }
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || engineType) return v;
+            if (t.IsPrimitive || t.IsEnum) return v;
             if (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
             {
                 object copy = CloneShallow(v);

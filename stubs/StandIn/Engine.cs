@@ -63,6 +63,7 @@ namespace StandIn
             if (deferredAwake != null) { deferredAwake.Add(c); return; }
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
+            c.EngineAwake();
             Messages.Call(c, "Awake");
             if (c is Behaviour b && b.enabledFlag && !c.destroyed && c.gameObject.activeInHierarchy) Messages.Call(c, "OnEnable");
         }
@@ -151,6 +152,7 @@ namespace StandIn
                 object y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitFor = y;
+                co.yieldFrame = FrameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
                 if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.unscaledTime + wr.seconds;
                 return;
@@ -162,7 +164,7 @@ namespace StandIn
         {
             object w = co.waitFor;
             if (w is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
+            if (endOfFrame || co.yieldFrame == FrameCount) return false;
             switch (w)
             {
                 case WaitForSeconds _: return Time.time >= co.resumeAt;

@@ -239,6 +239,9 @@ namespace UnityEngine
         internal GameObject go;
         internal bool awoken, started;
 
+        /// <summary>What a built-in component does when it wakes (scripts get the Awake message instead).</summary>
+        internal virtual void EngineAwake() { }
+
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go?.transform; } }
         public override string name { get { return go?.name; } set { if (go != null) go.name = value; } }
@@ -311,6 +314,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal object waitFor;
         internal float resumeAt;
+        internal int yieldFrame;
         internal bool done;
         internal Coroutine() { }
     }

@@ -119,7 +119,7 @@ namespace UnityEngine
             Vector3 d = transform.InverseTransformPoint(r.origin + r.direction) - o;
             var box = new Bounds(center, size);
             dist = 0;
-            if (d.sqrMagnitude < 1e-20f || !box.IntersectRay(new Ray(o, d), out float ld)) return false;
+            if (d.sqrMagnitude < 1e-20f || !box.IntersectRay(new Ray(o, d), out float ld) || ld < 0f) return false;
             Vector3 hitLocal = o + d.normalized * ld;
             dist = Vector3.Distance(r.origin, transform.TransformPoint(hitLocal));
             return true;

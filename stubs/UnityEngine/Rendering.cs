@@ -70,7 +70,7 @@ namespace UnityEngine
     {
         internal bool enabledFlag = true;
         public Material sharedMaterial;
-        Material instanced;
+        [NonSerialized] Material instanced;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
         public bool isVisible { get { return enabledFlag && gameObject.activeInHierarchy; } }
         /// <summary>As in Unity, reading material gives this renderer its own copy of the shared one.</summary>
@@ -184,10 +184,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f;
         public bool loop, mute, playOnAwake = true;
-        float endsAt = -1f;
+        [NonSerialized] float endsAt = -1f;
         public float time { get; set; }
         public bool isPlaying { get { return endsAt >= 0f && (loop || Time.unscaledTime < endsAt); } }
-        void Awake() { if (playOnAwake && clip != null) Play(); }
+        internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
         public void Play() { if (clip == null) return; Played.Add((clip.name, volume)); endsAt = Time.unscaledTime + clip.length / Math.Max(pitch, 0.01f); }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { Play(); }
@@ -217,6 +217,7 @@ namespace UnityEngine
         public float frameRate { get; set; } = 30f;
     }
 
+    [Serializable]
     public class AnimationState
     {
         public AnimationClip clip { get; internal set; }

@@ -129,7 +129,6 @@ namespace UnityEngine
         /// <summary>Every URL that OpenURL was asked to open (nothing is opened here).</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool HasQuit { get; set; }
-        public static event Action QuitRequested;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isEditor { get { return false; } }
@@ -151,7 +150,8 @@ namespace UnityEngine
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string loadedLevelName { get { return Engine.ActiveScene; } }
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[OpenURL] " + url); }
-        public static void Quit() { HasQuit = true; Debug.Log("[Application.Quit]"); QuitRequested?.Invoke(); }
+        /// <summary>Ends the run; as in Unity, PlayerPrefs are written on quitting.</summary>
+        public static void Quit() { HasQuit = true; Debug.Log("[Application.Quit]"); PlayerPrefs.Save(); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         /// <summary>By build index: the scenes in the order the host registered them.</summary>
         public static void LoadLevel(int index) { var names = Engine.SceneNames.ToList(); if (index >= 0 && index < names.Count) LoadLevel(names[index]); else Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings."); }
