@@ -132,6 +132,7 @@ namespace Tests
             NoErrors();
             Tap("Unset");
             Assert.True(Logged("MUI:  no object to call"));
+            Debug.Lines.Clear();
             Tap("Ads");
             Assert.Equal("AdinCubeExample", Engine.ActiveScene);
         }

@@ -82,10 +82,9 @@ namespace Tests
             Assert.Equal(3000 + 5000 + special, Cash);
             Assert.Equal(5, PlayerPrefs.GetInt("LastPlayedRow"));
 
-            // Three days ago: the streak starts again.
-            DateTime earlier = DateTime.Now.AddDays(-3);
-            PlayerPrefs.SetInt("LastPlayedM", earlier.Month);
-            PlayerPrefs.SetInt("LastPlayedD", earlier.Day);
+            // Another day of this month, not yesterday: the streak starts again.
+            PlayerPrefs.SetInt("LastPlayedM", DateTime.Now.Month);
+            PlayerPrefs.SetInt("LastPlayedD", DateTime.Now.Day <= 26 ? DateTime.Now.Day + 2 : DateTime.Now.Day - 2);
             Load("shop");
             Assert.Equal("tuDailyReward  $3,000", Text("DailyReward"));
             GameObject.Find("DailyReward").SendMessage("GetReward");

@@ -9,7 +9,10 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Each test starts on a fresh stand-in engine with empty PlayerPrefs and the host's scenes.</summary>
+    /// <summary>
+    /// Each test starts on a fresh stand-in engine with empty PlayerPrefs and the host's scenes, and
+    /// ends with no error or exception logged.
+    /// </summary>
     public abstract class GameTest : IDisposable
     {
         protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "standin-test-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -21,6 +24,8 @@ namespace Tests
             Engine.Reset();
             PlayerPrefs.Forget();
             Debug.Lines.Clear();
+            AudioSource.Played.Clear();
+            MUI_data.Init();
             Application.OpenedUrls.Clear();
             Application.HasQuit = false;
             Host.Scenes.RegisterAll();
@@ -28,6 +33,7 @@ namespace Tests
 
         public virtual void Dispose()
         {
+            NoErrors();
             Engine.Reset();
             if (File.Exists(prefsFile)) File.Delete(prefsFile);
         }
