@@ -12,7 +12,7 @@ namespace Host
     {
         static partial void BuildWavePieces();
 
-        static readonly string[] soldierClips = { "MD-butcher-Fire", "MD-butcher-Idle", "MD-soldierAim-Kalach", "MD-soldierAim-Pistol", "MD-soldierAim-Rifle", "MD-soldierAim-chainsaw", "MD-soldierDecoy", "MD-soldierDie", "MD-soldierFire-Kalach", "MD-soldierFire-Pistol", "MD-soldierFire-Rifle", "MD-soldierFire-Shotgun", "MD-soldierFire-chainsaw", "MD-soldierIdle-Kalach", "MD-soldierIdle-Shotgun", "MD-soldierRPG_Aim", "MD-soldierReload", "MD-soldierReload-Pistol", "MD-soldierSprint", "MD-soldierTVCamera", "MD-swat-Idle", "MD-swat-Strike" };
+        static readonly string[] soldierClips = { "MD-butcher-Fire", "MD-butcher-Idle", "MD-soldierAim-Kalach", "MD-soldierAim-Pistol", "MD-soldierAim-Rifle", "MD-soldierAim-chainsaw", "MD-soldierDecoy", "MD-soldierDie", "MD-soldierFire-Kalach", "MD-soldierFire-M16", "MD-soldierFire-Pistol", "MD-soldierFire-Rifle", "MD-soldierFire-Shotgun", "MD-soldierFire-chainsaw", "MD-soldierIdle-Kalach", "MD-soldierIdle-Shotgun", "MD-soldierRPG_Aim", "MD-soldierReload", "MD-soldierReload-Pistol", "MD-soldierSprint", "MD-soldierTVCamera", "MD-swat-Idle", "MD-swat-Strike" };
 
         static Transform uiCamera;
         static int uiCell;
