@@ -16,13 +16,11 @@ namespace UnityEngine.AI
     public class NavMeshAgent : MonoBehaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
         public bool isStopped;
         public bool autoTraverseOffMeshLink = true;
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public Vector3 destination { get; set; }
-        public bool hasPath { get; private set; }
-        public float remainingDistance { get { return hasPath ? Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(destination.x, destination.z)) : 0f; } }
+        internal Vector3 destination { get; set; }
+        internal bool hasPath { get; private set; }
 
         public bool SetDestination(Vector3 target)
         {
@@ -30,8 +28,6 @@ namespace UnityEngine.AI
             hasPath = true;
             return true;
         }
-
-        public void ResetPath() { hasPath = false; }
 
         public bool CalculatePath(Vector3 target, NavMeshPath path)
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         internal AndroidJavaObject() { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         public T GetStatic<T>(string fieldName) { throw new Exception("no Java VM off Android"); }
         public T Call<T>(string methodName, params object[] args) { throw new Exception("no Java VM off Android"); }

@@ -13,8 +13,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -29,28 +27,17 @@ namespace UnityEngine
         internal static string typed = "";
 
         public static Vector3 mousePosition { get; internal set; }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
         public static string inputString { get { return typed; } }
         public static int touchCount { get { return touches.Length; } }
-        public static bool touchSupported { get { return false; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool mousePresent { get { return true; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyNames.Parse(name)); }
+        internal static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyNames.Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyNames.Parse(name)); }
         public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
-        public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButtonUp(string name) { return false; }
         public static float GetAxis(string name)
         {
             switch (name)
@@ -61,7 +48,6 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
 
         internal static void BeginFrame()
         {

@@ -8,24 +8,17 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        internal float fieldOfView = 60f;
         public bool orthographic;
-        public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        internal float orthographicSize = 5f;
+        internal float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public int cullingMask = -1;
         public float depth;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
+        internal float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera main
         {
@@ -35,7 +28,6 @@ namespace UnityEngine
         {
             get { return Engine.AllComponents().OfType<Camera>().Where(c => c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray(); }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public Ray ScreenPointToRay(Vector3 p)
         {
@@ -61,31 +53,15 @@ namespace UnityEngine
             }
             return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, l.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Ray r = ScreenPointToRay(p);
-            Vector3 fwd = transform.forward;
-            float along = Vector3.Dot(r.direction, fwd);
-            return orthographic ? r.origin + fwd * p.z : transform.position + r.direction * (p.z / Math.Max(along, 1e-6f));
-        }
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            Vector3 s = WorldToScreenPoint(w);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * Screen.width, v.y * Screen.height, 0)); }
-        public void Render() { }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
+        internal Vector3 normal { get; set; }
+        internal float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider ? collider.GetComponent<Rigidbody>() : null; } }
     }
 
     public class Collider : Component
@@ -93,10 +69,9 @@ namespace UnityEngine
         internal bool enabledFlag = true;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
         public bool isTrigger;
-        public Bounds bounds { get { return WorldBounds(); } }
+        internal Bounds bounds { get { return WorldBounds(); } }
         internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
         internal virtual bool RaycastLocal(Ray r, out float dist) { dist = 0; return false; }
-        public Vector3 ClosestPoint(Vector3 p) { var b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
     }
 
     public class BoxCollider : Collider
@@ -126,38 +101,13 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        public Vector3 center = Vector3.zero;
-        internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f * transform.lossyScale.x); }
-    }
-    public class CapsuleCollider : Collider
-    {
-        public float radius = 0.5f, height = 2f;
-        public Vector3 center = Vector3.zero;
-    }
-    public class MeshCollider : Collider { }
-
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public void AddForce(Vector3 f) { velocity += f / mass * Time.fixedDeltaTime; }
-        public void AddForce(Vector3 f, ForceMode mode) { velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? f / (mode == ForceMode.Impulse ? mass : 1f) : f / mass * Time.fixedDeltaTime; }
-        public void AddTorque(Vector3 t) { angularVelocity += t; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal const int DefaultRaycastLayers = ~4;
 
         public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
@@ -169,17 +119,9 @@ namespace UnityEngine
             hit = all[0];
             return true;
         }
-        public static bool Raycast(Ray ray) { return Raycast(ray, out _, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out _, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return Raycast(ray, out _, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(new Ray(origin, direction), out hit, maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        internal static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Engine.AllComponents().OfType<Collider>())
@@ -189,12 +131,6 @@ namespace UnityEngine
                     hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c, normal = -ray.direction });
             }
             return hits.OrderBy(h => h.distance).ToArray();
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            return Engine.AllComponents().OfType<Collider>().Where(c => c.enabledFlag && c.gameObject.activeInHierarchy
-                && (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
         }
 
         // ---- engine-driven events ----

@@ -15,12 +15,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
+        internal static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get { return timeScaleValue; } set { timeScaleValue = Math.Max(0f, value); } }
         internal static float levelLoadTime;
         internal static void Advance(float dt)
@@ -36,24 +31,12 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-        public static int seed { set { InitState(value); } }
         public static float value { get { return (float)rng.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static Vector3 insideUnitSphere
-        {
-            get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-        }
-        public static Vector3 onUnitSphere { get { return insideUnitSphere.normalized; } }
-        public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -61,36 +44,17 @@ namespace UnityEngine
         public static readonly List<(LogType type, string text)> Lines = new List<(LogType, string)>();
         public static bool Echo = true;
         public static bool isDebugBuild { get; set; } = true;
-        public static event Action<LogType, string> Logged;
 
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             Lines.Add((type, text));
             if (Echo) Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
-            Logged?.Invoke(type, text);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-        public static void LogException(Exception e) { Write(LogType.Exception, e.ToString()); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+        internal static void LogException(Exception e) { Write(LogType.Exception, e.ToString()); }
     }
-
-    public struct Resolution
-    {
-        public int width, height, refreshRate;
-    }
-
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
     public static class Screen
     {
@@ -98,18 +62,7 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 96f;
         public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
     }
 
     public enum SystemLanguage
@@ -119,50 +72,33 @@ namespace UnityEngine
         Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
         Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
         Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
-        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41
     }
-
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
         /// <summary>Every URL that OpenURL was asked to open (nothing is opened here).</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool HasQuit { get; set; }
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string identifier { get; set; } = "com.standin.game";
-        public static string bundleIdentifier { get { return identifier; } }
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string persistentDataPath
+        internal static string persistentDataPath
         {
             get { string p = Environment.GetEnvironmentVariable("STANDIN_DATA") ?? Path.Combine(Path.GetTempPath(), "standin-data"); Directory.CreateDirectory(p); return p; }
         }
-        public static string dataPath { get { return persistentDataPath; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static string loadedLevelName { get { return Engine.ActiveScene; } }
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[OpenURL] " + url); }
         /// <summary>Ends the run; as in Unity, PlayerPrefs are written on quitting.</summary>
         public static void Quit() { HasQuit = true; Debug.Log("[Application.Quit]"); PlayerPrefs.Save(); }
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        internal static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         /// <summary>By build index: the scenes in the order the host registered them.</summary>
         public static void LoadLevel(int index) { var names = Engine.SceneNames.ToList(); if (index >= 0 && index < names.Count) LoadLevel(names[index]); else Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings."); }
         public static void CaptureScreenshot(string filename) { ScreenCapture.CaptureScreenshot(filename); }
-        public static void CaptureScreenshot(string filename, int superSize) { ScreenCapture.CaptureScreenshot(filename); }
     }
 
-    public static class ScreenCapture
+    internal static class ScreenCapture
     {
         /// <summary>Writes a blank placeholder PNG of the screen's size: nothing is rendered here.</summary>
-        public static void CaptureScreenshot(string filename)
+        internal static void CaptureScreenshot(string filename)
         {
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -173,10 +109,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
-        public static string deviceModel { get; set; } = "StandIn";
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 4096; } }
-        public static string deviceName { get { return "StandIn"; } }
     }
 
     /// <summary>PlayerPrefs kept in memory; Save writes them to the file that STANDIN_PREFS (or the data folder) names, read again at the next start.</summary>
@@ -184,7 +116,7 @@ namespace UnityEngine
     {
         static Dictionary<string, object> prefs;
 
-        public static string FilePath
+        internal static string FilePath
         {
             get { return Environment.GetEnvironmentVariable("STANDIN_PREFS") ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt"); }
         }
@@ -211,13 +143,11 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int def) { return Prefs.TryGetValue(key, out var v) && v is int i ? i : def; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float def) { return Prefs.TryGetValue(key, out var v) && v is float f ? f : def; }
         public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string def) { return Prefs.TryGetValue(key, out var v) && v is string s ? s : def; }
+        internal static string GetString(string key, string def) { return Prefs.TryGetValue(key, out var v) && v is string s ? s : def; }
         public static void SetInt(string key, int value) { Prefs[key] = value; }
         public static void SetFloat(string key, float value) { Prefs[key] = value; }
         public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
@@ -235,25 +165,19 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
         public static void Register(string path, Object asset) { registry[path] = asset; }
-        public static void Clear() { registry.Clear(); }
         public static Object Load(string path) { return registry.TryGetValue(path, out var o) && o ? o : null; }
-        public static Object Load(string path, Type type) { var o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 
-    public class AsyncOperation : YieldInstruction
+    internal class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public struct LayerMask
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
         /// <summary>Layers beyond Unity's built-in ones are given the next free index on first use, as a project's layer list would.</summary>
@@ -265,7 +189,6 @@ namespace UnityEngine
             names.Add(name);
             return names.Count - 1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -281,24 +204,18 @@ namespace UnityEngine.SceneManagement
     {
         internal string sceneName;
         public string name { get { return sceneName; } }
-        public bool isLoaded { get { return true; } }
-        public int buildIndex { get { return -1; } }
     }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    internal enum LoadSceneMode { Single = 0 }
 
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { sceneName = Engine.ActiveScene }; }
         /// <summary>Loads at the end of the frame, as Unity does: names match without regard to case.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { Engine.RequestScene(sceneName); return new AsyncOperation { isDone = true }; }
         internal static void RaiseLoaded()
         {
             Time.levelLoadTime = Time.time;
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
     }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
-        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 
     public class WWW : IDisposable
@@ -27,13 +24,11 @@ namespace UnityEngine
         readonly Task task;
         byte[] body = new byte[0];
         string err;
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+        internal Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
-        public string url { get; }
+        internal string url { get; }
         public WWW(string url) : this(url, (HttpContent)null) { }
         public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
-        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0])) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, Content(postData, headers)) { }
 
         static HttpContent Content(byte[] data, Dictionary<string, string> headers)
         {
@@ -63,14 +58,10 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        internal bool isDone { get { return task.IsCompleted; } }
         public string error { get { return isDone ? err : null; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(body) : ""; } }
-        public byte[] bytes { get { return isDone ? body : new byte[0]; } }
-        public Texture2D texture { get { return new Texture2D(2, 2); } }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
     }
 }

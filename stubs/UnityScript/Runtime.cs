@@ -20,17 +20,6 @@ namespace Boo.Lang.Runtime
     {
         public static string op_Addition(string a, string b) { return a + b; }
         public static string op_Addition(string a, object b) { return a + Str(b); }
-        public static string op_Addition(object a, string b) { return Str(a) + b; }
-        public static object op_Addition(object a, object b)
-        {
-            if (a is string || b is string) return Str(a) + Str(b);
-            if (a is IConvertible && b is IConvertible)
-            {
-                if (a is int ia && b is int ib) return ia + ib;
-                return Convert.ToDouble(a, CultureInfo.InvariantCulture) + Convert.ToDouble(b, CultureInfo.InvariantCulture);
-            }
-            throw new InvalidOperationException("cannot add " + a?.GetType() + " and " + b?.GetType());
-        }
         static string Str(object o) { return o == null ? "" : Convert.ToString(o, CultureInfo.InvariantCulture); }
 
         public static bool EqualityOperator(object a, object b)
@@ -64,8 +53,6 @@ namespace UnityScript.Lang
     public class Array : IEnumerable
     {
         readonly List<object> items = new List<object>();
-
-        public Array() { }
         public Array(params object[] values) { if (values != null) items.AddRange(values); }
         /// <summary>An array of n zeros.</summary>
         public Array(int capacity) { for (int i = 0; i < capacity; i++) items.Add(0); }
@@ -73,14 +60,7 @@ namespace UnityScript.Lang
         public int length { get { return items.Count; } set { while (items.Count > value) items.RemoveAt(items.Count - 1); while (items.Count < value) items.Add(null); } }
         public object this[int index] { get { return items[index]; } set { items[index] = value; } }
         public int push(object value) { items.Add(value); return items.Count; }
-        public int Push(object value) { return push(value); }
-        public void Add(object value) { items.Add(value); }
         public object pop() { object o = items[items.Count - 1]; items.RemoveAt(items.Count - 1); return o; }
-        public object Pop() { return pop(); }
-        public object shift() { object o = items[0]; items.RemoveAt(0); return o; }
-        public void RemoveAt(int index) { items.RemoveAt(index); }
-        public void Remove(object value) { items.Remove(value); }
-        public void Clear() { items.Clear(); }
         public IEnumerator GetEnumerator() { return items.ToList().GetEnumerator(); }
 
         public System.Array ToBuiltin(Type type)
@@ -99,14 +79,10 @@ namespace UnityScript.Lang
         {
             return int.Parse(value.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
         }
-        public static int parseInt(float value) { return (int)value; }
-        public static int parseInt(int value) { return value; }
-        public static float parseFloat(string value) { return float.Parse(value.Trim(), CultureInfo.InvariantCulture); }
     }
 
     public static class Extensions
     {
         public static int get_length(System.Array a) { return a.Length; }
-        public static int get_length(string s) { return s.Length; }
     }
 }
