@@ -1,6 +1,6 @@
 // The stand-in engine's own machinery (not Unity's code): the registry of live objects, the frame loop
 // (Start, Update, coroutines, LateUpdate, OnGUI, end of frame, deferred Destroy, scene loading),
-// Invoke and the scheduler that the SDK stand-ins use. A host program drives it with Engine.Step.
+// and the scheduler that the SDK stand-ins use. A host program drives it with Engine.Step.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace StandIn
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour mb, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(float at, Action action)> scheduled = new List<(float, Action)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static string pendingScene;
@@ -43,7 +42,7 @@ namespace StandIn
         {
             Resetting?.Invoke();
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
-            objects.Clear(); components.Clear(); destroyQueue.Clear(); invokes.Clear(); scheduled.Clear();
+            objects.Clear(); components.Clear(); destroyQueue.Clear(); scheduled.Clear();
             pendingScene = null; ActiveScene = ""; FrameCount = 0; realTime = 0f;
             Time.ResetClock();
             Input.ResetAll();
@@ -122,18 +121,12 @@ namespace StandIn
         static void DestroyComponent(Component c, bool active)
         {
             if (c.destroyed) return;
-            if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); CancelInvoke(mb, null); }
+            if (c is MonoBehaviour mb) mb.StopAllCoroutines();
             if (active && c.awoken && c is Behaviour b && b.enabledFlag) Messages.Call(c, "OnDisable");
             if (c.awoken) Messages.Call(c, "OnDestroy");
             c.destroyed = true;
             components.Remove(c);
         }
-
-        // ---- invoke ----------------------------------------------------------------------------
-
-        internal static void Invoke(MonoBehaviour mb, string method, float time, float repeat) { invokes.Add((mb, method, Time.time + time, repeat)); }
-        internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(i => i.mb == mb && i.method == method); }
 
         // ---- coroutines ------------------------------------------------------------------------
 
@@ -150,11 +143,10 @@ namespace StandIn
                 if (co.done) return;
                 if (!more) { co.stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitFor = y;
                 co.yieldFrame = FrameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.unscaledTime + wr.seconds;
                 return;
             }
         }
@@ -168,11 +160,8 @@ namespace StandIn
             switch (w)
             {
                 case WaitForSeconds _: return Time.time >= co.resumeAt;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= co.resumeAt;
                 case Coroutine other: return other.done;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
                 case WWW www: return www.isDone;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
@@ -208,12 +197,6 @@ namespace StandIn
             Physics.MouseEvents();
             Physics.TriggerEvents();
             ForEachLive("Update");
-            foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
-            {
-                invokes.Remove(inv);
-                if (inv.repeat >= 0f) invokes.Add((inv.mb, inv.method, inv.at + Math.Max(inv.repeat, 0.0001f), inv.repeat));
-                if (inv.mb) Messages.Invoke(inv.mb, inv.method, null, true);
-            }
             RunCoroutines(false);
             ForEachLive("LateUpdate");
             GUI.BeginPass();
@@ -295,7 +278,6 @@ namespace StandIn
             deferredAwake = null;
             foreach (var c in wake)
                 if (!c.destroyed && c.gameObject.activeInHierarchy) Awaken(c);
-            SceneManager.RaiseLoaded();
         }
     }
 }

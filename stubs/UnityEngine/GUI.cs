@@ -7,43 +7,31 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    internal enum FontStyle { }
-    internal enum TextAnchor { }
     public enum TextAlignment { Left = 0 }
 
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        internal Texture2D background;
     }
-
-    internal class Font : Object { }
 
     public class GUIStyle
     {
         public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
         public int fontSize;
-        internal FontStyle fontStyle;
-        internal TextAnchor alignment;
-        internal bool wordWrap, richText = true, stretchWidth, stretchHeight;
-        internal float fixedWidth, fixedHeight;
-        internal Font font;
-        internal string name = "";
         internal GUIStyle() { }
         public GUIStyle(GUIStyle other)
         {
             if (other == null) return;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-            fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap;
-            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; font = other.font; name = other.name;
+            normal = new GUIStyleState { textColor = other.normal.textColor };
+            fontSize = other.fontSize;
         }
     }
 
     public class GUISkin : Object
     {
-        public GUIStyle button = new GUIStyle { name = "button" }, label = new GUIStyle { name = "label" }, box = new GUIStyle { name = "box" },
-            textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" }, toggle = new GUIStyle { name = "toggle" },
-            window = new GUIStyle { name = "window" }, horizontalSlider = new GUIStyle(), verticalSlider = new GUIStyle(), scrollView = new GUIStyle();
+        public GUIStyle button = new GUIStyle(), label = new GUIStyle(), box = new GUIStyle(),
+            textField = new GUIStyle(), textArea = new GUIStyle(), toggle = new GUIStyle(),
+            window = new GUIStyle(), horizontalSlider = new GUIStyle(), verticalSlider = new GUIStyle(), scrollView = new GUIStyle();
     }
 
     public sealed class GUILayoutOption
@@ -74,7 +62,6 @@ namespace UnityEngine
         public static GUISkin skin { get { return skinValue; } set { skinValue = value ?? new GUISkin(); } }
         public static bool enabled { get; set; } = true;
         public static Color color { get; set; } = Color.white;
-        internal static bool changed { get; set; }
 
         /// <summary>The next pass's button with this label answers true (once), unless it is disabled.</summary>
         public static void Click(string label) { clicks.Add(label); }
@@ -98,7 +85,6 @@ namespace UnityEngine
             int i = clicks.IndexOf(text);
             if (i < 0 || !enabled) return false;
             clicks.RemoveAt(i);
-            changed = true;
             return true;
         }
         internal static string DoField(Rect r, string text, string kind)
@@ -116,7 +102,6 @@ namespace UnityEngine
         public static bool Button(Rect r, string text, GUIStyle style) { return DoButton(r, text); }
         internal static string TextField(Rect r, string text) { return DoField(r, text, "TextField"); }
         public static string TextArea(Rect r, string text, GUIStyle style) { return DoField(r, text, "TextArea"); }
-        static string Cut(string s, int max) { return max > 0 && s.Length > max ? s.Substring(0, max) : s; }
     }
 
     static class Layout

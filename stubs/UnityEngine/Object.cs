@@ -63,7 +63,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool keepOnLoad;
-        internal bool awakeDone;
         string tagName = "Untagged";
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] types) : this(name, true)
@@ -78,7 +77,6 @@ namespace UnityEngine
             tr.awoken = true;
             components.Add(tr);
             Engine.Register(tr);
-            awakeDone = true;
             Engine.Register(this);
         }
 
@@ -234,18 +232,7 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    internal sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    internal abstract class CustomYieldInstruction : IEnumerator
-    {
-        internal abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {

@@ -14,7 +14,7 @@ namespace UnityEngine
         internal float fieldOfView = 60f;
         public bool orthographic;
         internal float orthographicSize = 5f;
-        internal float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        internal float nearClipPlane = 0.3f;
         public int cullingMask = -1;
         public float depth;
 
@@ -58,7 +58,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        internal Vector3 normal { get; set; }
         internal float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider ? collider.transform : null; } }
@@ -128,7 +127,7 @@ namespace UnityEngine
             {
                 if (!c.enabledFlag || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.RaycastLocal(ray, out float d) && d <= maxDistance)
-                    hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c, normal = -ray.direction });
+                    hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -67,7 +67,7 @@ namespace UnityEngine
                 var tm = GetComponent<TextMesh>();
                 if (tm == null) return new Bounds(transform.position, transform.lossyScale);
                 string[] lines = (tm.text ?? "").Split('\n');
-                float size = tm.characterSize * (tm.fontSize > 0 ? tm.fontSize / 13f : 1f);
+                float size = tm.characterSize;
                 Vector3 s = transform.lossyScale;
                 return new Bounds(transform.position, new Vector3(lines.Max(l => l.Length) * size * 0.5f * s.x, lines.Length * size * s.y, 0f));
             }
@@ -81,7 +81,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public float characterSize = 1f;
-        internal int fontSize;
         public TextAlignment alignment;
     }
     public class Light : Behaviour
@@ -108,11 +107,8 @@ namespace UnityEngine
         public void Stop() { endsAt = -1f; }
     }
 
-    internal enum WrapMode { Default = 0 }
-
     public class AnimationClip : Object
     {
-        internal WrapMode wrapMode { get; set; }
     }
 
     [Serializable]
@@ -120,18 +116,14 @@ namespace UnityEngine
     {
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
-        internal bool enabled { get; set; }
-        internal float weight { get; set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        internal WrapMode wrapMode { get; set; }
     }
 
     /// <summary>Legacy Animation: holds its clips and which one plays; time does not move the bones.</summary>
     public class Animation : Behaviour, IEnumerable
     {
         internal List<AnimationState> states = new List<AnimationState>();
-        internal string Playing { get; private set; }
 
         public AnimationState this[string name]
         {
@@ -142,15 +134,13 @@ namespace UnityEngine
         public void AddClip(AnimationClip c, string name)
         {
             states.RemoveAll(s => s.name == name);
-            states.Add(new AnimationState { clip = c, name = name, wrapMode = c != null ? c.wrapMode : WrapMode.Default });
+            states.Add(new AnimationState { clip = c, name = name });
         }
         public bool Play(string name)
         {
             var s = this[name];
             if (s == null) return false;
-            foreach (var o in states) { o.enabled = false; o.weight = 0f; }
-            s.enabled = true; s.weight = 1f; s.time = 0f;
-            Playing = name;
+            s.time = 0f;
             return true;
         }
         public void CrossFade(string name, float fade) { Play(name); }

@@ -15,17 +15,14 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        internal static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get { return timeScaleValue; } set { timeScaleValue = Math.Max(0f, value); } }
-        internal static float levelLoadTime;
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScaleValue;
             time += deltaTime;
         }
-        internal static void ResetClock() { time = 0; deltaTime = 0; unscaledTime = 0; unscaledDeltaTime = 0; timeScaleValue = 1f; levelLoadTime = 0; }
+        internal static void ResetClock() { time = 0; deltaTime = 0; unscaledTime = 0; timeScaleValue = 1f; }
     }
 
     public static class Random
@@ -169,11 +166,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
-    internal class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-    }
-
     public struct LayerMask
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
@@ -206,16 +198,10 @@ namespace UnityEngine.SceneManagement
         public string name { get { return sceneName; } }
     }
 
-    internal enum LoadSceneMode { Single = 0 }
-
     public static class SceneManager
     {
         public static Scene GetActiveScene() { return new Scene { sceneName = Engine.ActiveScene }; }
         /// <summary>Loads at the end of the frame, as Unity does: names match without regard to case.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        internal static void RaiseLoaded()
-        {
-            Time.levelLoadTime = Time.time;
-        }
     }
 }

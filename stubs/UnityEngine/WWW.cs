@@ -30,15 +30,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, (HttpContent)null) { }
         public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
 
-        static HttpContent Content(byte[] data, Dictionary<string, string> headers)
-        {
-            var c = new ByteArrayContent(data ?? new byte[0]);
-            if (headers != null)
-                foreach (var h in headers)
-                    if (!c.Headers.TryAddWithoutValidation(h.Key, h.Value)) { }
-            return c;
-        }
-
         WWW(string url, HttpContent post)
         {
             this.url = url;
