@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
+        public GUIStyleState normal = new GUIStyleState();
         public int fontSize;
         internal GUIStyle() { }
         public GUIStyle(GUIStyle other)
@@ -29,9 +29,7 @@ namespace UnityEngine
 
     public class GUISkin : Object
     {
-        public GUIStyle button = new GUIStyle(), label = new GUIStyle(), box = new GUIStyle(),
-            textField = new GUIStyle(), textArea = new GUIStyle(), toggle = new GUIStyle(),
-            window = new GUIStyle(), horizontalSlider = new GUIStyle(), verticalSlider = new GUIStyle(), scrollView = new GUIStyle();
+        public GUIStyle button = new GUIStyle(), label = new GUIStyle(), textArea = new GUIStyle();
     }
 
     public sealed class GUILayoutOption

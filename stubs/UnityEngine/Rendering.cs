@@ -85,7 +85,7 @@ namespace UnityEngine
     }
     public class Light : Behaviour
     {
-        public float intensity = 1f, range = 10f, spotAngle = 30f;
+        public float intensity = 1f;
     }
 
     public class AudioClip : Object
@@ -98,10 +98,10 @@ namespace UnityEngine
         /// <summary>Every clip any AudioSource was asked to play, with the volume (nothing is heard here).</summary>
         public static readonly List<(string clip, float volume)> Played = new List<(string, float)>();
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f, pitch = 1f;
+        public bool playOnAwake = true;
         [NonSerialized] float endsAt = -1f;
-        public bool isPlaying { get { return endsAt >= 0f && (loop || Time.unscaledTime < endsAt); } }
+        public bool isPlaying { get { return endsAt >= 0f && Time.unscaledTime < endsAt; } }
         internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
         public void Play() { if (clip == null) return; Played.Add((clip.name, volume)); endsAt = Time.unscaledTime + clip.length / Math.Max(pitch, 0.01f); }
         public void Stop() { endsAt = -1f; }

@@ -2,7 +2,6 @@
 // a coroutine that yields it waits until it is done.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -24,15 +23,12 @@ namespace UnityEngine
         readonly Task task;
         byte[] body = new byte[0];
         string err;
-        internal Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
-        internal string url { get; }
         public WWW(string url) : this(url, (HttpContent)null) { }
         public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
 
         WWW(string url, HttpContent post)
         {
-            this.url = url;
             System.Threading.Interlocked.Increment(ref inFlight);
             task = Task.Run(async () =>
             {
@@ -40,8 +36,6 @@ namespace UnityEngine
                 {
                     HttpResponseMessage r = post == null ? await client.GetAsync(url) : await client.PostAsync(url, post);
                     body = await r.Content.ReadAsByteArrayAsync();
-                    responseHeaders = r.Headers.Concat(r.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(",", h.Value));
-                    responseHeaders["STATUS"] = "HTTP/1.1 " + (int)r.StatusCode + " " + r.ReasonPhrase;
                     if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
                 catch (Exception e) { err = e.InnerException?.Message ?? e.Message; }
