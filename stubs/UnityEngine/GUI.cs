@@ -111,7 +111,6 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-
         public static void Label(string text, params GUILayoutOption[] o) { GUI.Label(Layout.Next(), text); }
         public static bool Button(string text, params GUILayoutOption[] o) { return GUI.DoButton(Layout.Next(), text); }
         public static string TextField(string text, params GUILayoutOption[] o) { return GUI.TextField(Layout.Next(), text); }

@@ -8,7 +8,6 @@ using StandIn;
 
 namespace UnityEngine
 {
-
     public class Camera : Behaviour
     {
         internal float fieldOfView = 60f;

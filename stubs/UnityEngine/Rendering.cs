@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-
     public class Shader : Object
     {
         public static readonly Dictionary<string, object> Globals = new Dictionary<string, object>();
