@@ -25,6 +25,7 @@ namespace Tests
             PlayerPrefs.Forget();
             Debug.Lines.Clear();
             AudioSource.Played.Clear();
+            UnityEngine.Random.InitState(7);
             MUI_data.Init();
             Application.OpenedUrls.Clear();
             Application.HasQuit = false;
