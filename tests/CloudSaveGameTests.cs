@@ -114,7 +114,8 @@ namespace Tests
         [Fact]
         public void ConnectionTestShowsTheServersAnswer()
         {
-            Load("ConnectionTest");
+            Engine.LoadScene("ConnectionTest");
+            Frames(1);
             Assert.StartsWith("Connecting to: " + server.Url, Text("ConnectionTest"));
             Settle();
             Assert.Equal("OK\n", Text("ConnectionTest"));
