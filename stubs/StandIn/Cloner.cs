@@ -37,11 +37,6 @@ namespace StandIn
             if (parent != null) root.transform.SetParent(parent, false);
             if (pos.HasValue) root.transform.position = pos.Value;
             if (rot.HasValue) root.transform.rotation = rot.Value;
-            if (parent == null && pos.HasValue == false)
-            {
-                root.transform.localPosition = srcRoot.transform.localPosition;
-                root.transform.localRotation = srcRoot.transform.localRotation;
-            }
             if (root.activeInHierarchy) Wake(root.transform);
             return map[original];
         }

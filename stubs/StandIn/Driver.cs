@@ -65,7 +65,7 @@ namespace StandIn
             Vector2? p = ScreenPointOf(go);
             if (p == null) return false;
             MouseDown(p.Value);
-            Input.pending.Add(() => Input.pending.Add(() => { Input.mousePosition = p.Value; if (Input.held.Remove(KeyCode.Mouse0)) Input.up.Add(KeyCode.Mouse0); }));
+            Input.pending.Add(() => MouseUp(p.Value));
             return true;
         }
     }

@@ -19,7 +19,6 @@ namespace StandIn
         static readonly List<(float at, Action action)> scheduled = new List<(float, Action)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static string pendingScene;
-        static float realTime;
         static List<Component> deferredAwake;
 
         public static string ActiveScene { get; internal set; } = "";
@@ -32,7 +31,7 @@ namespace StandIn
         public static IEnumerable<string> SceneNames { get { return scenes.Keys; } }
 
         /// <summary>Runs the action on the main loop once that many real seconds have passed.</summary>
-        public static void Schedule(float seconds, Action action) { scheduled.Add((realTime + seconds, action)); }
+        public static void Schedule(float seconds, Action action) { scheduled.Add((Time.unscaledTime + seconds, action)); }
 
         /// <summary>Raised at Reset, so that stand-ins holding static state start afresh too.</summary>
         public static event Action Resetting;
@@ -43,7 +42,7 @@ namespace StandIn
             Resetting?.Invoke();
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); components.Clear(); destroyQueue.Clear(); scheduled.Clear();
-            pendingScene = null; ActiveScene = ""; FrameCount = 0; realTime = 0f;
+            pendingScene = null; ActiveScene = ""; FrameCount = 0;
             Time.ResetClock();
             Input.ResetAll();
             GUI.ResetAll();
@@ -184,11 +183,10 @@ namespace StandIn
         public static void Step(float dt)
         {
             FrameCount++;
-            realTime += dt;
             Time.Advance(dt);
             Input.BeginFrame();
 
-            foreach (var s in scheduled.Where(s => s.at <= realTime).ToList())
+            foreach (var s in scheduled.Where(s => s.at <= Time.unscaledTime).ToList())
             {
                 scheduled.Remove(s);
                 Safe(s.action);
