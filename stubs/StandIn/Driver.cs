@@ -43,7 +43,7 @@ namespace StandIn
         /// <summary>The touches of the next frame (they last that frame; Began/Moved become Stationary after it).</summary>
         public static void Touches(params Touch[] touches) { Input.pending.Add(() => Input.touches = touches); }
 
-        /// <summary>Where on the screen the object's collider (or the object) is, seen by the first camera that sees it.</summary>
+        /// <summary>Where on the screen the object's collider (or the object) is, seen by the first camera that shows it on the screen.</summary>
         public static Vector2? ScreenPointOf(GameObject go)
         {
             var col = go.GetComponent<Collider>();
@@ -52,7 +52,7 @@ namespace StandIn
             {
                 if ((cam.cullingMask & (1 << go.layer)) == 0) continue;
                 Vector3 s = cam.WorldToScreenPoint(at);
-                if (s.z <= 0f) continue;
+                if (s.z <= 0f || s.x < 0f || s.y < 0f || s.x > Screen.width || s.y > Screen.height) continue;
                 if (col && !(Physics.Raycast(cam.ScreenPointToRay(s), out RaycastHit hit, float.PositiveInfinity, cam.cullingMask) && hit.collider == col)) continue;
                 return new Vector2(s.x, s.y);
             }
