@@ -40,10 +40,11 @@ public static class AdinCube
 
     public static class UserConsent
     {
-        // The user of this stand-in always accepts.
+        // The user of this stand-in accepts, or declines when the setting STANDIN_CONSENT is "declined".
         public static void Ask()
         {
-            Later(ConsentDelay, AdinCubeUserConsentEventManager.RaiseAccepted);
+            bool declined = string.Equals(Environment.GetEnvironmentVariable("STANDIN_CONSENT"), "declined", StringComparison.OrdinalIgnoreCase);
+            Later(ConsentDelay, declined ? AdinCubeUserConsentEventManager.RaiseDeclined : AdinCubeUserConsentEventManager.RaiseAccepted);
         }
     }
 
