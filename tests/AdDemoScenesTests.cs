@@ -1,3 +1,4 @@
+using System;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -49,6 +50,16 @@ namespace Tests
             Run(4f);
             Assert.True(Logged("[toast] OnAdHidden"));
             NoErrors();
+        }
+
+        [Fact]
+        public void DeclinedConsentSettingReachesTheMenusOnDeclined()
+        {
+            Environment.SetEnvironmentVariable("STANDIN_CONSENT", "declined");
+            try { Load("AdinCubeExample"); Run(1f); }
+            finally { Environment.SetEnvironmentVariable("STANDIN_CONSENT", null); }
+            Assert.True(Logged("[toast] OnDeclined"));
+            Assert.False(Logged("OnAccepted"));
         }
 
         [Fact]
