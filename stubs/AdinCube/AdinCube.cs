@@ -1,5 +1,5 @@
 // Stand-in for the AdinCube ad SDK (the real SDK is outside code that cannot be had here).
-// It behaves like a working ad network: ads always fill, and every event is raised a moment
+// It behaves like a working ad network: ads always fill, and every event it raises comes a moment
 // later on the game's frame loop (through StandIn.Engine.Schedule), never inside the call.
 // Only the members the game calls are here.
 using System;
@@ -14,14 +14,8 @@ public static class AdinCube
     private const float RewardedViewTime = 3f;
     private const float ErrorDelay = 0.1f;
 
-    private static string androidAppKey;
-    private static string iosAppKey;
-
-    public static void SetAndroidAppKey(string appKey) { androidAppKey = appKey; }
-    public static void SetIOSAppKey(string appKey) { iosAppKey = appKey; }
-
-    internal static string AndroidAppKey { get { return androidAppKey; } }
-    internal static string IOSAppKey { get { return iosAppKey; } }
+    public static void SetAndroidAppKey(string appKey) { }
+    public static void SetIOSAppKey(string appKey) { }
 
     public static void NativeLog(string message) { UnityEngine.Debug.Log("[AdinCube] " + message); }
     public static void NativeToast(string message) { UnityEngine.Debug.Log("[toast] " + message); }
@@ -102,7 +96,6 @@ public static class AdinCube
         internal static State state = State.None;
         private static bool showWhenLoaded;
         private static Size size = Size.SMART;
-        private static Position position = Position.Bottom;
         // Bumped by Hide so that callbacks of a hidden banner do nothing.
         private static int generation;
 
@@ -110,7 +103,6 @@ public static class AdinCube
         {
             if (state != State.None) return;
             size = bannerSize;
-            position = bannerPosition;
             StartLoad();
         }
 
@@ -120,18 +112,15 @@ public static class AdinCube
             {
                 case State.None:
                     size = bannerSize;
-                    position = bannerPosition;
                     showWhenLoaded = true;
                     StartLoad();
                     break;
                 case State.Loading:
                     size = bannerSize;
-                    position = bannerPosition;
                     showWhenLoaded = true;
                     break;
                 case State.Loaded:
                     size = bannerSize;
-                    position = bannerPosition;
                     ScheduleDisplay();
                     break;
                 case State.Shown:
@@ -153,8 +142,6 @@ public static class AdinCube
             if (size == Size.SMART) return UnityEngine.Screen.height > 720 ? 90 : 50;
             return 50;
         }
-
-        internal static Position CurrentPosition { get { return position; } }
 
         private static void StartLoad()
         {
@@ -230,7 +217,6 @@ public static class AdinCubeUserConsentEventManager
 
     internal static void RaiseAccepted() { OnAcceptedDelegate h = OnAccepted; if (h != null) h(); }
     internal static void RaiseDeclined() { OnDeclinedDelegate h = OnDeclined; if (h != null) h(); }
-    internal static void RaiseError(string errorCode) { OnErrorDelegate h = OnError; if (h != null) h(errorCode); }
 }
 
 public static class AdinCubeBannerEventManager
@@ -247,8 +233,6 @@ public static class AdinCubeBannerEventManager
 
     internal static void RaiseAdLoaded() { OnAdLoadedDelegate h = OnAdLoaded; if (h != null) h(); }
     internal static void RaiseAdShown() { OnAdShownDelegate h = OnAdShown; if (h != null) h(); }
-    internal static void RaiseError(string errorCode) { OnErrorDelegate h = OnError; if (h != null) h(errorCode); }
-    internal static void RaiseAdClicked() { OnAdClickedDelegate h = OnAdClicked; if (h != null) h(); }
 }
 
 public static class AdinCubeInterstitialEventManager
@@ -268,7 +252,6 @@ public static class AdinCubeInterstitialEventManager
     internal static void RaiseAdCached() { OnAdCachedDelegate h = OnAdCached; if (h != null) h(); }
     internal static void RaiseAdShown() { OnAdShownDelegate h = OnAdShown; if (h != null) h(); }
     internal static void RaiseError(string errorCode) { OnErrorDelegate h = OnError; if (h != null) h(errorCode); }
-    internal static void RaiseAdClicked() { OnAdClickedDelegate h = OnAdClicked; if (h != null) h(); }
     internal static void RaiseAdHidden() { OnAdHiddenDelegate h = OnAdHidden; if (h != null) h(); }
 }
 
@@ -291,10 +274,8 @@ public static class AdinCubeRewardedEventManager
     public static event OnAdHiddenDelegate OnAdHidden;
 
     internal static void RaiseAdFetched() { OnAdFetchedDelegate h = OnAdFetched; if (h != null) h(); }
-    internal static void RaiseFetchError(string errorCode) { OnFetchErrorDelegate h = OnFetchError; if (h != null) h(errorCode); }
     internal static void RaiseAdShown() { OnAdShownDelegate h = OnAdShown; if (h != null) h(); }
     internal static void RaiseError(string errorCode) { OnErrorDelegate h = OnError; if (h != null) h(errorCode); }
     internal static void RaiseAdCompleted() { OnAdCompletedDelegate h = OnAdCompleted; if (h != null) h(); }
-    internal static void RaiseAdClicked() { OnAdClickedDelegate h = OnAdClicked; if (h != null) h(); }
     internal static void RaiseAdHidden() { OnAdHiddenDelegate h = OnAdHidden; if (h != null) h(); }
 }

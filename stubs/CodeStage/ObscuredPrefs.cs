@@ -1,6 +1,6 @@
 // Stand-in for CodeStage's Anti-Cheat Toolkit (outside code, not had here; not its code): ObscuredPrefs
-// keeps values in PlayerPrefs, each obscured with the crypto key, and the Obscured* value types take
-// their crypto keys. Only the members the game calls.
+// keeps values in PlayerPrefs, each obscured with the crypto key; the Obscured* value types' SetNewCryptoKey
+// keeps nothing. Only the members the game calls.
 using System;
 using System.Globalization;
 using System.Text;
@@ -45,34 +45,32 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
         public static void Save() { PlayerPrefs.Save(); }
         public static void SetInt(string key, int value) { PlayerPrefs.SetString(key, Obscure("i", value.ToString(CultureInfo.InvariantCulture))); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return int.TryParse(Reveal("i", key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
         }
         public static void SetFloat(string key, float value) { PlayerPrefs.SetString(key, Obscure("f", value.ToString("R", CultureInfo.InvariantCulture))); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             return float.TryParse(Reveal("f", key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
         }
     }
 
-    public struct ObscuredBool { internal static byte key; public static void SetNewCryptoKey(byte k) { key = k; } }
-    public struct ObscuredByte { internal static byte key; public static void SetNewCryptoKey(byte k) { key = k; } }
-    public struct ObscuredChar { internal static char key; public static void SetNewCryptoKey(char k) { key = k; } }
-    public struct ObscuredDecimal { internal static long key; public static void SetNewCryptoKey(long k) { key = k; } }
-    public struct ObscuredDouble { internal static long key; public static void SetNewCryptoKey(long k) { key = k; } }
-    public struct ObscuredFloat { internal static int key; public static void SetNewCryptoKey(int k) { key = k; } }
-    public struct ObscuredInt { internal static int key; public static void SetNewCryptoKey(int k) { key = k; } }
-    public struct ObscuredLong { internal static long key; public static void SetNewCryptoKey(long k) { key = k; } }
-    public struct ObscuredQuaternion { internal static int key; public static void SetNewCryptoKey(int k) { key = k; } }
-    public struct ObscuredSByte { internal static sbyte key; public static void SetNewCryptoKey(sbyte k) { key = k; } }
-    public struct ObscuredShort { internal static short key; public static void SetNewCryptoKey(short k) { key = k; } }
-    public struct ObscuredString { internal static string key; public static void SetNewCryptoKey(string k) { key = k; } }
-    public struct ObscuredUInt { internal static uint key; public static void SetNewCryptoKey(uint k) { key = k; } }
-    public struct ObscuredULong { internal static ulong key; public static void SetNewCryptoKey(ulong k) { key = k; } }
-    public struct ObscuredUShort { internal static ushort key; public static void SetNewCryptoKey(ushort k) { key = k; } }
-    public struct ObscuredVector2 { internal static int key; public static void SetNewCryptoKey(int k) { key = k; } }
-    public struct ObscuredVector3 { internal static int key; public static void SetNewCryptoKey(int k) { key = k; } }
+    public struct ObscuredBool { public static void SetNewCryptoKey(byte k) { } }
+    public struct ObscuredByte { public static void SetNewCryptoKey(byte k) { } }
+    public struct ObscuredChar { public static void SetNewCryptoKey(char k) { } }
+    public struct ObscuredDecimal { public static void SetNewCryptoKey(long k) { } }
+    public struct ObscuredDouble { public static void SetNewCryptoKey(long k) { } }
+    public struct ObscuredFloat { public static void SetNewCryptoKey(int k) { } }
+    public struct ObscuredInt { public static void SetNewCryptoKey(int k) { } }
+    public struct ObscuredLong { public static void SetNewCryptoKey(long k) { } }
+    public struct ObscuredQuaternion { public static void SetNewCryptoKey(int k) { } }
+    public struct ObscuredSByte { public static void SetNewCryptoKey(sbyte k) { } }
+    public struct ObscuredShort { public static void SetNewCryptoKey(short k) { } }
+    public struct ObscuredString { public static void SetNewCryptoKey(string k) { } }
+    public struct ObscuredUInt { public static void SetNewCryptoKey(uint k) { } }
+    public struct ObscuredULong { public static void SetNewCryptoKey(ulong k) { } }
+    public struct ObscuredUShort { public static void SetNewCryptoKey(ushort k) { } }
+    public struct ObscuredVector2 { public static void SetNewCryptoKey(int k) { } }
+    public struct ObscuredVector3 { public static void SetNewCryptoKey(int k) { } }
 }

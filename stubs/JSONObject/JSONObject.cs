@@ -10,12 +10,12 @@ public class JSONObject
 {
     public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
-    public Type type;
-    public List<string> keys = new List<string>();
-    public List<JSONObject> list = new List<JSONObject>();
-    public string str;
-    public double n;
-    public bool b;
+    Type type;
+    List<string> keys = new List<string>();
+    List<JSONObject> list = new List<JSONObject>();
+    string str;
+    double n;
+    bool b;
 
     public JSONObject(Type t) { type = t; }
 
@@ -108,5 +108,4 @@ public class JSONObject
             default: sb.Append("null"); break;
         }
     }
-    public override string ToString() { return Print(); }
 }

@@ -95,7 +95,5 @@ namespace StandIn
             }
             return received;
         }
-
-        public static bool Has(Component c, string name) { return Find(c.GetType(), name).Length > 0; }
     }
 }

@@ -39,11 +39,11 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public static bool isSupported { get { return false; } }
-        public static bool hideInput { get; set; }
+        public static bool hideInput { set { } }
         public string text { get; set; } = "";
         public bool active { get; set; }
-        public bool done { get; private set; }
-        public bool wasCanceled { get; private set; }
+        public bool done { get; }
+        public bool wasCanceled { get; }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string placeholder = "")
         {
             throw new PlatformNotSupportedException("no on-screen keyboard here");

@@ -17,13 +17,11 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        internal int width { get; set; }
-        internal int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public void SetPixel(int x, int y, Color c) { }
         public void Apply() { }
     }
@@ -35,11 +33,9 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         internal Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); name = source.name; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { set { } }
         public void SetColor(string name, Color c) { props[name] = c; }
         public Color GetColor(string name) { return props.TryGetValue(name, out var v) && v is Color c ? c : Color.white; }
-        internal void SetTexture(string name, Texture t) { props[name] = t; }
-        internal Texture GetTexture(string name) { return props.TryGetValue(name, out var v) ? v as Texture : null; }
     }
 
     public class Renderer : Component
@@ -89,7 +85,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; set; } = 1f;
+        public float length { get; } = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -115,11 +111,11 @@ namespace UnityEngine
     {
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
-        public float speed { get; set; } = 1f;
-        public float time { get; set; }
+        public float speed { set { } }
+        public float time { set { } }
     }
 
-    /// <summary>Legacy Animation: holds its clips and which one plays; time does not move the bones.</summary>
+    /// <summary>Legacy Animation: holds its clips; playing one does not move the bones.</summary>
     public class Animation : Behaviour, IEnumerable
     {
         internal List<AnimationState> states = new List<AnimationState>();
@@ -135,21 +131,14 @@ namespace UnityEngine
             states.RemoveAll(s => s.name == name);
             states.Add(new AnimationState { clip = c, name = name });
         }
-        public bool Play(string name)
-        {
-            var s = this[name];
-            if (s == null) return false;
-            s.time = 0f;
-            return true;
-        }
+        public bool Play(string name) { return this[name] != null; }
         public void CrossFade(string name, float fade) { Play(name); }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour { }
-    public class Text : Graphic
+    public class Text : Behaviour
     {
         public string text = "";
     }

@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>Every line logged since the last Clear, with its type (read by the host and the tests).</summary>
         public static readonly List<(LogType type, string text)> Lines = new List<(LogType, string)>();
         public static bool Echo = true;
-        public static bool isDebugBuild { get; set; } = true;
+        public static bool isDebugBuild { get; } = true;
 
         static void Write(LogType type, object message)
         {
@@ -58,9 +58,9 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 96f;
-        public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static float dpi { get; } = 96f;
+        public static bool fullScreen { set { } }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public enum SystemLanguage
@@ -79,7 +79,7 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool HasQuit { get; set; }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string identifier { get; set; } = "com.standin.game";
+        public static string identifier { get; } = "com.standin.game";
         internal static string persistentDataPath
         {
             get { string p = Environment.GetEnvironmentVariable("STANDIN_DATA") ?? Path.Combine(Path.GetTempPath(), "standin-data"); Directory.CreateDirectory(p); return p; }
@@ -106,7 +106,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
+        public static string deviceUniqueIdentifier { get; } = "standin-device-0001";
     }
 
     /// <summary>PlayerPrefs kept in memory; Save writes them to the file that STANDIN_PREFS (or the data folder) names, read again at the next start.</summary>

@@ -128,7 +128,6 @@ namespace UnityEngine.Purchasing
 
         readonly IStoreListener listener;
         readonly ProductCollection collection = new ProductCollection();
-        Action<Product> deferred;
         int transactions;
 
         internal StandInStore(IStoreListener listener, ConfigurationBuilder builder)
@@ -143,7 +142,7 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get { return collection; } }
         public T GetExtension<T>() where T : IStoreExtension { return this is T t ? t : default(T); }
-        public void RegisterPurchaseDeferredListener(Action<Product> callback) { deferred = callback; }
+        public void RegisterPurchaseDeferredListener(Action<Product> callback) { }
 
         public void InitiatePurchase(string productId)
         {
@@ -226,20 +225,20 @@ namespace UnityEngine.Purchasing.Security
 
     public class UnityChannelReceipt : IPurchaseReceipt
     {
-        public string productID { get; internal set; }
-        public DateTime purchaseDate { get; internal set; }
-        public string transactionID { get; internal set; }
+        public string productID { get; }
+        public DateTime purchaseDate { get; }
+        public string transactionID { get; }
     }
 
     public class AppleInAppPurchaseReceipt : IPurchaseReceipt
     {
-        public string productID { get; internal set; }
-        public DateTime purchaseDate { get; internal set; }
-        public string transactionID { get; internal set; }
-        public string originalTransactionIdentifier { get; internal set; }
-        public DateTime subscriptionExpirationDate { get; internal set; }
-        public DateTime cancellationDate { get; internal set; }
-        public int quantity { get; internal set; }
+        public string productID { get; }
+        public DateTime purchaseDate { get; }
+        public string transactionID { get; }
+        public string originalTransactionIdentifier { get; }
+        public DateTime subscriptionExpirationDate { get; }
+        public DateTime cancellationDate { get; }
+        public int quantity { get; }
     }
 
     /// <summary>Checks that a receipt was signed by the store whose key the Google Play Tangle data holds.</summary>

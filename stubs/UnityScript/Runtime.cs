@@ -57,7 +57,7 @@ namespace UnityScript.Lang
         /// <summary>An array of n zeros.</summary>
         public Array(int capacity) { for (int i = 0; i < capacity; i++) items.Add(0); }
 
-        public int length { get { return items.Count; } set { while (items.Count > value) items.RemoveAt(items.Count - 1); while (items.Count < value) items.Add(null); } }
+        public int length { get { return items.Count; } }
         public object this[int index] { get { return items[index]; } set { items[index] = value; } }
         public int push(object value) { items.Add(value); return items.Count; }
         public object pop() { object o = items[items.Count - 1]; items.RemoveAt(items.Count - 1); return o; }
