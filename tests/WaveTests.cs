@@ -108,7 +108,7 @@ namespace Tests
             var spot = GameObject.Find("Spots/Spot3").transform.position;
             Recruit("Spot3");
             int paid = Team.GetCash();
-            RunUntil(() => Waves.wave == 2, 60);
+            RunUntil(() => MissionManager.wave == 2, 60);
             Run(1);
             // One kill, then the refill between waves; the next wave is saved as it starts.
             Assert.Equal(paid + 15 + Waves.bonus, Team.GetCash());
@@ -123,7 +123,6 @@ namespace Tests
             Assert.Equal(1, Team.Count());
             Assert.Equal(spot.z, Object.FindObjectsOfType<Soldier>().Single().transform.position.z, 1);
             Assert.Equal(cash, Team.GetCash());
-            Assert.Equal(2, Waves.wave);
             Assert.Contains(Trl.Get("tWave") + " 2/12", Team.UI_Text.text);
 
             GameObject.Find("scripts").SendMessage("EndGame");

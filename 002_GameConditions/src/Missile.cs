@@ -8,7 +8,6 @@ public class Missile : MonoBehaviour
 {
 	public float speed = 25;
 	public float damageRange = 3;
-	public GameObject explPrefab;
 
 	Vector3 target;
 	MonsterScript monsterScript;
@@ -36,7 +35,6 @@ public class Missile : MonoBehaviour
 		}
 		transform.position = target;
 		fly = false;
-		if (explPrefab) Instantiate(explPrefab, target, Quaternion.identity);
 		if (monsterScript) monsterScript.HitMonster(target, damageRange, new Vector4(target.x, 0, target.z, -damage));
 		Destroy(gameObject);
 	}

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's texts in the current language. A text is one "key=text" line ("\n" stands for a line
-/// break); a downloaded text (PlayerPrefs "loc" + id, stored by TranslateUpdater) is used before the
-/// built-in one (the TextAsset "loc" + id). A key with no text answers itself.
+/// break), from the downloaded text (PlayerPrefs "loc" + id, stored by TranslateUpdater). A key with no
+/// text answers itself.
 /// </summary>
 public static class Trl
 {
@@ -23,11 +23,6 @@ public static class Trl
 	{
 		texts = new Dictionary<string, string>();
 		string source = PlayerPrefs.GetString("loc" + language);
-		if (source.Length == 0)
-		{
-			TextAsset builtIn = Resources.Load<TextAsset>("loc" + language);
-			source = builtIn ? builtIn.text : "";
-		}
 		foreach (string line in source.Split('\n'))
 		{
 			int eq = line.IndexOf('=');

@@ -26,7 +26,6 @@ public class WaveManager : MonoBehaviour
 	public float victoryTime = 5;
 	public string menuScene = "mainmenu";
 
-	public int wave;
 	TeamManager team;
 	Spawner[] spawners;
 
@@ -37,7 +36,7 @@ public class WaveManager : MonoBehaviour
 		team = TeamManager.instance;
 		spawners = (Spawner[]) GetComponents(typeof(Spawner));
 		int index = MissionManager.mIndexD;
-		wave = Mathf.Max(SaveWrapper.GetInt("SaveMission" + index), 1);
+		int wave = Mathf.Max(SaveWrapper.GetInt("SaveMission" + index), 1);
 		while(true)
 		{
 			MissionManager.SetWave(wave);

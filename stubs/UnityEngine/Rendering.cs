@@ -143,11 +143,3 @@ namespace UnityEngine.UI
         public string text = "";
     }
 }
-
-namespace UnityEngine
-{
-    public class TextAsset : Object
-    {
-        public string text { get; }
-    }
-}
