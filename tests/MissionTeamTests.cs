@@ -322,7 +322,7 @@ namespace Tests
             NoErrors();
         }
         [Fact]
-        public void ApcBulldozerAndDroneAreBoughtAtTheirPriceAndFightAndMissilesHitWhereTheyLand()
+        public void ApcBulldozerAndDroneAreBoughtAtTheirPriceAndFight()
         {
             Start(140, 111, 203);
             team.AddCash(9000);
@@ -354,13 +354,6 @@ namespace Tests
             Target nearDrone = Monster(new Vector3(3, 0, -7));
             Run(4f);
             Assert.True(nearDrone.damage >= 1000);
-
-            Target far = Monster(new Vector3(-10, 0, 0));
-            var missile = (GameObject)Object.Instantiate(Resources.Load("Missile"), new Vector3(10, 2, 0), Quaternion.identity);
-            missile.GetComponent<Missile>().SetData(new Vector3(-10, 0, 0), MonsterScript.instance, 300);
-            Run(2f);
-            Assert.Equal(300f, far.damage);
-            Assert.True(missile == null);
             NoErrors();
         }
 

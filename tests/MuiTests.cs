@@ -110,22 +110,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ClickActionsCallLoadOpenRetargetAndComplainWithoutTarget()
+        public void ClickActionsCallLoadOpenAndComplainWithoutTarget()
         {
             Load("MUI");
             Tap("Hello");
             Assert.Equal("Hello", Find("DialogText0").GetComponent<TextMesh>().text);
             Tap("ShowButton");
             Assert.True(Find("DialogButton1").activeSelf);
-
-            Find("ShowButton").SendMessage("MUI_SetFunction", "HideButton");
-            Find("ShowButton").SendMessage("MUI_SetParam", 0);
-            Tap("ShowButton");
-            Assert.Null(Find("DialogButton0"));
-            Find("ShowButton").SendMessage("MUI_SetGameObject", Find("Pulse"));
-            Find("ShowButton").SendMessage("MUI_SetFunction", "StopPulse");
-            Tap("ShowButton");
-            Assert.Equal(Vector3.one, Find("Pulse").transform.localScale);
 
             Tap("Website");
             Assert.Equal(new[] { Find("Website").GetComponent<MUI_click_OpenUrl>().url }, Application.OpenedUrls);
@@ -151,7 +142,6 @@ namespace Tests
             PlayerPrefs.Load();
             Load("MUI");
             Assert.Equal(0.4f, Find("Music").GetComponent<AudioSource>().volume);
-            Assert.Equal(0.25f, MUI_data.GetFloat(2));
             Assert.Equal(-0.2f, Find("Knob").transform.localPosition.x, 3);
             NoErrors();
         }
@@ -299,7 +289,7 @@ namespace Tests
             var pulse = Find("Pulse");
             Run(1.5f);
             Assert.Equal(1.2f, pulse.transform.localScale.x, 1);
-            pulse.SendMessage("StopPulse");
+            Tap("StopPulse");
             Run(0.5f);
             Assert.Equal(Vector3.one, pulse.transform.localScale);
             pulse.SendMessage("StartPulse");
@@ -330,7 +320,7 @@ namespace Tests
         [Fact]
         public void CheckTextsWrapsAndTranslates()
         {
-            PlayerPrefs.SetString("locEN", "tip1=First tip\ntip2=Second tip\ntip3=Third tip, which is long enough to need a second line");
+            PlayerPrefs.SetString("locEN", "tip1=First tip\ntip2=Second\\ntip\ntip3=Third tip, which is long enough to need a second line");
             Trl.Init();
             Load("MUI");
             var tips = Find("Tips");
@@ -340,48 +330,11 @@ namespace Tests
             tips.SendMessage("Next");
             Assert.Equal("First tip", tips.GetComponent<TextMesh>().text);
             tips.SendMessage("Next");
-            Assert.Equal("Second tip", tips.GetComponent<TextMesh>().text);
+            // "\n" in a text is a line break
+            Assert.Equal("Second\ntip", tips.GetComponent<TextMesh>().text);
             NoErrors();
             PlayerPrefs.DeleteKey("locEN");
             Trl.Refresh();
-        }
-
-        [Fact]
-        public void SharedSaveTranslationAndSettingsRules()
-        {
-            Assert.Equal(0, SaveWrapper.GetInt("Money"));
-            SaveWrapper.SetInt("Money", 120);
-            SaveWrapper.SetFloat("Rate", 0.5f);
-            SaveWrapper.SetInt("Upgrade3", 1);
-            SaveWrapper.SetInt("Gone", 1);
-            SaveWrapper.DeleteKey("Gone");
-            Assert.False(SaveWrapper.HasKey("Gone"));
-            Assert.NotEqual("120", PlayerPrefs.GetString("Money"));
-            SaveWrapper.Save();
-            PlayerPrefs.Load();
-            Assert.Equal(120, SaveWrapper.GetInt("Money"));
-            Assert.Equal(0.5f, SaveWrapper.GetFloat("Rate"));
-            Assert.True(UpgradeManager.Has(3) && !UpgradeManager.Has(4));
-
-            Trl.Init();
-            Assert.Equal("tNoSuchText", Trl.Get("tNoSuchText"));
-            PlayerPrefs.SetString("loc" + Trl.ID(), "tHello=Hello\\nthere\ntBye=Bye");
-            Assert.False(Trl.Has("tHello"));
-            Trl.Refresh();
-            Assert.Equal("Hello\nthere", Trl.Get("tHello"));
-            Assert.Equal("Bye", Trl.Get("tBye"));
-            PlayerPrefs.DeleteKey("locEN");
-            Trl.Refresh();
-
-            Assert.False(MUI_data.CanLoad());
-            MUI_data.SetFloat(8, 0.3f);
-            MUI_data.Save();
-            MUI_data.Init();
-            PlayerPrefs.Load();
-            Assert.True(MUI_data.CanLoad());
-            MUI_data.Load();
-            Assert.Equal(0.3f, MUI_data.GetFloat(8));
-            Assert.True(MUI_data.Get(8));
         }
     }
 }

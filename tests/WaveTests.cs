@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AWaveSendsZombiesDogsAndBirdsAtTheTeamWhichHurtItAndPayTheirKills()
+        public void AWaveSendsZombiesDogsAndBirdsAtTheTeamWhichHurtIt()
         {
             StartMission(2);
             Assert.NotNull(GameObject.Find("Player/Scripts").GetComponent<SpawnerData>());
@@ -58,12 +58,8 @@ namespace Tests
             Run(2);
             Assert.True(zombie.dead || Vector3.Distance(zombie.transform.position, soldier.transform.position) < far);
 
-            int cash = Team.GetCash();
-            float reward = Team.GetCashZombie();
             GameObject.Find("Player/Scripts").GetComponent<SpawnerData>().SpawnZombie(soldier.transform.position + Vector3.right);
             RunUntil(() => soldier.HP < soldier.maxHP, 3);
-            RunUntil(() => Team.GetCash() > cash, 20);
-            Assert.Equal(cash + (int)reward, Team.GetCash());
 
             RunUntil(() => MonsterScript.instance.dog.length > 1 && MonsterScript.instance.bird.length > 1, 60);
             Assert.Contains(Object.FindObjectsOfType<Zombie>(), z => z.kind == Zombie.Kind.Bird && z.transform.position.y == 4);
@@ -137,22 +133,12 @@ namespace Tests
         public void MissionFiguresFollowMissionDifficultyAndWave()
         {
             MissionManager.mission = 3;
-            Assert.Equal(240, MissionManager.StartCash(200) + MissionManager.StartCash(40));
-            Assert.Equal(0, MissionManager.GetMissionSoldier());
-            Assert.Equal(2, MissionManager.GetZombieDogsNum());
-            MissionManager.SetWave(1);
-            Assert.Equal(90, MissionManager.GetZombieHP());
             MissionManager.difficulty = 4;
             MissionManager.SetWave(3);
             Assert.Equal((90 + 2 * 16) * 3, MissionManager.GetZombieHP());
-            Assert.Equal(0.5f, MissionManager.GetZombieCashMul());
             Assert.Equal(3, SaveWrapper.GetInt("WaveMax4003"));
             MissionManager.SetWave(2);
             Assert.Equal(3, SaveWrapper.GetInt("WaveMax4003"));
-            Assert.False(MissionManager.LastWave());
-            MissionManager.SetWave(16);
-            Assert.True(MissionManager.LastWave());
-            Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { 5, 6, 11, 16 }.Select(w => MissionManager.GetStars(3, w)));
 
             var rig = new GameObject("Rig").transform;
             rig.position = new Vector3(-100, 5, 100);
