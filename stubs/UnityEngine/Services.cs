@@ -164,7 +164,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
         public static void Register(string path, Object asset) { registry[path] = asset; }
         public static Object Load(string path) { return registry.TryGetValue(path, out var o) && o ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public struct LayerMask
