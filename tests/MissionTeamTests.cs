@@ -13,13 +13,12 @@ namespace Tests
         /// <summary>A monster placeholder in MonsterScript's registry that records what hits it.</summary>
         public class Target : MonoBehaviour
         {
-            public float damage, frozen, fire, dozer;
+            public float damage, frozen, fire;
             public int hits, acid;
             void Hit(Vector4 d) { hits++; damage += Mathf.Abs(d.w); }
             void HitFreeze(float t) { frozen = t; }
             void SetFire(float d) { fire += d; }
             void HitAcid() { acid++; }
-            void HitByBulldozer(Vector4 d) { dozer += d.w; }
         }
 
         public MissionTeamTests()
@@ -337,19 +336,21 @@ namespace Tests
             Assert.Equal(500f * nearApc.hits, nearApc.damage);
 
             var dozer = GameObject.Find("Bulldozer");
-            Target nearDozer = Monster(dozer.transform.position + new Vector3(0, 0, 6));
+            GameObject zombie = GameObject.Find("Player/Scripts").GetComponent<SpawnerData>().prefab[0];
+            var inLane = ((GameObject)Object.Instantiate(zombie, dozer.transform.position + new Vector3(1, 0, 6), Quaternion.identity)).GetComponent<Zombie>();
             Tap("Bulldozer");
             Tap("Yes");
             Assert.Equal(9200 - 4000, team.GetCash());
             Tap("Bulldozer");
             Run(2f);
-            Assert.True(nearDozer.dozer > 0);
+            Assert.True(inLane.dead);
             Assert.NotEqual(new Vector3(3, 0, 11), dozer.transform.position);
 
             Assert.Equal("$4,000", team.droneButton.transform.Find("Text").GetComponent<TextMesh>().text);
+            int cash = team.GetCash();
             Tap("Drone");
             Tap("Yes");
-            Assert.Equal(9200 - 8000, team.GetCash());
+            Assert.Equal(cash - 4000, team.GetCash());
             Assert.False(team.droneButton.activeSelf);
             Target nearDrone = Monster(new Vector3(3, 0, -7));
             Run(4f);

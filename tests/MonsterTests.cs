@@ -38,10 +38,8 @@ namespace Tests
 
             z.SendMessage("Hit", new Vector4(-1, 0, 20, 10));
             z.SendMessage("Hit", new Vector4(-1, 0, 20, -10));
-            Assert.Equal(980, z.hp);
-            Assert.Equal(new Vector3(1, 0, 20), z.transform.position);
             z.SendMessage("HitByBulldozer", new Vector4(0, 0, 20, 5));
-            Assert.Equal(new Vector3(3, 0, 20), z.transform.position);
+            Assert.Equal(975, z.hp);
 
             var body = z.GetComponentInChildren<Renderer>();
             ms.FreezeMonster(z.transform.position, 2, 1);
@@ -89,6 +87,11 @@ namespace Tests
             Assert.Equal(alive - 1, ms.AliveZombieNum());
             Assert.DoesNotContain(z.gameObject, ms.enemy.ToBuiltin(typeof(object)) as object[]);
             Assert.Equal(cash + (int)reward, team.GetCash());
+            // An explosion's kill pays double.
+            cash = team.GetCash();
+            z2.hp = 5;
+            z2.SendMessage("Hit", new Vector4(0, 0, 0, -10));
+            Assert.Equal(cash + 2 * (int)reward, team.GetCash());
             Run(0.3f);
             Assert.True(Heard("zombie1") || Heard("zombie2"));
             Assert.False(z);

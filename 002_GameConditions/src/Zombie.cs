@@ -29,8 +29,6 @@ public class Zombie : MonoBehaviour
 	public float fireTime = 3;
 	/// <summary>A tesla bolt stuns for this long.</summary>
 	public float stunTime = 0.5f;
-	/// <summary>How far an explosion or a bulldozer throws it (a boss does not move).</summary>
-	public float push = 1;
 
 	public float hp;
 	public bool dead;
@@ -106,11 +104,10 @@ public class Zombie : MonoBehaviour
 		}
 	}
 
-	/// <summary>Damage in w; a negative w is an explosion at (x, z), which also throws it away.</summary>
+	/// <summary>Damage in w; a negative w is an explosion at (x, z), whose kill pays double ("tCashx2").</summary>
 	public virtual void Hit(Vector4 d)
 	{
-		if(d.w < 0) Push(d, push);
-		Damage(Mathf.Abs(d.w));
+		Damage(Mathf.Abs(d.w), d.w < 0 ? 2 : 1);
 	}
 
 	public virtual void HitFreeze(float time)
@@ -141,7 +138,6 @@ public class Zombie : MonoBehaviour
 
 	public virtual void HitByBulldozer(Vector4 d)
 	{
-		Push(d, push * 2);
 		Damage(d.w);
 	}
 
@@ -151,14 +147,8 @@ public class Zombie : MonoBehaviour
 		feedUntil = Time.time + time;
 	}
 
-	void Push(Vector4 from, float dist)
-	{
-		if(boss || dead) return;
-		Vector3 dir = transform.position - new Vector3(from.x, transform.position.y, from.z);
-		if(dir.sqrMagnitude > 0) transform.position += dir.normalized * dist;
-	}
-
-	public virtual void Damage(float d)
+	/// <summary>At zero HP it dies and pays its kill reward the given number of times.</summary>
+	public virtual void Damage(float d, int rewards = 1)
 	{
 		if(dead) return;
 		hp -= d;
@@ -167,8 +157,11 @@ public class Zombie : MonoBehaviour
 		if(kind == Kind.Bird) monsters.RemoveBird(gameObject);
 		else if(kind == Kind.Dog) monsters.RemoveDog(gameObject);
 		else monsters.Remove(gameObject);
-		if(boss) team.AddCashZombieBoss();
-		else team.AddCashZombie();
+		for(int i = 0; i < rewards; i++)
+		{
+			if(boss) team.AddCashZombieBoss();
+			else team.AddCashZombie();
+		}
 		Voice();
 		Destroy(gameObject);
 	}
