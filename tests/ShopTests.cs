@@ -21,6 +21,7 @@ namespace Tests
         public void PurchaseFailsUnpaidGrantsOncePaidAndRestoreGivesItBack()
         {
             Load("shop");
+            Shop.Restore(); // before the store is ready: nothing happens
             Run(0.5f);
             Assert.True(Shop.listener.IsInitializedSuccess());
 

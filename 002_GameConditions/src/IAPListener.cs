@@ -195,6 +195,8 @@ public class IAPListener : IStoreListener
     {
         ShopManagerBase.Log("IAP: Listener RestorePurchases");
 
+        if (!this.initializedSuccess || this.appleExtensions == null)
+            return;
         if (restoringTransactions)
             return;
         restoringTransactions = true;
