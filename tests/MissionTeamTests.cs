@@ -178,6 +178,8 @@ namespace Tests
             Assert.Equal(hits, ahead.hits);
 
             Object.Destroy(aside.gameObject);
+            Tap("Spot3");
+            Tap("Spot1");
             Tap("Upgrade");
             Tap("Yes");
             Assert.Equal(1, gun.GetUpgrade());

@@ -56,12 +56,13 @@ namespace Tests
             ms.SetFireMonster(z.transform.position, 2, 10);
             Run(3.5f);
             Assert.InRange(z.hp, 965, 975);
-            var pool = new GameObject("AcidPool", typeof(Acid));
-            pool.transform.position = z.transform.position;
+            // An acid grenade bursts where it lands (no area hit without its thrower's MonsterScript); its pool burns a while.
+            var acid = (GameObject)Object.Instantiate(Resources.Load("AcidGrenade"), z.transform.position, Quaternion.identity);
+            acid.GetComponent<Grenade>().SetTarget(z.transform.position);
             Run(1.55f);
             Assert.InRange(z.hp, 955, 965);
-            Object.Destroy(pool);
-            Run(2.5f);
+            Run(7f);
+            Assert.Null(GameObject.Find("AcidPool(Clone)"));
 
             var z2 = Spawn(zombiePrefab, z.transform.position + Vector3.right, 1000);
             float before = z.hp;

@@ -138,21 +138,27 @@ namespace Tests
         }
 
         [Fact]
-        public void InitSeedsOnceThenLoadsSavedSettingsForSliderAndVolumeSetup()
+        public void MissionSeedsTheSettingsOnceThenLoadsTheSavedOnesAtTheNextStart()
         {
-            Load("MUI");
+            Load("mission");
             Assert.True(MUI_data.CanLoad());
-            Assert.Equal(1f, Find("Music").GetComponent<AudioSource>().volume);
+            Tap("Info");
+            Tap("EffectsLevel");
+            float level = MUI_data.GetFloat(1);
+            Assert.InRange(level, 0.2f, 0.8f);
+            Tap("SaveSettings");
+            PlayerPrefs.SetInt("MUI_on6", 0);
+            PlayerPrefs.Save();
 
-            MUI_data.SetFloat(1, 0.4f);
-            MUI_data.SetFloat(2, 0.25f);
-            MUI_data.Save();
             MUI_data.Init();
             PlayerPrefs.Load();
-            Load("MUI");
-            Assert.Equal(0.4f, Find("Music").GetComponent<AudioSource>().volume);
-            Assert.Equal(0.25f, MUI_data.GetFloat(2));
-            Assert.Equal(-0.2f, Find("Knob").transform.localPosition.x, 3);
+            Load("mission");
+            Assert.Equal(level, MUI_data.GetFloat(1));
+            Tap("Info");
+            Assert.Equal(-0.4f + 0.8f * level, Find("EffectsKnob").transform.localPosition.x, 3);
+            Tap("Spot2");
+            Tap("Recruit1");
+            Assert.NotNull(TeamManager.instance.GetSoldierOnSpot(Find("Spot2")));
             NoErrors();
         }
 

@@ -82,10 +82,10 @@ namespace Host
         }
 
         /// <summary>A turret prefab; its gun is built in place (not a copy of a gun prefab, which would wake and
-        /// take the upgrades twice).</summary>
+        /// take the upgrades twice). It has no collider: a tap on its spot reaches the spot.</summary>
         static GameObject MTurret(GameObject holder, string name, float delay, float damage, float range)
         {
-            var go = MChild(holder, name, typeof(BoxCollider), typeof(SentryGun));
+            var go = MChild(holder, name, typeof(SentryGun));
             var sg = go.GetComponent<SentryGun>();
             sg.myName = "t" + name;
             sg.barrel = MChild(go, "Barrel").transform;
@@ -130,8 +130,10 @@ namespace Host
             var grenade = MGrenade(prefabs, "Grenade", 1, 7);
             var molotov = MGrenade(prefabs, "Molotov", 3, 7);
             molotov.GetComponent<Grenade>().setFire = true;
+            molotov.GetComponent<Grenade>().explPrefab = MChild(prefabs, "Fire", typeof(DestroySelfMolotov));
             var dynamite = MGrenade(prefabs, "Dynamite", 2, 7);
             var acid = MGrenade(prefabs, "AcidGrenade", 4, 7);
+            acid.GetComponent<Grenade>().explPrefab = MChild(prefabs, "AcidPool", typeof(Acid), typeof(destroyThisTimed));
             var freeze = MGrenade(prefabs, "FreezeGrenade", 4, 7);
             freeze.GetComponent<Grenade>().setFreeze = true;
             var bomb = MGrenade(prefabs, "AirstrikeBomb", 5, 35);
@@ -319,6 +321,10 @@ namespace Host
             tm.sfxNoCash = new AudioClip { name = "nocash" }; tm.sfxAirstike = new AudioClip { name = "airstrike" };
             tm.spotSelect = Make("SpotSelect", typeof(MeshRenderer));
             tm.grenadeRangeMax = Make("GrenadeRangeMax", typeof(MeshRenderer));
+            // The saved settings are loaded at the start; on a first run the team saves the defaults.
+            var init = Make("Settings", typeof(MUI_Init)).GetComponent<MUI_Init>();
+            init.objectToCall = team;
+            init.functionToCall = "SaveSettings";
 
             // ---- the UI ----
             var ui = tm.UI = MChild(uiCam, "UI");
@@ -384,6 +390,7 @@ namespace Host
             tm.timeFrame = MChild(ui, "TimeFrame", typeof(MeshRenderer));
             tm.timeItems = new GameObject[7];
             for (int i = 0; i < 7; i++) tm.timeItems[i] = MChild(ui, "Time" + i);
+            MText(ui, "TimeSpeeds").gameObject.AddComponent<SetupTimeText>();
 
             tm.sideMenu = MChild(ui, "SideMenu");
             tm.activateShieldLabel = MText(tm.sideMenu, "ShieldLabel", "tShield").gameObject;
@@ -392,6 +399,13 @@ namespace Host
             tm.activatedShieldText = MText(tm.sideMenu, "ShieldOn", "tShieldActive").gameObject;
             tm.shieldCountText = MText(tm.sideMenu, "ShieldCount");
             MButton(tm.sideMenu, "SaveSettings", team, "SaveSettings");
+            // The effects level (MUI_data index 1): a slider that spans its cell.
+            var effects = MButton(tm.sideMenu, "EffectsLevel", null, null);
+            effects.transform.localScale = new Vector3(0.4f, 0.25f, 0.05f);
+            effects.GetComponent<BoxCollider>().size = Vector3.one;
+            var effectsSlider = effects.AddComponent<MUI_Slider>();
+            effectsSlider.square = MChild(effects, "EffectsKnob", typeof(MeshRenderer)).transform;
+            effectsSlider.val = 1;
             MButton(tm.sideMenu, "Privacy", team, "OnManageUnityPrivacy");
             tm.settingsWindows = new[] { MChild(ui, "SettingsWindow") };
             tm.settingsWindows[0].SetActive(false);

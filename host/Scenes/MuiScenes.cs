@@ -6,12 +6,6 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>Stands for the game's settings owner (TeamManager.SaveSettings), which this scene does not hold: MUI_Init calls it on a first run.</summary>
-    public class MuiGameSettings : MonoBehaviour
-    {
-        void SaveSettings() { MUI_data.Save(); }
-    }
-
     public static partial class Scenes
     {
         static partial void RegisterMuiScenes()
@@ -69,13 +63,8 @@ namespace Host
             cam.cullingMask = LayerMask.GetMask("MUI");
             camGo.AddComponent<MUI_Input>();
 
-            // MUI_Init works in Awake, so its object is woken once the fields are set
-            var settings = new GameObject("Settings");
-            settings.SetActive(false);
-            var init = settings.AddComponent<MUI_Init>();
-            init.objectToCall = new GameObject("Game", typeof(MuiGameSettings));
-            init.functionToCall = "SaveSettings";
-            settings.SetActive(true);
+            // MUI_Init loads the saved settings; it names no object, as the game's settings owner (TeamManager) is not here
+            new GameObject("Settings").AddComponent<MUI_Init>();
 
             var soundGo = new GameObject("MUI_Sound");
             soundGo.AddComponent<AudioSource>().playOnAwake = false;
