@@ -122,6 +122,20 @@ namespace Tests
         }
 
         [Fact]
+        public void BackGoesThroughTheLanguageChoiceUntilALanguageIsStored()
+        {
+            Load("CloudSave");
+            Tap("Select_Back");
+            Assert.Equal("languageSelect", Engine.ActiveScene);
+            Tap("English");
+            Assert.Equal("EN", PlayerPrefs.GetString("Language"));
+            Assert.Equal("mainmenu", Engine.ActiveScene);
+            Load("CloudSave");
+            Tap("Select_Back");
+            Assert.Equal("mainmenu", Engine.ActiveScene);
+        }
+
+        [Fact]
         public void PopUpCloudStaysAwayOnceCloudStorageWasUsed()
         {
             Load("mainmenu");

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The mission's small parts: the town generator, lamps, molotov fire, the zombie creator, animations, texts, conditions.</summary>
+    /// <summary>The mission's small parts in the host scenes that hold them (the town generator, lamps, molotov fire, the zombie creator, animations, texts), and conditions.</summary>
     public class MonsterPartsTests : GameTest
     {
         /// <summary>An inactive object with the components; activate it once its fields are set, so Awake sees them.</summary>
@@ -46,16 +46,11 @@ namespace Tests
         [Fact]
         public void LampBlinksDimmedAndBreaksWhenHit()
         {
-            var lamp = Off("Lamp", typeof(MeshRenderer), typeof(Lamp));
+            Load("SmallComponents");
+            var lamp = GameObject.Find("StreetLamp");
             var l = lamp.GetComponent<Lamp>();
-            l.pLight = new GameObject("Light");
-            l.pGlass = new GameObject("Glass");
-            l.bBlinking = true;
-            l.lightColor = Color.white;
-            lamp.SetActive(true);
-            Frames(1);
             Assert.Equal("Hitable", lamp.tag);
-            Assert.False(l.pGlass);
+            Assert.Null(GameObject.Find("LampGlass"));
             Assert.True(l.pLight.activeSelf);
             // The first blink comes within two periods (a random start), the next one period later.
             for (int i = 0; i < 65 && l.pLight.activeSelf; i++) Frames(1);
@@ -71,13 +66,17 @@ namespace Tests
         [Fact]
         public void MolotovFireLastsLongerWithItsUpgrades()
         {
-            var plain = new GameObject("Fire20", typeof(DestroySelfMolotov));
+            Load("mission");
+            GameObject.Find("scripts").SetActive(false);
+            var fire = ((GameObject)Resources.Load("Molotov")).GetComponent<Grenade>().explPrefab;
+            GameObject Burst() { return Object.Instantiate(fire, Vector3.zero, Quaternion.identity); }
+            var plain = Burst();
             Frames(1);
             SaveWrapper.SetInt("Upgrade156", 1);
-            var mid = new GameObject("Fire30", typeof(DestroySelfMolotov));
+            var mid = Burst();
             Frames(1);
             SaveWrapper.SetInt("Upgrade157", 1);
-            var longest = new GameObject("Fire45", typeof(DestroySelfMolotov));
+            var longest = Burst();
             Frames(1);
             Run(19.5f);
             Assert.True(plain && mid && longest);
@@ -91,60 +90,43 @@ namespace Tests
         }
 
         [Fact]
-        public void ZombieCreatorSpawnsAfterASecondAndTenMoreOnSpace()
+        public void ZombieCreatorSpawnsAfterASecondAndTenMoreOnSpaceAndACopyTakesTheRigsClips()
         {
-            var holder = Off("Prefabs");
-            var walker = new GameObject("Walker");
-            walker.transform.SetParent(holder.transform);
-            var creator = new GameObject("Creator", typeof(ZombieCreator)).GetComponent<ZombieCreator>();
-            creator.createThis = new[] { walker };
-            Run(0.9f);
-            Assert.Empty(Named("Walker(Clone)"));
+            Load("SmallComponents");
+            GameObject[] Zombies() { return Named("Walker(Clone)").Concat(Named("Runner(Clone)")).ToArray(); }
+            Run(0.8f);
+            Assert.Empty(Zombies());
             Run(0.5f);
-            int n = Named("Walker(Clone)").Length;
+            int n = Zombies().Length;
             Assert.InRange(n, 1, 3);
             Driver.Key(KeyCode.Space);
             Frames(1);
-            Assert.True(Named("Walker(Clone)").Length >= n + 10);
-            Assert.All(Named("Walker(Clone)"), w => Assert.InRange(w.transform.position.x, -5, 5));
+            Assert.True(Zombies().Length >= n + 10);
+            Assert.All(Zombies(), w => Assert.InRange(w.transform.position.x, -5, 5));
+
+            var anim = GameObject.Find("RigCopy").GetComponent<Animation>();
+            Assert.Equal(2, anim.GetClipCount());
+            Assert.Same(GameObject.Find("Rig").GetComponent<Animation>()["walk"].clip, anim["walk"].clip);
         }
 
-        [Fact]
-        public void CopyAnimationsTakesTheSourceClipsUnderTheirNames()
-        {
-            var source = new GameObject("Source", typeof(Animation));
-            var clip = new AnimationClip { name = "walkClip" };
-            source.GetComponent<Animation>().AddClip(clip, "walk");
-            source.GetComponent<Animation>().AddClip(new AnimationClip(), "die");
-            var copy = Off("Copy", typeof(Animation), typeof(copyAnimations));
-            copy.GetComponent<copyAnimations>().source = source;
-            copy.SetActive(true);
-            var anim = copy.GetComponent<Animation>();
-            Assert.Equal(2, anim.GetClipCount());
-            Assert.Same(clip, anim["walk"].clip);
-        }
+        static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
 
         [Fact]
         public void TimeTextAndDifficultyDescriptionFollowUpgradesAndDifficulty()
         {
             SaveWrapper.SetInt("Upgrade201", 1);
-            var time = new GameObject("Time", typeof(TextMesh), typeof(SetupTimeText));
-            Frames(1);
+            Load("mission");
+            Assert.Equal("| |  /2  x1  x2  x4", Text("TimeSpeeds"));
             SaveWrapper.SetInt("Upgrade202", 1);
-            var time5 = new GameObject("Time5", typeof(TextMesh), typeof(SetupTimeText));
+            Load("mission");
+            Assert.Equal("| |  /2  x1  x2  x5", Text("TimeSpeeds"));
+            Load("mainmenu");
+            Assert.Equal("", Text("DifficultyText"));
             MissionManager.difficulty = 1;
-            var hard = new GameObject("Hard", typeof(TextMesh), typeof(DifficultyLevelMapDescription));
-            hard.GetComponent<DifficultyLevelMapDescription>().textColor = Color.red;
-            Frames(3);
+            Load("mainmenu");
             MissionManager.difficulty = 0;
-            Assert.Equal("| |  /2  x1  x2  x4", time.GetComponent<TextMesh>().text);
-            Assert.Equal("| |  /2  x1  x2  x5", time5.GetComponent<TextMesh>().text);
-            Assert.Equal(Trl.Get("tDifficultyLevelDescription"), hard.GetComponent<TextMesh>().text);
-            Assert.Equal(Color.red, hard.GetComponent<TextMesh>().color);
-            var easy = new GameObject("Easy", typeof(TextMesh), typeof(DifficultyLevelMapDescription));
-            easy.GetComponent<TextMesh>().text = "same";
-            Frames(3);
-            Assert.Equal("same", easy.GetComponent<TextMesh>().text);
+            Assert.Equal(Trl.Get("tDifficultyLevelDescription"), Text("DifficultyText"));
+            Assert.Equal(Color.red, GameObject.Find("DifficultyText").GetComponent<TextMesh>().color);
         }
 
         class Gate : MonoBehaviour

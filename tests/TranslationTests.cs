@@ -100,11 +100,8 @@ namespace Tests
             Run(0.3f);
             Assert.Equal("shop", Engine.ActiveScene);
 
-            var exit = new GameObject("Exit");
-            exit.AddComponent<TextMesh>();
-            exit.AddComponent<Loading>().exitApp = true;
-            Frames(1);
-            Assert.Equal("Exiting...", Text("Exit"));
+            Load("LoadingExit");
+            Assert.Equal("Exiting...", Text("Loading"));
             Assert.False(Application.HasQuit);
             Run(0.6f);
             Assert.True(Application.HasQuit);

@@ -231,7 +231,7 @@ namespace Host
             var watcher = Small("Watcher", new Vector3(0, 0, -5), typeof(LookAtObject));
             watcher.GetComponent<LookAtObject>().obj = target.transform;
             watcher.SetActive(true);
-            var turret = Small("Turret", new Vector3(5, 0, -5), typeof(LookatTarget));
+            var turret = Small("Turret", new Vector3(-5, 0, -5), typeof(LookatTarget));
             turret.GetComponent<LookatTarget>().lookatTarget = target;
             turret.SetActive(true);
 
@@ -246,6 +246,26 @@ namespace Host
             var music = Small("Ambience", Vector3.zero, typeof(AudioSource), typeof(VolumeSetup));
             music.SetActive(true);
             Small("Panel", Vector3.zero, typeof(UI_Scaler)).SetActive(true);
+
+            // A blinking street lamp with its light; zombies from two placeholder prefabs; a copy of a rig's clips.
+            var streetLamp = Small("StreetLamp", new Vector3(-8, 0, 0), typeof(MeshRenderer), typeof(Lamp));
+            var lampScript = streetLamp.GetComponent<Lamp>();
+            lampScript.pLight = Prefab(streetLamp, "LampLight", typeof(Light));
+            lampScript.pGlass = Prefab(streetLamp, "LampGlass");
+            lampScript.bBlinking = true;
+            lampScript.lightColor = Color.white;
+            streetLamp.SetActive(true);
+            var creator = Small("ZombieCreator", new Vector3(0, 0, -12), typeof(ZombieCreator));
+            var zombies = Prefabs("ZombiePrefabs");
+            creator.GetComponent<ZombieCreator>().createThis = new[] { Prefab(zombies, "Walker"), Prefab(zombies, "Runner") };
+            creator.SetActive(true);
+            var rig = Small("Rig", Vector3.zero, typeof(Animation));
+            rig.GetComponent<Animation>().AddClip(new AnimationClip { name = "walk" }, "walk");
+            rig.GetComponent<Animation>().AddClip(new AnimationClip { name = "die" }, "die");
+            rig.SetActive(true);
+            var copy = Small("RigCopy", Vector3.zero, typeof(Animation), typeof(copyAnimations));
+            copy.GetComponent<copyAnimations>().source = rig;
+            copy.SetActive(true);
 
             var raycast = Small("Builder", Vector3.zero, typeof(Raycast)).GetComponent<Raycast>();
             raycast.moveThis = Small("Marker", Vector3.zero);

@@ -1,4 +1,4 @@
-// The shop ("shop", a menu scene: no banner there) with its purchase, cash, reward and extras objects,
+// The shop ("shop", a menu scene: no banner there) with its purchase, cash, reward, extras and app-check objects,
 // and the AdMobController_Test panel ("AdMobTest", not a menu scene: AdManager's banner shows there).
 using StandIn;
 using UnityEngine;
@@ -33,6 +33,7 @@ namespace Host
 
                 Make("ActiveBanner", typeof(MeshRenderer), typeof(ActiveBanner));
                 Make("ExtrasAmazonLink", typeof(DestroyOnAmazon));
+                Make("CheckAppInstalled", typeof(CheckAppInstalled)).GetComponent<CheckAppInstalled>().bundleID = "com.example.othergame";
             });
             Engine.RegisterScene("AdMobTest", () =>
             {

@@ -1,6 +1,6 @@
 // The game's start: its persistent objects (TranslateUpdater, AdManager, TestingHelper, each kept
 // across scenes by its own Start) and the loading screen, which loads PlayerPrefs "sceneToLoad".
-// "Loading" is the loading screen alone, the one the menus go through.
+// "Loading" is the loading screen alone, the one the menus go through; "LoadingExit" the one on quitting.
 using System;
 using StandIn;
 using UnityEngine;
@@ -33,6 +33,7 @@ namespace Host
                 LoadingScreen();
             });
             Engine.RegisterScene("Loading", LoadingScreen);
+            Engine.RegisterScene("LoadingExit", () => Make("Loading", typeof(TextMesh), typeof(Loading)).GetComponent<Loading>().exitApp = true);
         }
 
         static void LoadingScreen()
