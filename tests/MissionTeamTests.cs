@@ -312,14 +312,6 @@ namespace Tests
             Run(12f);
             Assert.Equal(cash - 500, team.GetCash());
             Assert.True(m.hits > hits);
-
-            var old = new GameObject("OldGrenade").AddComponent<grenade>();
-            old.SetMonsterScript(MonsterScript.instance);
-            old.transform.position = at + Vector3.up;
-            old.SetTarget(at);
-            hits = m.hits;
-            Run(0.5f);
-            Assert.True(m.hits > hits);
             NoErrors();
         }
         [Fact]

@@ -113,19 +113,16 @@ namespace Tests
         [Fact]
         public void AppCheckReportsNotInstalledAndAmazonOnlyAndBannerPiecesGoAsWritten()
         {
-            Load("shop");
+            var report = new Report();
+            Engine.LoadScene("shop");
+            GameObject.Find("CheckAppInstalled").GetComponent<CheckAppInstalled>().resultCallback = report;
+            Frames(2);
             Assert.False(GameObject.Find("ActiveBanner"));
             var link = GameObject.Find("ExtrasAmazonLink");
             Assert.True(link && link.activeSelf);
             Assert.Null(link.GetComponent<DestroyOnAmazon>());
-
-            var report = new Report();
-            var check = new GameObject("Check").AddComponent<CheckAppInstalled>();
-            check.bundleID = "com.example.other";
-            check.resultCallback = report;
-            Frames(2);
             Assert.False(report.result.isInstalled);
-            Assert.False(GameObject.Find("Check"));
+            Assert.False(GameObject.Find("CheckAppInstalled"));
         }
 
         [Fact]

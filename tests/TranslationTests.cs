@@ -45,7 +45,8 @@ namespace Tests
         [Fact]
         public void OlderCachedTextIsDroppedAndTheForcedLanguageIsUsed()
         {
-            var force = new GameObject("ForceLanguage").AddComponent<ForceLanguage>();
+            Load("languageSelect");
+            var force = GameObject.Find("English").GetComponent<ForceLanguage>();
             force.language = "GE";
             force.Force();
             PlayerPrefs.SetInt("LanVersionGE", 1000);
