@@ -1,6 +1,7 @@
 // The start: registers the scenes it offers, sets the mission and difficulty named after the scene
-// (0 when none; the game's map screen that picks them is not among the files), loads the scene named on
-// the command line (AdinCubeExample when none is named), runs the frame loop and takes typed commands from standard input, one a line.
+// (0 when none; the game's map screen that picks them is not among the files), loads the scene named
+// on the command line (AdinCubeExample when none is named), runs the frame loop and takes typed
+// commands from standard input, one a line.
 using System;
 using System.Globalization;
 using System.Linq;
