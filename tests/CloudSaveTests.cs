@@ -85,8 +85,9 @@ namespace Tests
             Load("CloudSave");
             SignUp("ann@example.org", "secret1");
             Assert.Equal("tCloudInfoLoggedAsEmail ann@example.org", Text("Menu_LoggedAs"));
-            Assert.Equal("secret1", PlayerPrefs.GetString("CloudSave_password"));
-            Assert.True(PlayerPrefs.HasKey("UsedCloudStorage"));
+            // the remembered password is not kept readable in the prefs file
+            Assert.True(PlayerPrefs.HasKey("CloudSave_password") && PlayerPrefs.HasKey("UsedCloudStorage"));
+            Assert.DoesNotContain("secret1", System.IO.File.ReadAllText(prefsFile));
 
             // a stored password logs in on entering
             CloudSave_UserSession.clearUserAndSession();
@@ -161,7 +162,8 @@ namespace Tests
             Enter("ChangePassword_Old", "first1");
             Tap("ChangePassword_OK");
             Assert.Equal("Password changed.", Text("ChangePassword_Message"));
-            Assert.Equal("second2", PlayerPrefs.GetString("CloudSave_password"));
+            Assert.Equal("second2", SaveWrapper.GetString("CloudSave_password"));
+            Assert.NotEqual("second2", PlayerPrefs.GetString("CloudSave_password"));
 
             Tap("ChangePassword_Back");
             Tap("Menu_Logout");
@@ -252,6 +254,15 @@ namespace Tests
             Load("CloudSave");
             Settle();
             Assert.Equal(Text("Menu_LocalPreview"), Text("Menu_CloudPreview"));
+            Assert.False(Active("Menu_Upload") || Active("Menu_Download"));
+
+            // a login that brought no cloud save, then a failed download: no upload is offered over it
+            CloudSave_UserSession.cloudSave = string.Empty;
+            CloudSave_UserSession.cloudSaveReceived = false;
+            CloudSave_Config.URLtoServer = "http://127.0.0.1:1/Server.php";
+            Tap("Menu_SetPassword");
+            Tap("ChangePassword_Back");
+            Assert.Equal("No connection. " + (int)ServerWWWErrorCode.ErrorConnectingServer, Text("Menu_Message"));
             Assert.False(Active("Menu_Upload") || Active("Menu_Download"));
             NoErrors();
         }

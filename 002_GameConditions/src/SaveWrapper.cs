@@ -43,6 +43,19 @@ public static class SaveWrapper
 		ObscuredPrefs.SetFloat(key, value);
 	}
 
+	/// <summary>Empty when the key is missing.</summary>
+	public static string GetString(string key)
+	{
+		Ready();
+		return ObscuredPrefs.GetString(key, string.Empty);
+	}
+
+	public static void SetString(string key, string value)
+	{
+		Ready();
+		ObscuredPrefs.SetString(key, value);
+	}
+
 	public static void DeleteKey(string key)
 	{
 		Ready();

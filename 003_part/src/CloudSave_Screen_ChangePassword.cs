@@ -75,7 +75,7 @@ public class CloudSave_Screen_ChangePassword : CloudSave_Screen
 		
 		if (PlayerPrefs.HasKey("CloudSave_rememberpassword") && PlayerPrefs.GetInt("CloudSave_rememberpassword") != 0)
 		{
-			PlayerPrefs.SetString("CloudSave_password", newPassword);
+			SaveWrapper.SetString("CloudSave_password", newPassword);
 		}
 	}
 

@@ -166,7 +166,7 @@ public class CloudSave_Screen_Login : CloudSave_Screen
 			bool rememberPassword = rememberPasswordToggle.isChecked;
 			if (rememberPassword)
 			{
-				PlayerPrefs.SetString("CloudSave_password", this.password);
+				SaveWrapper.SetString("CloudSave_password", this.password);
 			}
 			else
 			{
@@ -205,7 +205,7 @@ public class CloudSave_Screen_Login : CloudSave_Screen
 			this.email = string.Empty;
 		
 		if (PlayerPrefs.HasKey("CloudSave_password"))
-			this.password = PlayerPrefs.GetString("CloudSave_password");
+			this.password = SaveWrapper.GetString("CloudSave_password");
 		else
 			this.password = string.Empty;
 		

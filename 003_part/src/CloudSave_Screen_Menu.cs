@@ -131,8 +131,8 @@ public class CloudSave_Screen_Menu : CloudSave_Screen {
 	protected void OnEndCoroutineLoad() {
 		bool result = runningCoroutine.GetResult();
 		
-		// On failure the info text is left as the coroutine set it; the previews are still
-		// refreshed from the session copy.
+		// On failure the info text is left as the coroutine set it; the previews are refreshed only
+		// from a cloud save received in this session, so no upload is offered over an unknown one.
 		if (result) {
 			InfoMessage(string.Empty);
 		}
@@ -143,7 +143,12 @@ public class CloudSave_Screen_Menu : CloudSave_Screen {
 			CloudSave_Controller.Instance.OnReceivedCloudSave(this, cloudSave);
 		}
 		
-		UpdateAfterReceivedCloudSave();
+		if (CloudSave_UserSession.cloudSaveReceived) {
+			UpdateAfterReceivedCloudSave();
+		}
+		else {
+			cloudSavePreviewText.text = string.Empty;
+		}
 	}
 
 	protected void OnEndCoroutineStore() {

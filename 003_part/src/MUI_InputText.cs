@@ -435,8 +435,8 @@ public class MUI_InputText : MonoBehaviour
                 emailInput ? TouchScreenKeyboardType.EmailAddress : TouchScreenKeyboardType.Default,
                 false, // autocorrection
                 false, // multiline
-                false, // secure
-                passwordInput,
+                passwordInput, // secure
+                false, // alert
                 plh
 				);
             
@@ -451,14 +451,17 @@ public class MUI_InputText : MonoBehaviour
         // ---- onscreen keyboard ----
         if (touchKeyboard != null && !hideTouchScreenKbdInput)
         {
-            while (selected && touchKeyboard.active)
+            // Kept here, as CloseKeyboard forgets the keyboard when the field is closed from outside.
+            TouchScreenKeyboard keyboard = touchKeyboard;
+            while (selected && keyboard.active)
             {
                 yield return null;
             }
 
-            if (touchKeyboard != null && touchKeyboard.done)
+            // A field closed from outside (a click away, another field opened) keeps what was typed.
+            if (keyboard.done || !selected)
             {
-                SetText(touchKeyboard.text, touchKeyboard.text.Length);
+                SetText(keyboard.text, keyboard.text.Length);
             }
         }
         // ---- manual keyboard ----

@@ -49,6 +49,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return int.TryParse(Reveal("i", key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
         }
+        public static void SetString(string key, string value) { PlayerPrefs.SetString(key, Obscure("s", value)); }
+        public static string GetString(string key, string defaultValue) { return Reveal("s", key) ?? defaultValue; }
         public static void SetFloat(string key, float value) { PlayerPrefs.SetString(key, Obscure("f", value.ToString("R", CultureInfo.InvariantCulture))); }
         public static float GetFloat(string key, float defaultValue)
         {
