@@ -19,7 +19,8 @@ namespace Tests
         [Fact]
         public void NewerServerTextIsStoredAndShownWhileEqualOrFailedDownloadsKeepIt()
         {
-            Serve("EN,English,1200;GE,Deutsch,1300@@@@V2\n", "tLoading=Loading new\ntCash=Money\n");
+            // every entry ends with ';', as the list's format allows
+            Serve("EN,English,1200;GE,Deutsch,1300;@@@@V2\n", "tLoading=Loading new\ntCash=Money\n");
             PlayerPrefs.SetString("sceneToLoad", "shop");
             Load("start");
             AwaitDownloads();
@@ -169,9 +170,12 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(dataDir, "Screenshot_0001_" + res[0].screenshotName + ".png")));
             helper.StartCoroutine(helper.TakeScreenshotAllRes());
             Frames(10 * res.Length);
-            Assert.Equal(res.Length, MUI_setup_Scaler.currTestResolutionsIndex);
+            Assert.Equal(res.Length - 1, MUI_setup_Scaler.currTestResolutionsIndex);
             Assert.Equal(1f, Time.timeScale);
             Assert.All(res, r => Assert.True(File.Exists(Path.Combine(dataDir, "Screenshot_0001_" + r.screenshotName + ".png"))));
+            // a shot after them is named by the last resolution, which stays set
+            helper.TakeScreenshot("_after");
+            Assert.True(File.Exists(Path.Combine(dataDir, "Screenshot_0001_" + res[res.Length - 1].screenshotName + "_after.png")));
             NoErrors();
         }
     }

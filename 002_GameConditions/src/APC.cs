@@ -97,12 +97,15 @@ public class APC : MonoBehaviour
             
             // The sign picks the turn direction, and the size slows the turn as the aim closes.
             float dot = Vector3.Dot(dir, barrel.right);
+            // Behind the barrel it turns at full speed, so a target straight behind is not fired at.
+            if(Vector3.Dot(dir, barrel.forward) < 0)
+                dot = Mathf.Sign(dot);
             
             Vector3 gunAngles = gun.eulerAngles;
             gunAngles.y += dot * speed * Time.deltaTime;
             gun.eulerAngles = gunAngles;
 
-            // Fires once within about 75 degrees of straight ahead (|dot| < 0.25).
+            // Fires once within about 15 degrees of straight ahead (|dot| < 0.25).
             if(Mathf.Abs(dot) < 0.25f)
                 break;
 

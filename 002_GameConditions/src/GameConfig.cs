@@ -11,11 +11,12 @@ public partial class GameConfig : MonoBehaviour
     [NonSerialized] public static string serverUrl = "http://games.studio.example/ZombieDefense";
 
     /// <summary>
-    /// Matches keys ignoring case, the same way the value lookups do.
+    /// Matches keys ignoring case, the same way the value lookups do. False before any config is
+    /// loaded.
     /// </summary>
     public static bool HaveConfigValue(string key)
     {
-        for (var i = 0; i < configValues.Count; i++)
+        for (var i = 0; configValues != null && i < configValues.Count; i++)
         {
             if (string.Equals(key, configValues[i].Key, StringComparison.OrdinalIgnoreCase))
             {
@@ -109,12 +110,12 @@ public partial class GameConfig : MonoBehaviour
 
     /// <summary>
     /// Collects every value for a repeated key, in list order. Gives an empty array when there is
-    /// none.
+    /// none, or no config is loaded.
     /// </summary>
     protected static string[] GetConfigValues(List<KeyValuePair<string, string>> values, string key)
     {
         var results = new List<string>();
-        for (var i = 0; i < values.Count; i++)
+        for (var i = 0; values != null && i < values.Count; i++)
         {
             if (string.Equals(key, values[i].Key, StringComparison.OrdinalIgnoreCase))
             {

@@ -604,7 +604,7 @@ public class Soldier : MonoBehaviour
             if (!IsDecoy())
                 StartCoroutine(PlayAudio());
             // Being hit pushes back the next check that snaps the soldier onto its spot.
-            resetPosTime = Time.time;
+            resetPosTime = Time.time + 1.5f;
         }
     }
 

@@ -159,9 +159,10 @@ public class TestingHelper : UnityEngine.MonoBehaviour
 			}
 			TakeScreenshot(string.Empty);
 			yield return null;
-			// The index ends equal to testResolutions.Length.
 			MUI_setup_Scaler.currTestResolutionsIndex++;
 		}
+		// The last test resolution stays set, so the index is left on it.
+		MUI_setup_Scaler.currTestResolutionsIndex = MUI_setup_Scaler.testResolutions.Length - 1;
 		UnityEngine.Time.timeScale = timeScale;
 	}
 

@@ -90,9 +90,9 @@ public class TranslateUpdater : UnityEngine.MonoBehaviour
 			AdManager.LoadedConfigFromNet(vipInfoText);
 			GameConfig.LoadedConfigFromNet(vipInfoText);
 		}
-		// Entries read "id,label,version;". Each needs three comma fields and a whole-number
-		// version, otherwise the coroutine throws and stops.
-		string[] languageList = languageListText.Split(new char[] { ';' });
+		// Entries read "id,label,version;" (the empty piece after a last ';' is skipped). Each needs
+		// three comma fields and a whole-number version, otherwise the coroutine throws and stops.
+		string[] languageList = languageListText.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 		versions = new LanguageVersionData[languageList.Length];
 		for (int i = 0; i < languageList.Length; i++)
 		{
