@@ -27,9 +27,9 @@ public class BannerScene : MonoBehaviour
 
         GUI.Label(new Rect(40, 180, Screen.width - 80, 80), text, smallLabelStyle);
 
-        // bannerHeight is 0 until OnAdShown, so the Back button first sits at the screen height
-        // minus 80, then moves up by the banner height.
-        if (GUI.Button(new Rect(40, Screen.height - 80 - bannerHeight, Screen.width - 80, 120), "Back", labelStyle))
+        // bannerHeight is 0 until OnAdShown, so the 120-high Back button first ends at the screen's
+        // bottom, then moves up by the banner height to end above the banner.
+        if (GUI.Button(new Rect(40, Screen.height - 120 - bannerHeight, Screen.width - 80, 120), "Back", labelStyle))
         {
             SceneManager.LoadScene("AdinCubeExample");
         }
