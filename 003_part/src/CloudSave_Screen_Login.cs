@@ -173,7 +173,7 @@ public class CloudSave_Screen_Login : CloudSave_Screen
 				PlayerPrefs.DeleteKey("CloudSave_password");
 			}
 			
-			PlayerPrefs.SetInt("CloudSave_rememberpassword", (int)(rememberPassword ? 1 : 0));
+			PlayerPrefs.SetInt("CloudSave_rememberpassword", rememberPassword ? 1 : 0);
 		}
 		
 		// success: return to previous screen
