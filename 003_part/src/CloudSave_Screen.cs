@@ -64,14 +64,14 @@ public class CloudSave_Screen : MonoBehaviour, CloudSave_CoroutineCallback
 	public static string TranslateTextWithErrorParse(string msg)
 		{
 		string strMsg = msg;
-		string strTrl = "<ERROR=";
-		int errorPos = strMsg.IndexOf(strTrl);
+		string strErrorStart = "<ERROR=";
+		int errorPos = strMsg.IndexOf(strErrorStart);
 		int errorEndPos;
 		if (errorPos >= 0)
 			{
 			errorEndPos = strMsg.IndexOf('>', errorPos);
 			if (errorEndPos >= 0)
-				strMsg = strMsg.Substring(errorPos + strTrl.Length, errorEndPos - (errorPos + strTrl.Length));
+				strMsg = strMsg.Substring(errorPos + strErrorStart.Length, errorEndPos - (errorPos + strErrorStart.Length));
 			}
 
 		string strNumber = string.Empty;
