@@ -18,14 +18,14 @@ public class MUI_Input : MonoBehaviour
 	LayerMask MUIlayerMask = 0;
 
 	static Camera pCamera = null;
-	static Camera pCamera2 = null;
+	static Camera sceneCamera = null;
 
 	void Awake()
 	{
 		MUIlayerMask = LayerMask.GetMask("MUI");
 
         pCamera = GetComponent<Camera>();
-		pCamera2 = pCamera;
+		sceneCamera = pCamera;
         
         // Squared drag distance in pixels, compared with sqrMagnitude to avoid a square root. A
         // 1080 pixel high screen gives 54, squared to 2916; the floor of 4 means a 2 pixel move.
@@ -36,16 +36,16 @@ public class MUI_Input : MonoBehaviour
 	void OnEnable()
 	{
 		pCamera = GetComponent<Camera>();
-		pCamera2 = pCamera;
+		sceneCamera = pCamera;
 	}
 	
 	public static void SetCamera(Camera c)
 	{
 		if (!c) {
-            pCamera2 = pCamera;
+            sceneCamera = pCamera;
 			return;
 		}
-		pCamera2 = c;
+		sceneCamera = c;
 	}
 
 	public static void ClearLayerMask()
@@ -266,7 +266,7 @@ public class MUI_Input : MonoBehaviour
         if (up && MUIObject)
             MUIObject.SendMessage("Up", SendMessageOptions.DontRequireReceiver);
 
-        // MUI controls are always cast from this object's own camera; pCamera2 is used only for
+        // MUI controls are always cast from this object's own camera; sceneCamera is used only for
         // scene objects.
         Ray ray = pCamera.ScreenPointToRay(tapPos);
 		RaycastHit hit;
@@ -305,8 +305,8 @@ public class MUI_Input : MonoBehaviour
 			// controls block the scene.
 			if (down && layerMask > 0)
             {
-				if (pCamera != pCamera2)
-					ray = pCamera2.ScreenPointToRay(tapPos);
+				if (pCamera != sceneCamera)
+					ray = sceneCamera.ScreenPointToRay(tapPos);
 				if (Physics.Raycast(ray, out hit, 100f, layerMask)) {
 					hitObject = hit.collider.gameObject;
 					hitPoint = hit.point;
