@@ -42,7 +42,7 @@ public class MUI_Sound : MonoBehaviour
 		}
 	}
 
-    public static void Play(int num)
+    public static void Play(int clipIndex)
     {
         // The sound setting switches all menu sounds off.
         if (!MUI_data.Get((int)MUI_param.Sound))
@@ -54,7 +54,7 @@ public class MUI_Sound : MonoBehaviour
 		{
 			return;
 		}
-        instance.clipToPlay = num;
+        instance.clipToPlay = clipIndex;
 
         instance.Play();
     }
