@@ -34,37 +34,27 @@ public class Commander : MonoBehaviour
 
 	public static int AddRank()
 	{
-		int num;
 		// Any count above zero grants the bonus; stacking adds nothing more.
-		num = count[1] <= 0 ? 0 : 1;
-		return num;
+		return count[1] <= 0 ? 0 : 1;
 	}
 
 	public static float ExplMul()
 	{
-		float num;
-		num = count[2] <= 0 ? 1f : 2f;
-		return num;
+		return count[2] <= 0 ? 1f : 2f;
 	}
 
 	public static float ElectricMul()
 	{
-		float num;
-		num = count[3] <= 0 ? 1f : 2f;
-		return num;
+		return count[3] <= 0 ? 1f : 2f;
 	}
 
 	public static float HealPriceMul()
 	{
-		float num;
-		num = count[4] <= 0 ? 1f : 0.5f;
-		return num;
+		return count[4] <= 0 ? 1f : 0.5f;
 	}
 
 	public static bool Medic()
 	{
-		bool num;
-		num = count[4] > 0;
-		return num;
+		return count[4] > 0;
 	}
 }
