@@ -12,7 +12,7 @@ public class Commander : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Five slots, so CommanderType values must fall in 0 to 4.
-		count = new int[5];
+		count = new int[(int)CommanderType.num];
 		for (int i = 0; i < count.Length; i++)
 		{
 			count[i] = 0;
@@ -35,26 +35,26 @@ public class Commander : MonoBehaviour
 	public static int AddRank()
 	{
 		// Any count above zero grants the bonus; stacking adds nothing more.
-		return count[1] <= 0 ? 0 : 1;
+		return count[(int)CommanderType.addRank] <= 0 ? 0 : 1;
 	}
 
 	public static float ExplMul()
 	{
-		return count[2] <= 0 ? 1f : 2f;
+		return count[(int)CommanderType.addExplosives] <= 0 ? 1f : 2f;
 	}
 
 	public static float ElectricMul()
 	{
-		return count[3] <= 0 ? 1f : 2f;
+		return count[(int)CommanderType.addElectric] <= 0 ? 1f : 2f;
 	}
 
 	public static float HealPriceMul()
 	{
-		return count[4] <= 0 ? 1f : 0.5f;
+		return count[(int)CommanderType.medic] <= 0 ? 1f : 0.5f;
 	}
 
 	public static bool Medic()
 	{
-		return count[4] > 0;
+		return count[(int)CommanderType.medic] > 0;
 	}
 }
