@@ -10,14 +10,14 @@ public class CreatePlayer : MonoBehaviour
 	public virtual void Awake()
 	{
 		// The old player is removed first so only one exists after the spawn.
-		GameObject gameObject = GameObject.Find("Player");
-		if ((bool)gameObject)
+		GameObject oldPlayer = GameObject.Find("Player");
+		if ((bool)oldPlayer)
 		{
-			Destroy(gameObject);
+			Destroy(oldPlayer);
 		}
-		Object obj = Instantiate(Resources.Load("Player"), Vector3.zero, Quaternion.identity);
+		Object player = Instantiate(Resources.Load("Player"), Vector3.zero, Quaternion.identity);
 		// Renaming keeps the next Find("Player") matching.
-		obj.name = "Player";
+		player.name = "Player";
 		// The spawner removes itself once it has run.
 		Destroy(this.gameObject);
 	}
