@@ -133,12 +133,12 @@ public class TeamManager : MonoBehaviour
 				float angle = 0;
 				if(SaveWrapper.HasKey("M" + index + "SA" + count))
 					angle = SaveWrapper.GetFloat("M" + index + "SA" + count);
-				int num = 7;
-				if(st == -1) num = 7;
-				if(st == -2) num = 8;
-				if(st == -3) num = 11;
+				int gunType = 7;
+				if(st == -1) gunType = 7;
+				if(st == -2) gunType = 8;
+				if(st == -3) gunType = 11;
 				
-				SpawnSentryGun(num, pos, true, angle);
+				SpawnSentryGun(gunType, pos, true, angle);
 			} else {
 				// Save writes the level under SL0, SL1 and SL2, but only SL0 is read back.
 				int si = SaveWrapper.GetInt("M" + index + "SL0" + count);
@@ -725,29 +725,29 @@ public class TeamManager : MonoBehaviour
 
 
 		// With all maxMembers slots used, nothing is spawned.
-		int num = FindEmptyIndex();
+		int slot = FindEmptyIndex();
 		
-		if(num < 0) return; // maximum reached
+		if(slot < 0) return; // maximum reached
 		
-		member[num] = (GameObject) Instantiate(soldierPrefab, pos, Quaternion.identity);
-		((Soldier) (member[num].GetComponent(typeof(Soldier)))).SetupSoldier(soldierType, ilevel, setupSoldier[soldierType]);
-		member[num].SendMessage("SetSoldierMenu", soldierMenu);
-		member[num].SendMessage("SetSoldierText", soldierText);
-		member[num].SendMessage("SetSoldierTextData", soldierTextData);
-		member[num].SendMessage("Select", true);
+		member[slot] = (GameObject) Instantiate(soldierPrefab, pos, Quaternion.identity);
+		((Soldier) (member[slot].GetComponent(typeof(Soldier)))).SetupSoldier(soldierType, ilevel, setupSoldier[soldierType]);
+		member[slot].SendMessage("SetSoldierMenu", soldierMenu);
+		member[slot].SendMessage("SetSoldierText", soldierText);
+		member[slot].SendMessage("SetSoldierTextData", soldierTextData);
+		member[slot].SendMessage("Select", true);
 		// SetSpot is sent after Select and uses activeSpot, so callers must set activeSpot before
 		// spawning.
-		member[num].SendMessage("SetSpot", activeSpot);
+		member[slot].SendMessage("SetSpot", activeSpot);
 		
-		aliveMember[num] = true;
+		aliveMember[slot] = true;
 		memberCount++;
 		spawned = true;
 		UpdateInfo();
-		ActivateMember(member[num]);
+		ActivateMember(member[slot]);
 
 		if(!System.Convert.ToBoolean(fromLoad)) PlayAvailable();
 		
-		member[num].SendMessage("PrintStats");
+		member[slot].SendMessage("PrintStats");
 		Print();
 		
 		ShowUpgradeSpotButtons();
@@ -783,25 +783,25 @@ public class TeamManager : MonoBehaviour
 			moveSpotButton.SetActive(false);
 		}
 
-		int num = FindEmptyIndex();
+		int slot = FindEmptyIndex();
 		
-		if(num < 0) return; // maximum reached
+		if(slot < 0) return; // maximum reached
 		
-		member[num] = (GameObject) Instantiate(setupSoldier[type].sentryGunPrefab, pos, Quaternion.identity);
-		member[num].SendMessage("SetSoldierText", soldierText);
-		member[num].SendMessage("SetSoldierTextData", soldierTextData);
-		member[num].SendMessage("SetSoldierMenu", soldierMenu);
-		member[num].SendMessage("Select", true);
-		member[num].SendMessage("SetSpot", activeSpot);
-		member[num].SendMessage("SetAngle", angle);
-		member[num].SendMessage("SetGunType", type);
-		member[num].SendMessage("SetPrice", GetSentryGunPrice(type));
+		member[slot] = (GameObject) Instantiate(setupSoldier[type].sentryGunPrefab, pos, Quaternion.identity);
+		member[slot].SendMessage("SetSoldierText", soldierText);
+		member[slot].SendMessage("SetSoldierTextData", soldierTextData);
+		member[slot].SendMessage("SetSoldierMenu", soldierMenu);
+		member[slot].SendMessage("Select", true);
+		member[slot].SendMessage("SetSpot", activeSpot);
+		member[slot].SendMessage("SetAngle", angle);
+		member[slot].SendMessage("SetGunType", type);
+		member[slot].SendMessage("SetPrice", GetSentryGunPrice(type));
 
-		aliveMember[num] = true;
+		aliveMember[slot] = true;
 		memberCount++;
 		spawned = true;
 		UpdateInfo();
-		ActivateMember(member[num]);
+		ActivateMember(member[slot]);
 
 		if(!fromLoad) PlayAvailable();
 		
@@ -942,13 +942,13 @@ public class TeamManager : MonoBehaviour
 	{
 		// Only tracked members are counted down, and the selection is cleared only if this member
 		// was selected.
-		int num = GetMemberIndex(go);
+		int slot = GetMemberIndex(go);
 		
-		if(num < 0) return;
+		if(slot < 0) return;
 		
 		memberCount--;
-		aliveMember[num] = false;
-		member[num] = null;
+		aliveMember[slot] = false;
+		member[slot] = null;
 		if(go == activeMember) ActivateMember(null);
 		if(go.GetComponent(typeof(Soldier)) && !((Soldier) go.GetComponent(typeof(Soldier))).IsDecoy())
 			PlayManDown();
@@ -1043,9 +1043,9 @@ public class TeamManager : MonoBehaviour
 			if(go)
 			{
 
-			int num = GetMemberIndex(go);
+			int slot = GetMemberIndex(go);
 			
-			if(num >= 0 && aliveMember[num])
+			if(slot >= 0 && aliveMember[slot])
 			{
 				if(soldierScript && !soldierScript.IsDecoy()) PlayReady();
 				else
@@ -1339,17 +1339,17 @@ public class TeamManager : MonoBehaviour
 		
 		HideUpgradeSpotButtons();
 		
-		int num = GetMemberIndex(activeMember);
-		if(num < 0) return;
+		int slot = GetMemberIndex(activeMember);
+		if(slot < 0) return;
 		
 		sellPrice = soldierScript ? soldierScript.GetSellPrice() : sentryGunScript ? sentryGunScript.GetSellPrice() : 0;
 		AddCash(sellPrice);
 
-		// aliveMember is cleared while member[num] still holds the object. The slot counts as free
+		// aliveMember is cleared while member[slot] still holds the object. The slot counts as free
 		// in FindEmptyIndex once Unity destroys the object, because Unity's == null is true for
 		// destroyed objects.
 		memberCount--;
-		aliveMember[num] = false;
+		aliveMember[slot] = false;
 		GameObject go = activeMember; 
 		go.SendMessage("Sell");
 		ActivateMember(null);
