@@ -1259,17 +1259,17 @@ public class TeamManager : MonoBehaviour
 	
 	public float GetCashZombie()
 	{
-		int cash;
+		int payout;
 		// Payout per kill drops as cash grows. Between 2000 and 8000 it uses integer division:
 		// 2000..2999 gives 2*(9-2) = 14, 5000..5999 gives 8, 7000..7999 gives 4, and exactly 8000
 		// gives 2*(9-8) = 2, because the 3 tier needs more than 8000.
-		if(this.cash > 25000) cash = 1;
-		else if(this.cash > 17000) cash = 2;
-		else if(this.cash > 8000) cash = 3;
-		else if(this.cash < 2000) cash = 15;
-		else cash = 2 * (9 - this.cash/1000);
+		if(this.cash > 25000) payout = 1;
+		else if(this.cash > 17000) payout = 2;
+		else if(this.cash > 8000) payout = 3;
+		else if(this.cash < 2000) payout = 15;
+		else payout = 2 * (9 - this.cash/1000);
 		
-		float cashZombie = cash * zombieCashMul * MissionManager.GetZombieCashMul();
+		float cashZombie = payout * zombieCashMul * MissionManager.GetZombieCashMul();
 
 		if(MissionManager.difficulty == 3) cashZombie += 1;
 		
@@ -1278,34 +1278,34 @@ public class TeamManager : MonoBehaviour
 	
 	public void AddCashZombie()
 	{
-		float cash = GetCashZombie();
+		float payout = GetCashZombie();
 		// A payout of zero or less is skipped, and the carried fraction is left as it is.
-		if(cash <= 0) return;
-		cash += rest;
+		if(payout <= 0) return;
+		payout += rest;
 		// The fractional part of the payout is carried in rest so no money is lost over many
 		// kills. Example: with 10.8 per kill the first kill pays 10 and keeps .8; the next
 		// computes 10.8 + .8 = 11.6, pays 11 and keeps .6.
-		rest = cash * 100 % 100 / 100;
-		cash -= rest;
-		this.cash = (int)(this.cash + cash);
+		rest = payout * 100 % 100 / 100;
+		payout -= rest;
+		this.cash = (int)(this.cash + payout);
 
 		Print();
 	}
 
 	public void AddCashZombieBoss()
 	{
-		int cash;
-		if(this.cash > 25000) cash = 200;
-		else if(this.cash > 17000) cash = 400;
-		else if(this.cash > 8000) cash = 500;
-		else if(this.cash < 2000) cash = 800;
-		else cash = 1000;
+		int payout;
+		if(this.cash > 25000) payout = 200;
+		else if(this.cash > 17000) payout = 400;
+		else if(this.cash > 8000) payout = 500;
+		else if(this.cash < 2000) payout = 800;
+		else payout = 1000;
 		
 		// On difficulty 4 the boss payout is cut by integer division. Example: 800 / 20 = 40,
 		// before the multipliers.
-		if(MissionManager.difficulty == 4) cash /= 20;
+		if(MissionManager.difficulty == 4) payout /= 20;
 		
-		float cashBoss = cash * zombieCashMul * MissionManager.GetZombieCashMul();
+		float cashBoss = payout * zombieCashMul * MissionManager.GetZombieCashMul();
 
 		// A zero or negative multiplier pays nothing.
 		if(cashBoss <= 0) return;
