@@ -624,9 +624,9 @@ public class TeamManager : MonoBehaviour
 					{
 						if(!sbutton[i].activeSelf)
 						{
-							GameObject emply = (GameObject) Instantiate(emptyButton, sbutton[i].transform.position, sbutton[i].transform.rotation);
-							emply.transform.parent = sbutton[i].transform.parent;
-							emply.transform.localScale = sbutton[i].transform.localScale;
+							GameObject placeholder = (GameObject) Instantiate(emptyButton, sbutton[i].transform.position, sbutton[i].transform.rotation);
+							placeholder.transform.parent = sbutton[i].transform.parent;
+							placeholder.transform.localScale = sbutton[i].transform.localScale;
 						}
 					}
 					Destroy(emptyButton);
