@@ -282,14 +282,12 @@ public class TeamManager : MonoBehaviour
 	public void PlayReadySG()
 	{
 		if(dontPlayReady) return;
-		AudioClip sfx = sfxReadySG;
-		SFXPlay(sfx);
+		SFXPlay(sfxReadySG);
 	}
 
 	public void PlayMedic()
 	{
-		AudioClip sfx = sfxMedic;
-		SFXPlay(sfx);
+		SFXPlay(sfxMedic);
 	}
 
 	public void PlayManDown()
@@ -509,8 +507,7 @@ public class TeamManager : MonoBehaviour
 	
 	public void SpawnDrone(bool fromSavegame)
 	{
-		UnityEngine.Object dron = Resources.Load("Drone");
-		GameObject drone = ((GameObject) Instantiate(dron, new Vector3(0, 4, 0), Quaternion.identity));
+		GameObject drone = ((GameObject) Instantiate(Resources.Load("Drone"), new Vector3(0, 4, 0), Quaternion.identity));
 		// Each drone flies higher than the last: 4, 5.5, 7 for the first three.
 		drone.SendMessage("InitDrone", 4 + droneNum * 1.5f);
 		droneNum++;
@@ -2363,8 +2360,7 @@ public class TeamManager : MonoBehaviour
 		// Zoom, which is also the target camera height, stays within 8..20.
 		zoom = Mathf.Clamp(zoom+a, 8, 20);
 		
-		float z = zoom;
-		Vector3 v = pCamera.position; v.y = z; pCamera.position = v;
+		Vector3 v = pCamera.position; v.y = zoom; pCamera.position = v;
 		ClampCamera();
 	}
 	
@@ -2479,10 +2475,8 @@ public class TeamManager : MonoBehaviour
 		if(activeMember)
 		{
 			// The +6 x offset compensates for the tilted view.
-			float z = activeMember.transform.position.x+6;
-			Vector3 v = transform.position; v.x = z; transform.position = v;
-			z = activeMember.transform.position.z;
-			v = transform.position; v.z = z; transform.position = v;
+			Vector3 v = transform.position; v.x = activeMember.transform.position.x+6; transform.position = v;
+			v = transform.position; v.z = activeMember.transform.position.z; transform.position = v;
 			ClampCamera();
 		}
 	}
@@ -2617,8 +2611,7 @@ public class TeamManager : MonoBehaviour
 		// Pitch rises with zoom. Example: zoom 11 gives 57.2°, zoom 20 gives 68°.
 		float ang = 50 + (zoom-5) * 1.2f;
 		Vector3 v = pCamera.localEulerAngles; v.x = ang; pCamera.localEulerAngles = v;
-		float z = zoom;
-		v = pCamera.position; v.y = z; pCamera.position = v;
+		v = pCamera.position; v.y = zoom; pCamera.position = v;
 		
 		if(!center) return;
 		
@@ -2626,10 +2619,8 @@ public class TeamManager : MonoBehaviour
 		// rather than under the rig.
 		Vector3 cPos = center.transform.position - pCamera.transform.forward * zoom;
 		
-		z = cPos.x;
-		v = transform.position; v.x = z; transform.position = v;
-		z = cPos.z;
-		v = transform.position; v.z = z; transform.position = v;
+		v = transform.position; v.x = cPos.x; transform.position = v;
+		v = transform.position; v.z = cPos.z; transform.position = v;
 		
 		// CameraCenter is destroyed after use, so only the first call recenters. Later calls only
 		// reset pitch and height.
@@ -2815,8 +2806,7 @@ public class TeamManager : MonoBehaviour
 		Vector3 v = pCamera.localEulerAngles; v.x = ang; pCamera.localEulerAngles = v;
 		// Height eases toward zoom at a rate of deltaTime*3, while the pitch above follows zoom at
 		// once.
-		float z = Mathf.Lerp(pCamera.position.y, zoom, Time.deltaTime * 3);
-		v = pCamera.position; v.y = z; pCamera.position = v;
+		v = pCamera.position; v.y = Mathf.Lerp(pCamera.position.y, zoom, Time.deltaTime * 3); pCamera.position = v;
 	}
 
 	public void UpdateShieldUI()
