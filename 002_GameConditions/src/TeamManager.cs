@@ -2143,7 +2143,7 @@ public class TeamManager : MonoBehaviour
 					{
 					// Turret damage previews include Upgrade39 (x2) or else Upgrade86 (x1.5).
 					// Flamethrower and tesla turrets get neither.
-					if(SaveWrapper.HasKey("Upgrade39")) dam = (int)(dam * 2); else
+					if(SaveWrapper.HasKey("Upgrade39")) dam = dam * 2; else
 					if(SaveWrapper.HasKey("Upgrade86")) dam = (int)(dam * 1.5f);
 					}
 					ret += "\n" + Trl.Get("tDamage") + " " + dam;
