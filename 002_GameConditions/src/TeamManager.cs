@@ -266,7 +266,7 @@ public class TeamManager : MonoBehaviour
 
 	public void PlayUpgrade()
 	{
-		if(!MUI_data.Get(2)) return;
+		if(!MUI_data.Get((int)MUI_param.Sound)) return;
 		AudioClip sfx = sfxUpgrade[Random.Range(0, sfxUpgrade.Length)];
 		SFXPlay(sfx);
 	}
@@ -312,9 +312,9 @@ public class TeamManager : MonoBehaviour
 
 	public void SFXPlay(AudioClip a)
 	{
-		if(!MUI_data.Get(2)) return;
+		if(!MUI_data.Get((int)MUI_param.Sound)) return;
 		audioSrc.clip = a;
-		audioSrc.volume = MUI_data.GetFloat(2);
+		audioSrc.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
 		audioSrc.pitch = 1;
 		audioSrc.Play();
 	}
