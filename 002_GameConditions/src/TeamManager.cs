@@ -133,12 +133,12 @@ public class TeamManager : MonoBehaviour
 				float angle = 0;
 				if(SaveWrapper.HasKey("M" + index + "SA" + count))
 					angle = SaveWrapper.GetFloat("M" + index + "SA" + count);
-				int num = 7;
-				if(st == -1) num = 7;
-				if(st == -2) num = 8;
-				if(st == -3) num = 11;
+				int gunType = 7;
+				if(st == -1) gunType = 7;
+				if(st == -2) gunType = 8;
+				if(st == -3) gunType = 11;
 				
-				SpawnSentryGun(num, pos, true, angle);
+				SpawnSentryGun(gunType, pos, true, angle);
 			} else {
 				// Save writes the level under SL0, SL1 and SL2, but only SL0 is read back.
 				int si = SaveWrapper.GetInt("M" + index + "SL0" + count);
@@ -266,7 +266,7 @@ public class TeamManager : MonoBehaviour
 
 	public void PlayUpgrade()
 	{
-		if(!MUI_data.Get(2)) return;
+		if(!MUI_data.Get((int)MUI_param.Sound)) return;
 		AudioClip sfx = sfxUpgrade[Random.Range(0, sfxUpgrade.Length)];
 		SFXPlay(sfx);
 	}
@@ -282,14 +282,12 @@ public class TeamManager : MonoBehaviour
 	public void PlayReadySG()
 	{
 		if(dontPlayReady) return;
-		AudioClip sfx = sfxReadySG;
-		SFXPlay(sfx);
+		SFXPlay(sfxReadySG);
 	}
 
 	public void PlayMedic()
 	{
-		AudioClip sfx = sfxMedic;
-		SFXPlay(sfx);
+		SFXPlay(sfxMedic);
 	}
 
 	public void PlayManDown()
@@ -314,9 +312,9 @@ public class TeamManager : MonoBehaviour
 
 	public void SFXPlay(AudioClip a)
 	{
-		if(!MUI_data.Get(2)) return;
+		if(!MUI_data.Get((int)MUI_param.Sound)) return;
 		audioSrc.clip = a;
-		audioSrc.volume = MUI_data.GetFloat(2);
+		audioSrc.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
 		audioSrc.pitch = 1;
 		audioSrc.Play();
 	}
@@ -509,8 +507,7 @@ public class TeamManager : MonoBehaviour
 	
 	public void SpawnDrone(bool fromSavegame)
 	{
-		UnityEngine.Object dron = Resources.Load("Drone");
-		GameObject drone = ((GameObject) Instantiate(dron, new Vector3(0, 4, 0), Quaternion.identity));
+		GameObject drone = ((GameObject) Instantiate(Resources.Load("Drone"), new Vector3(0, 4, 0), Quaternion.identity));
 		// Each drone flies higher than the last: 4, 5.5, 7 for the first three.
 		drone.SendMessage("InitDrone", 4 + droneNum * 1.5f);
 		droneNum++;
@@ -624,9 +621,9 @@ public class TeamManager : MonoBehaviour
 					{
 						if(!sbutton[i].activeSelf)
 						{
-							GameObject emply = (GameObject) Instantiate(emptyButton, sbutton[i].transform.position, sbutton[i].transform.rotation);
-							emply.transform.parent = sbutton[i].transform.parent;
-							emply.transform.localScale = sbutton[i].transform.localScale;
+							GameObject placeholder = (GameObject) Instantiate(emptyButton, sbutton[i].transform.position, sbutton[i].transform.rotation);
+							placeholder.transform.parent = sbutton[i].transform.parent;
+							placeholder.transform.localScale = sbutton[i].transform.localScale;
 						}
 					}
 					Destroy(emptyButton);
@@ -725,29 +722,29 @@ public class TeamManager : MonoBehaviour
 
 
 		// With all maxMembers slots used, nothing is spawned.
-		int num = FindEmptyIndex();
+		int slot = FindEmptyIndex();
 		
-		if(num < 0) return; // maximum reached
+		if(slot < 0) return; // maximum reached
 		
-		member[num] = (GameObject) Instantiate(soldierPrefab, pos, Quaternion.identity);
-		((Soldier) (member[num].GetComponent(typeof(Soldier)))).SetupSoldier(soldierType, ilevel, setupSoldier[soldierType]);
-		member[num].SendMessage("SetSoldierMenu", soldierMenu);
-		member[num].SendMessage("SetSoldierText", soldierText);
-		member[num].SendMessage("SetSoldierTextData", soldierTextData);
-		member[num].SendMessage("Select", true);
+		member[slot] = (GameObject) Instantiate(soldierPrefab, pos, Quaternion.identity);
+		((Soldier) (member[slot].GetComponent(typeof(Soldier)))).SetupSoldier(soldierType, ilevel, setupSoldier[soldierType]);
+		member[slot].SendMessage("SetSoldierMenu", soldierMenu);
+		member[slot].SendMessage("SetSoldierText", soldierText);
+		member[slot].SendMessage("SetSoldierTextData", soldierTextData);
+		member[slot].SendMessage("Select", true);
 		// SetSpot is sent after Select and uses activeSpot, so callers must set activeSpot before
 		// spawning.
-		member[num].SendMessage("SetSpot", activeSpot);
+		member[slot].SendMessage("SetSpot", activeSpot);
 		
-		aliveMember[num] = true;
+		aliveMember[slot] = true;
 		memberCount++;
 		spawned = true;
 		UpdateInfo();
-		ActivateMember(member[num]);
+		ActivateMember(member[slot]);
 
 		if(!System.Convert.ToBoolean(fromLoad)) PlayAvailable();
 		
-		member[num].SendMessage("PrintStats");
+		member[slot].SendMessage("PrintStats");
 		Print();
 		
 		ShowUpgradeSpotButtons();
@@ -783,25 +780,25 @@ public class TeamManager : MonoBehaviour
 			moveSpotButton.SetActive(false);
 		}
 
-		int num = FindEmptyIndex();
+		int slot = FindEmptyIndex();
 		
-		if(num < 0) return; // maximum reached
+		if(slot < 0) return; // maximum reached
 		
-		member[num] = (GameObject) Instantiate(setupSoldier[type].sentryGunPrefab, pos, Quaternion.identity);
-		member[num].SendMessage("SetSoldierText", soldierText);
-		member[num].SendMessage("SetSoldierTextData", soldierTextData);
-		member[num].SendMessage("SetSoldierMenu", soldierMenu);
-		member[num].SendMessage("Select", true);
-		member[num].SendMessage("SetSpot", activeSpot);
-		member[num].SendMessage("SetAngle", angle);
-		member[num].SendMessage("SetGunType", type);
-		member[num].SendMessage("SetPrice", GetSentryGunPrice(type));
+		member[slot] = (GameObject) Instantiate(setupSoldier[type].sentryGunPrefab, pos, Quaternion.identity);
+		member[slot].SendMessage("SetSoldierText", soldierText);
+		member[slot].SendMessage("SetSoldierTextData", soldierTextData);
+		member[slot].SendMessage("SetSoldierMenu", soldierMenu);
+		member[slot].SendMessage("Select", true);
+		member[slot].SendMessage("SetSpot", activeSpot);
+		member[slot].SendMessage("SetAngle", angle);
+		member[slot].SendMessage("SetGunType", type);
+		member[slot].SendMessage("SetPrice", GetSentryGunPrice(type));
 
-		aliveMember[num] = true;
+		aliveMember[slot] = true;
 		memberCount++;
 		spawned = true;
 		UpdateInfo();
-		ActivateMember(member[num]);
+		ActivateMember(member[slot]);
 
 		if(!fromLoad) PlayAvailable();
 		
@@ -942,13 +939,13 @@ public class TeamManager : MonoBehaviour
 	{
 		// Only tracked members are counted down, and the selection is cleared only if this member
 		// was selected.
-		int num = GetMemberIndex(go);
+		int slot = GetMemberIndex(go);
 		
-		if(num < 0) return;
+		if(slot < 0) return;
 		
 		memberCount--;
-		aliveMember[num] = false;
-		member[num] = null;
+		aliveMember[slot] = false;
+		member[slot] = null;
 		if(go == activeMember) ActivateMember(null);
 		if(go.GetComponent(typeof(Soldier)) && !((Soldier) go.GetComponent(typeof(Soldier))).IsDecoy())
 			PlayManDown();
@@ -1043,9 +1040,9 @@ public class TeamManager : MonoBehaviour
 			if(go)
 			{
 
-			int num = GetMemberIndex(go);
+			int slot = GetMemberIndex(go);
 			
-			if(num >= 0 && aliveMember[num])
+			if(slot >= 0 && aliveMember[slot])
 			{
 				if(soldierScript && !soldierScript.IsDecoy()) PlayReady();
 				else
@@ -1259,17 +1256,17 @@ public class TeamManager : MonoBehaviour
 	
 	public float GetCashZombie()
 	{
-		int cash;
+		int payout;
 		// Payout per kill drops as cash grows. Between 2000 and 8000 it uses integer division:
 		// 2000..2999 gives 2*(9-2) = 14, 5000..5999 gives 8, 7000..7999 gives 4, and exactly 8000
 		// gives 2*(9-8) = 2, because the 3 tier needs more than 8000.
-		if(this.cash > 25000) cash = 1;
-		else if(this.cash > 17000) cash = 2;
-		else if(this.cash > 8000) cash = 3;
-		else if(this.cash < 2000) cash = 15;
-		else cash = 2 * (9 - this.cash/1000);
+		if(this.cash > 25000) payout = 1;
+		else if(this.cash > 17000) payout = 2;
+		else if(this.cash > 8000) payout = 3;
+		else if(this.cash < 2000) payout = 15;
+		else payout = 2 * (9 - this.cash/1000);
 		
-		float cashZombie = cash * zombieCashMul * MissionManager.GetZombieCashMul();
+		float cashZombie = payout * zombieCashMul * MissionManager.GetZombieCashMul();
 
 		if(MissionManager.difficulty == 3) cashZombie += 1;
 		
@@ -1278,34 +1275,34 @@ public class TeamManager : MonoBehaviour
 	
 	public void AddCashZombie()
 	{
-		float cash = GetCashZombie();
+		float payout = GetCashZombie();
 		// A payout of zero or less is skipped, and the carried fraction is left as it is.
-		if(cash <= 0) return;
-		cash += rest;
+		if(payout <= 0) return;
+		payout += rest;
 		// The fractional part of the payout is carried in rest so no money is lost over many
 		// kills. Example: with 10.8 per kill the first kill pays 10 and keeps .8; the next
 		// computes 10.8 + .8 = 11.6, pays 11 and keeps .6.
-		rest = cash * 100 % 100 / 100;
-		cash -= rest;
-		this.cash = (int)(this.cash + cash);
+		rest = payout * 100 % 100 / 100;
+		payout -= rest;
+		this.cash = (int)(this.cash + payout);
 
 		Print();
 	}
 
 	public void AddCashZombieBoss()
 	{
-		int cash;
-		if(this.cash > 25000) cash = 200;
-		else if(this.cash > 17000) cash = 400;
-		else if(this.cash > 8000) cash = 500;
-		else if(this.cash < 2000) cash = 800;
-		else cash = 1000;
+		int payout;
+		if(this.cash > 25000) payout = 200;
+		else if(this.cash > 17000) payout = 400;
+		else if(this.cash > 8000) payout = 500;
+		else if(this.cash < 2000) payout = 800;
+		else payout = 1000;
 		
 		// On difficulty 4 the boss payout is cut by integer division. Example: 800 / 20 = 40,
 		// before the multipliers.
-		if(MissionManager.difficulty == 4) cash /= 20;
+		if(MissionManager.difficulty == 4) payout /= 20;
 		
-		float cashBoss = cash * zombieCashMul * MissionManager.GetZombieCashMul();
+		float cashBoss = payout * zombieCashMul * MissionManager.GetZombieCashMul();
 
 		// A zero or negative multiplier pays nothing.
 		if(cashBoss <= 0) return;
@@ -1339,17 +1336,17 @@ public class TeamManager : MonoBehaviour
 		
 		HideUpgradeSpotButtons();
 		
-		int num = GetMemberIndex(activeMember);
-		if(num < 0) return;
+		int slot = GetMemberIndex(activeMember);
+		if(slot < 0) return;
 		
 		sellPrice = soldierScript ? soldierScript.GetSellPrice() : sentryGunScript ? sentryGunScript.GetSellPrice() : 0;
 		AddCash(sellPrice);
 
-		// aliveMember is cleared while member[num] still holds the object. The slot counts as free
+		// aliveMember is cleared while member[slot] still holds the object. The slot counts as free
 		// in FindEmptyIndex once Unity destroys the object, because Unity's == null is true for
 		// destroyed objects.
 		memberCount--;
-		aliveMember[num] = false;
+		aliveMember[slot] = false;
 		GameObject go = activeMember; 
 		go.SendMessage("Sell");
 		ActivateMember(null);
@@ -2146,7 +2143,7 @@ public class TeamManager : MonoBehaviour
 					{
 					// Turret damage previews include Upgrade39 (x2) or else Upgrade86 (x1.5).
 					// Flamethrower and tesla turrets get neither.
-					if(SaveWrapper.HasKey("Upgrade39")) dam = (int)(dam * 2); else
+					if(SaveWrapper.HasKey("Upgrade39")) dam = dam * 2; else
 					if(SaveWrapper.HasKey("Upgrade86")) dam = (int)(dam * 1.5f);
 					}
 					ret += "\n" + Trl.Get("tDamage") + " " + dam;
@@ -2363,8 +2360,7 @@ public class TeamManager : MonoBehaviour
 		// Zoom, which is also the target camera height, stays within 8..20.
 		zoom = Mathf.Clamp(zoom+a, 8, 20);
 		
-		float z = zoom;
-		Vector3 v = pCamera.position; v.y = z; pCamera.position = v;
+		Vector3 v = pCamera.position; v.y = zoom; pCamera.position = v;
 		ClampCamera();
 	}
 	
@@ -2479,10 +2475,8 @@ public class TeamManager : MonoBehaviour
 		if(activeMember)
 		{
 			// The +6 x offset compensates for the tilted view.
-			float z = activeMember.transform.position.x+6;
-			Vector3 v = transform.position; v.x = z; transform.position = v;
-			z = activeMember.transform.position.z;
-			v = transform.position; v.z = z; transform.position = v;
+			Vector3 v = transform.position; v.x = activeMember.transform.position.x+6; transform.position = v;
+			v = transform.position; v.z = activeMember.transform.position.z; transform.position = v;
 			ClampCamera();
 		}
 	}
@@ -2617,8 +2611,7 @@ public class TeamManager : MonoBehaviour
 		// Pitch rises with zoom. Example: zoom 11 gives 57.2°, zoom 20 gives 68°.
 		float ang = 50 + (zoom-5) * 1.2f;
 		Vector3 v = pCamera.localEulerAngles; v.x = ang; pCamera.localEulerAngles = v;
-		float z = zoom;
-		v = pCamera.position; v.y = z; pCamera.position = v;
+		v = pCamera.position; v.y = zoom; pCamera.position = v;
 		
 		if(!center) return;
 		
@@ -2626,10 +2619,8 @@ public class TeamManager : MonoBehaviour
 		// rather than under the rig.
 		Vector3 cPos = center.transform.position - pCamera.transform.forward * zoom;
 		
-		z = cPos.x;
-		v = transform.position; v.x = z; transform.position = v;
-		z = cPos.z;
-		v = transform.position; v.z = z; transform.position = v;
+		v = transform.position; v.x = cPos.x; transform.position = v;
+		v = transform.position; v.z = cPos.z; transform.position = v;
 		
 		// CameraCenter is destroyed after use, so only the first call recenters. Later calls only
 		// reset pitch and height.
@@ -2815,8 +2806,7 @@ public class TeamManager : MonoBehaviour
 		Vector3 v = pCamera.localEulerAngles; v.x = ang; pCamera.localEulerAngles = v;
 		// Height eases toward zoom at a rate of deltaTime*3, while the pitch above follows zoom at
 		// once.
-		float z = Mathf.Lerp(pCamera.position.y, zoom, Time.deltaTime * 3);
-		v = pCamera.position; v.y = z; pCamera.position = v;
+		v = pCamera.position; v.y = Mathf.Lerp(pCamera.position.y, zoom, Time.deltaTime * 3); pCamera.position = v;
 	}
 
 	public void UpdateShieldUI()
