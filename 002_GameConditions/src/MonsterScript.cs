@@ -904,8 +904,8 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject FindTargetForBazooka(Vector3 pos, float shootRange, float hitRange)
     {
-        float minRange = shootRange * shootRange;
-        float maxRange = hitRange * hitRange;
+        float maxRange = shootRange * shootRange;
+        float minRange = hitRange * hitRange;
         
         int i, num = this.enemy.length;
         for (i = 0; i < num; i++)
@@ -914,7 +914,7 @@ public class MonsterScript : MonoBehaviour
             if (g && g.activeInHierarchy)
             {
                 float dist = Vector3.SqrMagnitude(g.transform.position - pos);
-                if (dist < minRange && dist > maxRange)
+                if (dist < maxRange && dist > minRange)
                     return g;
             }
         }
@@ -925,7 +925,7 @@ public class MonsterScript : MonoBehaviour
             if (g && g.activeInHierarchy)
             {
                 float dist = Vector3.SqrMagnitude(g.transform.position - pos);
-                if (dist < minRange && dist > maxRange)
+                if (dist < maxRange && dist > minRange)
                     return g;
             }
         }
