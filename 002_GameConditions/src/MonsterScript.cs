@@ -106,12 +106,12 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual void Remove(GameObject go)
     {
-        int i, num = this.enemy.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.enemy.length;
+        for (i = 0; i < count; i++)
         {
             if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.enemy[i], go))
             {
-                this.enemy[i] = this.enemy[num-1];
+                this.enemy[i] = this.enemy[count-1];
                 this.enemy.pop();
                 break;
             }
@@ -120,12 +120,12 @@ public class MonsterScript : MonoBehaviour
 
     public virtual void RemoveBird(GameObject go)
     {
-        int i, num = this.bird.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.bird.length;
+        for (i = 0; i < count; i++)
         {
             if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.bird[i], go))
             {
-                this.bird[i] = this.bird[num-1];
+                this.bird[i] = this.bird[count-1];
                 this.bird.pop();
                 break;
             }
@@ -134,12 +134,12 @@ public class MonsterScript : MonoBehaviour
 
      public virtual void RemoveDog(GameObject go)
     {
-        int i, num = this.dog.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.dog[i], go))
             {
-                this.dog[i] = this.dog[num-1];
+                this.dog[i] = this.dog[count-1];
                 this.dog.pop();
                 break;
             }
@@ -153,9 +153,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetMonsterInCone(Vector3 pos, Vector3 dir, float mDot, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -178,7 +178,7 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetMonsterInFrontDist(Vector3 pos, Vector3 dir, float range, bool crawlers)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
         // l = (dir.z, dir.y, -dir.x) * 0.8. For a unit horizontal dir such as (0,0,1), l is
         // (0.8,0,0), so the lane is 1.6 units wide.
@@ -186,7 +186,7 @@ public class MonsterScript : MonoBehaviour
         l.x = dir.z;
         l.z = -dir.x;
         l *= 0.8f;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy && (crawlers || go.name != "c"))
@@ -325,13 +325,13 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual System.Object HitMonsterInFrontDist(Vector3 pos, Vector3 dir, float range, float damage)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
         Vector3 l = dir;
         l.x = dir.z;
         l.z = -dir.x;
         l *= 0.8f;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy && go.name != "c")
@@ -350,9 +350,9 @@ public class MonsterScript : MonoBehaviour
                             // moves the last enemy into slot i, so the count is refreshed and i is
                             // stepped back to test that slot again.
                             go.SendMessage("Hit", new Vector4(pos.x, 0, pos.z, damage));
-                            if (this.enemy.length != num)
+                            if (this.enemy.length != count)
                             {
-                                num = this.enemy.length;
+                                count = this.enemy.length;
                                 i--;
                             }
                         }
@@ -369,13 +369,13 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual System.Object SetFireMonsterInFrontDist(Vector3 pos, Vector3 dir, float range, float damage)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
         Vector3 l = dir;
         l.x = dir.z;
         l.z = -dir.x;
         l *= 0.8f;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -391,9 +391,9 @@ public class MonsterScript : MonoBehaviour
                         if (Vector3.Dot(p, -l) < 0)
                         {
                             go.SendMessage("SetFire", damage);
-                            if (this.enemy.length != num)
+                            if (this.enemy.length != count)
                             {
-                                num = this.enemy.length;
+                                count = this.enemy.length;
                                 i--;
                             }
                         }
@@ -412,8 +412,8 @@ public class MonsterScript : MonoBehaviour
     {
         float mindist = range * range;
         
-        int i, num = this.bird.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.bird.length;
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.bird[i] as GameObject;
             if (g && g.activeInHierarchy)
@@ -433,9 +433,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetNearestBoss(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         float mindist = range * range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.enemy[i] as GameObject;
             if (g && g.activeInHierarchy && g.name == "b")
@@ -458,9 +458,9 @@ public class MonsterScript : MonoBehaviour
         if (mgo) range = Vector3.SqrMagnitude(pos - mgo.transform.position);
         else range *= range;
 
-        int i, num;
-        num = this.bird.length;
-        for (i = 0; i < num; i++)
+        int i, count;
+        count = this.bird.length;
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.bird[i] as GameObject;
             if (g && g.activeInHierarchy)
@@ -473,8 +473,8 @@ public class MonsterScript : MonoBehaviour
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.dog[i] as GameObject;
             if (g && g.activeInHierarchy)
@@ -496,14 +496,14 @@ public class MonsterScript : MonoBehaviour
     public virtual GameObject GetNearestMonsterGround(Vector3 pos, float range)
     {
         GameObject mgo = this.GetNearestMonsterTower(pos, range);
-        int i, num = this.dog.length;
-        if (num < 1)
+        int i, count = this.dog.length;
+        if (count < 1)
             return mgo;
 
         if (mgo) range = Vector3.SqrMagnitude(pos - mgo.transform.position);
         else range *= range;
 
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.dog[i] as GameObject;
             if (g && g.activeInHierarchy)
@@ -525,10 +525,10 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetNearestMonsterTower(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         GameObject mgo = null;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -549,10 +549,10 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetNearestMonsterForFreezer(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         GameObject mgo = null;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy && go.name != "f")
@@ -565,8 +565,8 @@ public class MonsterScript : MonoBehaviour
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy && go.name != "f")
@@ -586,9 +586,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual GameObject GetMonsterSentryGun(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy && go.name != "c")
@@ -603,9 +603,9 @@ public class MonsterScript : MonoBehaviour
 
     public virtual GameObject GetMonsterTower(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -620,9 +620,9 @@ public class MonsterScript : MonoBehaviour
 
     public virtual GameObject GetZombieInRange(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -641,9 +641,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual void HitMonster(Vector3 pos, float range, Vector4 damage)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -652,17 +652,17 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("Hit", damage);
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
             }
         }
 
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -671,17 +671,17 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("Hit", damage);
-                    if (this.dog.length != num)
+                    if (this.dog.length != count)
                     {
-                        num = this.dog.length;
+                        count = this.dog.length;
                         i--;
                     }
                 }
             }
         }
 
-        num = this.bird.length;
-        for (i = 0; i < num; i++)
+        count = this.bird.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.bird[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -690,9 +690,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("Hit", damage);
-                    if (this.bird.length != num)
+                    if (this.bird.length != count)
                     {
-                        num = this.bird.length;
+                        count = this.bird.length;
                         i--;
                     }
                 }
@@ -706,9 +706,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual void HitMonsterByBulldozer(Vector3 pos, float range, float damage)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -717,9 +717,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("HitByBulldozer", new Vector4(pos.x, 0, pos.z, damage));
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
@@ -733,8 +733,8 @@ public class MonsterScript : MonoBehaviour
     public virtual void FeedMonster(Vector3 pos, float range, float feedTime)
     {
         range *= range;
-        int i, num = this.enemy.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.enemy.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -743,16 +743,16 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("Feed", feedTime);
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -761,9 +761,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("Feed", feedTime);
-                    if (this.dog.length != num)
+                    if (this.dog.length != count)
                     {
-                        num = this.dog.length;
+                        count = this.dog.length;
                         i--;
                     }
                 }
@@ -776,9 +776,9 @@ public class MonsterScript : MonoBehaviour
     /// </summary>
     public virtual void SetFireMonster(Vector3 pos, float range, float damage)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -787,16 +787,16 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("SetFire", damage);
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -805,9 +805,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("SetFire", damage);
-                    if (this.dog.length != num)
+                    if (this.dog.length != count)
                     {
-                        num = this.dog.length;
+                        count = this.dog.length;
                         i--;
                     }
                 }
@@ -817,9 +817,9 @@ public class MonsterScript : MonoBehaviour
 
     public virtual void FreezeMonster(Vector3 pos, float range, float fTime)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -828,16 +828,16 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("HitFreeze", fTime);
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -846,9 +846,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("HitFreeze", fTime);
-                    if (this.dog.length != num)
+                    if (this.dog.length != count)
                     {
-                        num = this.dog.length;
+                        count = this.dog.length;
                         i--;
                     }
                 }
@@ -859,9 +859,9 @@ public class MonsterScript : MonoBehaviour
 
     public virtual void AcidMonster(Vector3 pos, float range)
     {
-        int i, num = this.enemy.length;
+        int i, count = this.enemy.length;
         range *= range;
-        for (i = 0; i < num; i++)
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.enemy[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -870,16 +870,16 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("HitAcid");
-                    if (this.enemy.length != num)
+                    if (this.enemy.length != count)
                     {
-                        num = this.enemy.length;
+                        count = this.enemy.length;
                         i--;
                     }
                 }
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject go = this.dog[i] as GameObject;
             if (go && go.activeInHierarchy)
@@ -888,9 +888,9 @@ public class MonsterScript : MonoBehaviour
                 if (dist < range)
                 {
                     go.SendMessage("HitAcid");
-                    if (this.dog.length != num)
+                    if (this.dog.length != count)
                     {
-                        num = this.dog.length;
+                        count = this.dog.length;
                         i--;
                     }
                 }
@@ -907,8 +907,8 @@ public class MonsterScript : MonoBehaviour
         float maxRange = shootRange * shootRange;
         float minRange = hitRange * hitRange;
         
-        int i, num = this.enemy.length;
-        for (i = 0; i < num; i++)
+        int i, count = this.enemy.length;
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.enemy[i] as GameObject;
             if (g && g.activeInHierarchy)
@@ -918,8 +918,8 @@ public class MonsterScript : MonoBehaviour
                     return g;
             }
         }
-        num = this.dog.length;
-        for (i = 0; i < num; i++)
+        count = this.dog.length;
+        for (i = 0; i < count; i++)
         {
             GameObject g = this.dog[i] as GameObject;
             if (g && g.activeInHierarchy)
