@@ -407,18 +407,16 @@ public class Soldier : MonoBehaviour
                 animIdle = "MD-soldierDecoy";
                 animAim = "MD-soldierDecoy";
                 animFire = "MD-soldierDecoy";
-                float r = UnityEngine.Random.Range(0f, 360f);
                 var eul = transform.eulerAngles;
-                eul.y = r;
+                eul.y = UnityEngine.Random.Range(0f, 360f);
                 transform.eulerAngles = eul;
                 break;
             case 18:
                 animIdle = "MD-soldierTVCamera";
                 animAim = "MD-soldierTVCamera";
                 animFire = "MD-soldierTVCamera";
-                float r2 = UnityEngine.Random.Range(0f, 360f);
                 var eul2 = transform.eulerAngles;
-                eul2.y = r2;
+                eul2.y = UnityEngine.Random.Range(0f, 360f);
                 transform.eulerAngles = eul2;
                 break;
             case 20:
@@ -664,8 +662,7 @@ public class Soldier : MonoBehaviour
         {
             yield return null;
             var pos = transform.position;
-            var temp = transform.position.y - Time.deltaTime / 3;
-            pos.y = temp;
+            pos.y = transform.position.y - Time.deltaTime / 3;
             transform.position = pos;
         }
     }
@@ -793,8 +790,7 @@ public class Soldier : MonoBehaviour
             rval = -1;
         else if (level < maxLevel)
         {
-            int value = (1 + level * 2) * price;
-            rval = value;
+            rval = (1 + level * 2) * price;
         }
         else
             rval = -1;
@@ -1093,9 +1089,8 @@ public class Soldier : MonoBehaviour
             if (selection.activeSelf && state == STATE_RUN)
             {
                 // Keeps the selection ring from rotating with the soldier.
-                int a = 0;
                 var eul = selection.transform.eulerAngles;
-                eul.y = a;
+                eul.y = 0;
                 selection.transform.eulerAngles = eul;
             }
             if (state == STATE_IDLE)
@@ -1227,16 +1222,14 @@ public class Soldier : MonoBehaviour
                 // degrees per second per unit) shrinks as the soldier lines up and its sign picks
                 // the direction.
                 dot = Vector3.Dot(dir, transform.right);
-                var temp = transform.localEulerAngles.y + dot * dt * 600;
                 var eul = transform.localEulerAngles;
-                eul.y = temp;
+                eul.y = transform.localEulerAngles.y + dot * dt * 600;
                 transform.localEulerAngles = eul;
             }
             if (selection.activeSelf)
             {
-                int temp = 0;
                 var eul = selection.transform.eulerAngles;
-                eul.y = temp;
+                eul.y = 0;
                 selection.transform.eulerAngles = eul;
             }
         }
