@@ -137,13 +137,13 @@ public class Soldier : MonoBehaviour
         if (!platformHeigthFixed)
         {
             platformHeigthFixed = true;
-            var bs = GameObject.FindGameObjectsWithTag("Ground");
-            if (bs != null && bs.Length > 0 && bs[0])
-                platformHeigth = 0.55f + bs[0].transform.position.y;
+            var grounds = GameObject.FindGameObjectsWithTag("Ground");
+            if (grounds != null && grounds.Length > 0 && grounds[0])
+                platformHeigth = 0.55f + grounds[0].transform.position.y;
         }
-        GameObject myObj = GameObject.Find("Team");
-        team = (TeamManager)myObj.GetComponent(typeof(TeamManager));
-        monsterScript = (MonsterScript)myObj.GetComponent(typeof(MonsterScript));
+        GameObject teamObject = GameObject.Find("Team");
+        team = (TeamManager)teamObject.GetComponent(typeof(TeamManager));
+        monsterScript = (MonsterScript)teamObject.GetComponent(typeof(MonsterScript));
         agent = (NavMeshAgent)GetComponent(typeof(NavMeshAgent));
         agent.obstacleAvoidanceType = ObstacleAvoidanceType.LowQualityObstacleAvoidance;
         agent.autoTraverseOffMeshLink = true;
@@ -750,8 +750,8 @@ public class Soldier : MonoBehaviour
             mul = 0.4f;
         // Heal cost scales 20% per level and is capped at 1000 before the commander multiplier:
         // price 200, mul 0.5, level 2 gives 200 * 0.5 * 1.4 = 140.
-        float max = Mathf.Min(1000, price * mul * (1 + level * 0.2f));
-        return (int)(max * Commander.HealPriceMul());
+        float healPrice = Mathf.Min(1000, price * mul * (1 + level * 0.2f));
+        return (int)(healPrice * Commander.HealPriceMul());
     }
 
     public virtual int GetUpgradePrice()
@@ -763,12 +763,12 @@ public class Soldier : MonoBehaviour
         {
             // Each level costs more than the last: price 100 at level 1 gives 200 before the
             // percent discount, which is applied in integer math and rounds down.
-            int price1 = (1 + level) * price;
+            int basePrice = (1 + level) * price;
             int uMul = GetUpgradePriceMul();
             if (uMul != 100)
-                rval = price1 * uMul / 100;
+                rval = basePrice * uMul / 100;
             else
-                rval = price1;
+                rval = basePrice;
         }
         else
             rval = -1;
@@ -926,33 +926,33 @@ public class Soldier : MonoBehaviour
             soldierText.text = soldierText.text + Trl.Get("tDamage") + "\n";
             soldierText.text = soldierText.text + Trl.Get("tRatio") + "\n";
             soldierText.text = soldierText.text + Trl.Get("tRange");
-            int dmg = (int)HP;
-            soldierTextData.text = "\n" + dmg + "\n";
-            dmg = Mathf.Abs(GetMaxDamage());
+            int stat = (int)HP;
+            soldierTextData.text = "\n" + stat + "\n";
+            stat = Mathf.Abs(GetMaxDamage());
             if (gun.freeze)
             {
-                dmg = (int)GetFreezeTime();
+                stat = (int)GetFreezeTime();
                 if (freezeRange > 0)
-                    soldierTextData.text = soldierTextData.text + freezeRange + "m " + dmg + "s\n";
+                    soldierTextData.text = soldierTextData.text + freezeRange + "m " + stat + "s\n";
                 else
-                    soldierTextData.text = soldierTextData.text + dmg + "s\n";
+                    soldierTextData.text = soldierTextData.text + stat + "s\n";
             }
             else if (gun.napalm)
-                soldierTextData.text = soldierTextData.text + dmg + "/s\n";
+                soldierTextData.text = soldierTextData.text + stat + "/s\n";
             else if (gun.accuracy > 0.99f)
-                soldierTextData.text = soldierTextData.text + dmg + "\n";
+                soldierTextData.text = soldierTextData.text + stat + "\n";
             else
             {
-                int dmg2 = Mathf.Abs(GetMinDamage());
-                soldierTextData.text = soldierTextData.text + dmg2 + " - " + dmg + "\n";
+                int minDmg = Mathf.Abs(GetMinDamage());
+                soldierTextData.text = soldierTextData.text + minDmg + " - " + stat + "\n";
             }
             float dly = gun.delay * GetRatioMul();
             // Shown as shots per minute: a delay of 0.5 s at level 1 (0.9 ratio) gives 0.45 s and
             // 133/min.
-            dmg = (int)(60 / dly);
-            soldierTextData.text = soldierTextData.text + dmg + "/min\n";
-            dmg = (int)GetRange();
-            soldierTextData.text = soldierTextData.text + dmg + "m";
+            stat = (int)(60 / dly);
+            soldierTextData.text = soldierTextData.text + stat + "/min\n";
+            stat = (int)GetRange();
+            soldierTextData.text = soldierTextData.text + stat + "m";
         }
     }
 
