@@ -117,9 +117,8 @@ if (gun.freeze) {temp = (int)GetFreezeTime(); if (freezeRange > 0) soldierTextDa
  else soldierTextData.text = temp+"s\n";
  } else
 if (flamethrower) soldierTextData.text = "\n"+temp+" /s\n"; else soldierTextData.text = "\n"+temp+"\n";
-float curdelay = gun.delay;
 // Shots per minute: a delay of 0.5 s shows 120/min.
-temp = (int)(60/curdelay);
+temp = (int)(60/gun.delay);
 soldierTextData.text +=temp+"/min\n";
 temp = (int)gun.range;
 soldierTextData.text +=temp+"m";
