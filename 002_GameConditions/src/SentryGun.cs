@@ -112,16 +112,16 @@ if (autoAim) soldierText.text+=Trl.Get("tuAutoAiming")+"\n"; else soldierText.te
 soldierText.text+=Trl.Get("tDamage")+"\n";
 soldierText.text+=Trl.Get("tRatio")+"\n";
 soldierText.text+=Trl.Get("tRange");
-int temp = (int)GetDamage();
-if (gun.freeze) {temp = (int)GetFreezeTime(); if (freezeRange > 0) soldierTextData.text = freezeRange+"m "+temp+"s\n";
- else soldierTextData.text = temp+"s\n";
+int stat = (int)GetDamage();
+if (gun.freeze) {stat = (int)GetFreezeTime(); if (freezeRange > 0) soldierTextData.text = freezeRange+"m "+stat+"s\n";
+ else soldierTextData.text = stat+"s\n";
  } else
-if (flamethrower) soldierTextData.text = "\n"+temp+" /s\n"; else soldierTextData.text = "\n"+temp+"\n";
+if (flamethrower) soldierTextData.text = "\n"+stat+" /s\n"; else soldierTextData.text = "\n"+stat+"\n";
 // Shots per minute: a delay of 0.5 s shows 120/min.
-temp = (int)(60/gun.delay);
-soldierTextData.text +=temp+"/min\n";
-temp = (int)gun.range;
-soldierTextData.text +=temp+"m";
+stat = (int)(60/gun.delay);
+soldierTextData.text +=stat+"/min\n";
+stat = (int)gun.range;
+soldierTextData.text +=stat+"m";
 }
 
 public virtual bool SetTarget(Vector3 pos)                  
