@@ -286,9 +286,8 @@ public class Gun : MonoBehaviour
 			if (blade)
 			{
 				// The blade spins at 3000 degrees per second times the fading volume.
-				float temp = blade.transform.localEulerAngles.y - Time.deltaTime * 3000 * volume;
 				Vector3 vLc = blade.transform.localEulerAngles;
-				vLc.y = temp;
+				vLc.y = blade.transform.localEulerAngles.y - Time.deltaTime * 3000 * volume;
 				blade.transform.localEulerAngles = vLc;
 				volume -= Time.deltaTime * 0.7f;
 			}
