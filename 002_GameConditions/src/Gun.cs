@@ -286,9 +286,9 @@ public class Gun : MonoBehaviour
 			if (blade)
 			{
 				// The blade spins at 3000 degrees per second times the fading volume.
-				Vector3 vLc = blade.transform.localEulerAngles;
-				vLc.y = blade.transform.localEulerAngles.y - Time.deltaTime * 3000 * volume;
-				blade.transform.localEulerAngles = vLc;
+				Vector3 angles = blade.transform.localEulerAngles;
+				angles.y = blade.transform.localEulerAngles.y - Time.deltaTime * 3000 * volume;
+				blade.transform.localEulerAngles = angles;
 				volume -= Time.deltaTime * 0.7f;
 			}
 			else
