@@ -10,10 +10,10 @@ public class FlyAwayText : MonoBehaviour
         Destroy(gameObject, 2.0f);
     
         // Sound plays only when setting 2 is on, at setting 2's volume.
-        if(MUI_data.Get(2))
+        if(MUI_data.Get((int)MUI_param.Sound))
         {
             AudioSource audio = GetComponent<AudioSource>();
-            audio.volume = MUI_data.GetFloat(2);
+            audio.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
             audio.Play();
         }
     }

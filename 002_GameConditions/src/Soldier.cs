@@ -610,13 +610,13 @@ public class Soldier : MonoBehaviour
     {
         if (dontPlay)
             yield break;
-        if (!MUI_data.Get(2))
+        if (!MUI_data.Get((int)MUI_param.Sound))
             yield break;
         // The flag stops hit sounds from overlapping for 1.5 s; the reload sound sets it too, so a
         // hit sound cannot cut off a reload sound.
         dontPlay = true;
         audioSrc.clip = sfx[UnityEngine.Random.Range(0, sfx.Length)];
-        audioSrc.volume = MUI_data.GetFloat(2);
+        audioSrc.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
         audioSrc.Play();
         yield return new WaitForSeconds(1.5f);
         dontPlay = false;

@@ -39,7 +39,7 @@ public class zombieSFX : MonoBehaviour
             yield break;
         while (true)
         {
-            if (play && MUI_data.Get(2))
+            if (play && MUI_data.Get((int)MUI_param.Sound))
             {
                 // Requests made during playback are not queued; after the wait, only the latest
                 // playPos and boss flag are used.
@@ -50,7 +50,7 @@ public class zombieSFX : MonoBehaviour
                 else
                     audioSrc.clip = sfx[UnityEngine.Random.Range(0, sfx.Length)];
                 boss = false;
-                audioSrc.volume = MUI_data.GetFloat(2);
+                audioSrc.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
                 audioSrc.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
                 audioSrc.Play();
                 // Next request waits for the clip length plus a random 0.3 to 0.7 seconds.
