@@ -137,13 +137,13 @@ public class Soldier : MonoBehaviour
         if (!platformHeigthFixed)
         {
             platformHeigthFixed = true;
-            var bs = GameObject.FindGameObjectsWithTag("Ground");
-            if (bs != null && bs.Length > 0 && bs[0])
-                platformHeigth = 0.55f + bs[0].transform.position.y;
+            var grounds = GameObject.FindGameObjectsWithTag("Ground");
+            if (grounds != null && grounds.Length > 0 && grounds[0])
+                platformHeigth = 0.55f + grounds[0].transform.position.y;
         }
-        GameObject myObj = GameObject.Find("Team");
-        team = (TeamManager)myObj.GetComponent(typeof(TeamManager));
-        monsterScript = (MonsterScript)myObj.GetComponent(typeof(MonsterScript));
+        GameObject teamObject = GameObject.Find("Team");
+        team = (TeamManager)teamObject.GetComponent(typeof(TeamManager));
+        monsterScript = (MonsterScript)teamObject.GetComponent(typeof(MonsterScript));
         agent = (NavMeshAgent)GetComponent(typeof(NavMeshAgent));
         agent.obstacleAvoidanceType = ObstacleAvoidanceType.LowQualityObstacleAvoidance;
         agent.autoTraverseOffMeshLink = true;
@@ -407,18 +407,16 @@ public class Soldier : MonoBehaviour
                 animIdle = "MD-soldierDecoy";
                 animAim = "MD-soldierDecoy";
                 animFire = "MD-soldierDecoy";
-                float r = UnityEngine.Random.Range(0f, 360f);
                 var eul = transform.eulerAngles;
-                eul.y = r;
+                eul.y = UnityEngine.Random.Range(0f, 360f);
                 transform.eulerAngles = eul;
                 break;
             case 18:
                 animIdle = "MD-soldierTVCamera";
                 animAim = "MD-soldierTVCamera";
                 animFire = "MD-soldierTVCamera";
-                float r2 = UnityEngine.Random.Range(0f, 360f);
                 var eul2 = transform.eulerAngles;
-                eul2.y = r2;
+                eul2.y = UnityEngine.Random.Range(0f, 360f);
                 transform.eulerAngles = eul2;
                 break;
             case 20:
@@ -612,13 +610,13 @@ public class Soldier : MonoBehaviour
     {
         if (dontPlay)
             yield break;
-        if (!MUI_data.Get(2))
+        if (!MUI_data.Get((int)MUI_param.Sound))
             yield break;
         // The flag stops hit sounds from overlapping for 1.5 s; the reload sound sets it too, so a
         // hit sound cannot cut off a reload sound.
         dontPlay = true;
         audioSrc.clip = sfx[UnityEngine.Random.Range(0, sfx.Length)];
-        audioSrc.volume = MUI_data.GetFloat(2);
+        audioSrc.volume = MUI_data.GetFloat((int)MUI_param.MasterSoundLevel);
         audioSrc.Play();
         yield return new WaitForSeconds(1.5f);
         dontPlay = false;
@@ -664,8 +662,7 @@ public class Soldier : MonoBehaviour
         {
             yield return null;
             var pos = transform.position;
-            var temp = transform.position.y - Time.deltaTime / 3;
-            pos.y = temp;
+            pos.y = transform.position.y - Time.deltaTime / 3;
             transform.position = pos;
         }
     }
@@ -753,8 +750,8 @@ public class Soldier : MonoBehaviour
             mul = 0.4f;
         // Heal cost scales 20% per level and is capped at 1000 before the commander multiplier:
         // price 200, mul 0.5, level 2 gives 200 * 0.5 * 1.4 = 140.
-        float max = Mathf.Min(1000, price * mul * (1 + level * 0.2f));
-        return (int)(max * Commander.HealPriceMul());
+        float healPrice = Mathf.Min(1000, price * mul * (1 + level * 0.2f));
+        return (int)(healPrice * Commander.HealPriceMul());
     }
 
     public virtual int GetUpgradePrice()
@@ -766,12 +763,12 @@ public class Soldier : MonoBehaviour
         {
             // Each level costs more than the last: price 100 at level 1 gives 200 before the
             // percent discount, which is applied in integer math and rounds down.
-            int price1 = (1 + level) * price;
+            int basePrice = (1 + level) * price;
             int uMul = GetUpgradePriceMul();
             if (uMul != 100)
-                rval = price1 * uMul / 100;
+                rval = basePrice * uMul / 100;
             else
-                rval = price1;
+                rval = basePrice;
         }
         else
             rval = -1;
@@ -793,8 +790,7 @@ public class Soldier : MonoBehaviour
             rval = -1;
         else if (level < maxLevel)
         {
-            int value = (1 + level * 2) * price;
-            rval = value;
+            rval = (1 + level * 2) * price;
         }
         else
             rval = -1;
@@ -930,33 +926,33 @@ public class Soldier : MonoBehaviour
             soldierText.text = soldierText.text + Trl.Get("tDamage") + "\n";
             soldierText.text = soldierText.text + Trl.Get("tRatio") + "\n";
             soldierText.text = soldierText.text + Trl.Get("tRange");
-            int dmg = (int)HP;
-            soldierTextData.text = "\n" + dmg + "\n";
-            dmg = Mathf.Abs(GetMaxDamage());
+            int stat = (int)HP;
+            soldierTextData.text = "\n" + stat + "\n";
+            stat = Mathf.Abs(GetMaxDamage());
             if (gun.freeze)
             {
-                dmg = (int)GetFreezeTime();
+                stat = (int)GetFreezeTime();
                 if (freezeRange > 0)
-                    soldierTextData.text = soldierTextData.text + freezeRange + "m " + dmg + "s\n";
+                    soldierTextData.text = soldierTextData.text + freezeRange + "m " + stat + "s\n";
                 else
-                    soldierTextData.text = soldierTextData.text + dmg + "s\n";
+                    soldierTextData.text = soldierTextData.text + stat + "s\n";
             }
             else if (gun.napalm)
-                soldierTextData.text = soldierTextData.text + dmg + "/s\n";
+                soldierTextData.text = soldierTextData.text + stat + "/s\n";
             else if (gun.accuracy > 0.99f)
-                soldierTextData.text = soldierTextData.text + dmg + "\n";
+                soldierTextData.text = soldierTextData.text + stat + "\n";
             else
             {
-                int dmg2 = Mathf.Abs(GetMinDamage());
-                soldierTextData.text = soldierTextData.text + dmg2 + " - " + dmg + "\n";
+                int minDmg = Mathf.Abs(GetMinDamage());
+                soldierTextData.text = soldierTextData.text + minDmg + " - " + stat + "\n";
             }
             float dly = gun.delay * GetRatioMul();
             // Shown as shots per minute: a delay of 0.5 s at level 1 (0.9 ratio) gives 0.45 s and
             // 133/min.
-            dmg = (int)(60 / dly);
-            soldierTextData.text = soldierTextData.text + dmg + "/min\n";
-            dmg = (int)GetRange();
-            soldierTextData.text = soldierTextData.text + dmg + "m";
+            stat = (int)(60 / dly);
+            soldierTextData.text = soldierTextData.text + stat + "/min\n";
+            stat = (int)GetRange();
+            soldierTextData.text = soldierTextData.text + stat + "m";
         }
     }
 
@@ -1093,9 +1089,8 @@ public class Soldier : MonoBehaviour
             if (selection.activeSelf && state == STATE_RUN)
             {
                 // Keeps the selection ring from rotating with the soldier.
-                int a = 0;
                 var eul = selection.transform.eulerAngles;
-                eul.y = a;
+                eul.y = 0;
                 selection.transform.eulerAngles = eul;
             }
             if (state == STATE_IDLE)
@@ -1227,16 +1222,14 @@ public class Soldier : MonoBehaviour
                 // degrees per second per unit) shrinks as the soldier lines up and its sign picks
                 // the direction.
                 dot = Vector3.Dot(dir, transform.right);
-                var temp = transform.localEulerAngles.y + dot * dt * 600;
                 var eul = transform.localEulerAngles;
-                eul.y = temp;
+                eul.y = transform.localEulerAngles.y + dot * dt * 600;
                 transform.localEulerAngles = eul;
             }
             if (selection.activeSelf)
             {
-                int temp = 0;
                 var eul = selection.transform.eulerAngles;
-                eul.y = temp;
+                eul.y = 0;
                 selection.transform.eulerAngles = eul;
             }
         }
