@@ -26,25 +26,25 @@ public class AntiCheat : MonoBehaviour
 		// The lock level is assigned first so this forced init uses it.
 		ObscuredPrefs.ForceLockToDeviceInit();
 		ObscuredPrefs.SetNewCryptoKey("PREFS_CRYPTO_KEY_PLACEHOLDER");
-		int num = 3456322;
-		string aESKey = "STRING_CRYPTO_KEY_PLACEHOLDER";
+		int cryptoKeySeed = 3456322;
+		string stringCryptoKey = "STRING_CRYPTO_KEY_PLACEHOLDER";
 		// The narrowing casts keep only the low bits of the same seed.
-		ObscuredBool.SetNewCryptoKey((byte)num);
-		ObscuredByte.SetNewCryptoKey((byte)num);
-		ObscuredChar.SetNewCryptoKey((char)num);
-		ObscuredDecimal.SetNewCryptoKey(num);
-		ObscuredDouble.SetNewCryptoKey(num);
-		ObscuredFloat.SetNewCryptoKey(num);
-		ObscuredInt.SetNewCryptoKey(num);
-		ObscuredLong.SetNewCryptoKey(num);
-		ObscuredQuaternion.SetNewCryptoKey(num);
-		ObscuredSByte.SetNewCryptoKey((sbyte)num);
-		ObscuredShort.SetNewCryptoKey((short)num);
-		ObscuredString.SetNewCryptoKey(aESKey);
-		ObscuredUInt.SetNewCryptoKey((uint)num);
-		ObscuredULong.SetNewCryptoKey((uint)num);
-		ObscuredUShort.SetNewCryptoKey((ushort)num);
-		ObscuredVector2.SetNewCryptoKey(num);
-		ObscuredVector3.SetNewCryptoKey(num);
+		ObscuredBool.SetNewCryptoKey((byte)cryptoKeySeed);
+		ObscuredByte.SetNewCryptoKey((byte)cryptoKeySeed);
+		ObscuredChar.SetNewCryptoKey((char)cryptoKeySeed);
+		ObscuredDecimal.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredDouble.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredFloat.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredInt.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredLong.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredQuaternion.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredSByte.SetNewCryptoKey((sbyte)cryptoKeySeed);
+		ObscuredShort.SetNewCryptoKey((short)cryptoKeySeed);
+		ObscuredString.SetNewCryptoKey(stringCryptoKey);
+		ObscuredUInt.SetNewCryptoKey((uint)cryptoKeySeed);
+		ObscuredULong.SetNewCryptoKey((uint)cryptoKeySeed);
+		ObscuredUShort.SetNewCryptoKey((ushort)cryptoKeySeed);
+		ObscuredVector2.SetNewCryptoKey(cryptoKeySeed);
+		ObscuredVector3.SetNewCryptoKey(cryptoKeySeed);
 	}
 }
