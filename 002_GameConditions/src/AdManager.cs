@@ -335,8 +335,7 @@ using Boo.Lang;
 	{
 		SystemLanguage systemLanguage = Application.systemLanguage;
 		string str = "EN";
-		SystemLanguage systemLanguage2 = systemLanguage;
-		switch (systemLanguage2)
+		switch (systemLanguage)
 		{
 			case SystemLanguage.Afrikaans: str = "AF"; break;
 			case SystemLanguage.Arabic: str = "AR"; break;
