@@ -477,29 +477,29 @@ using Boo.Lang;
 		
 		while (availableAdsList.Count > 0)
 		{
-			int val = 0;
+			int weightSum = 0;
 			for (int i = 0; i < availableAdsList.Count; i++)
 			{
-				val += availableAdsList[i].val;
+				weightSum += availableAdsList[i].val;
 			}
 
-			if (val == 0)
+			if (weightSum == 0)
 			{
-				val = 1;
+				weightSum = 1;
 			}
 			
 			// Random.Range with ints excludes the upper bound. For the rewards default, weights 10
 			// and 1000 give a draw of 0..1009: values 0..9 pick AdinCube first and 10..1009 pick
 			// ironSource. When every weight is zero, the total is forced to 1, so the draw is 0
-			// and no entry satisfies result < val.
-			int result = UnityEngine.Random.Range(0, val);
-			val = 0;
+			// and no entry satisfies result < weightSum.
+			int result = UnityEngine.Random.Range(0, weightSum);
+			weightSum = 0;
 			int n;
 			for (n = 0; n < availableAdsList.Count; n++)
 			{
-				val += availableAdsList[n].val;
+				weightSum += availableAdsList[n].val;
 				
-				if (result < val)
+				if (result < weightSum)
 				{
 					break;
 				}
