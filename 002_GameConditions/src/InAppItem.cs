@@ -42,8 +42,8 @@ public class InAppItem
         this.name = _name;
         this.description = _description;
 
-        int symbol = price.IndexOf("/");
-        if (symbol >= 0)
-            price = price.Substring(0, symbol);
+        int slashIndex = price.IndexOf("/");
+        if (slashIndex >= 0)
+            price = price.Substring(0, slashIndex);
     }
 }
