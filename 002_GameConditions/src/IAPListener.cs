@@ -41,15 +41,15 @@ public class IAPListener : IStoreListener
             }
         }
 
-        ShopManagerBase.Log("IAP: Listener Init, added items count " + ((Array) itemArray).Length);
+        ShopManagerBase.Log("IAP: Listener Init, added items count " + itemArray.Length);
 
         UnityPurchasing.Initialize(this, cb);
     }
 
     protected virtual void AddSku(ConfigurationBuilder builder, string sku, object consumable)
     {
-        var ar = new IDs();
-        builder.AddProduct(sku, (!RuntimeServices.ToBool(consumable)) ? ProductType.NonConsumable : ProductType.Consumable, ar);
+        var storeIds = new IDs();
+        builder.AddProduct(sku, (!RuntimeServices.ToBool(consumable)) ? ProductType.NonConsumable : ProductType.Consumable, storeIds);
     }
 
     public virtual void OnInitialized(IStoreController controller, IExtensionProvider extensions)
