@@ -85,7 +85,7 @@ public class ActiveBanner : MonoBehaviour
         reward = Random.Range(rewardMin, rewardMax);
         // Rounds down to a multiple of rewardMin, which must not be zero. With 100 and 300, 257
         // becomes 200, so the pay is only 100 or 200.
-        reward = ((int)(reward/rewardMin)) * rewardMin;
+        reward = (reward/rewardMin) * rewardMin;
         
         // Spawned slightly in front of the banner and one unit lower.
         GameObject text = (GameObject)Instantiate( Resources.Load("FlyAwayText"), transform.position - transform.forward * 0.4f - Vector3.up, Quaternion.identity);
