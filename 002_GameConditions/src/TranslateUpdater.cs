@@ -51,8 +51,8 @@ public class TranslateUpdater : UnityEngine.MonoBehaviour
 		string key = RuntimeServices.op_Addition("LanVersion", language);
 		if (PlayerPrefs.HasKey(key))
 		{
-			int @int = PlayerPrefs.GetInt(key);
-			if (@int < defaultVersion)
+			int savedVersion = PlayerPrefs.GetInt(key);
+			if (savedVersion < defaultVersion)
 			{
 				UnityEngine.Debug.Log(RuntimeServices.op_Addition("DeletedKey: ", key));
 				PlayerPrefs.DeleteKey(key);
@@ -97,10 +97,10 @@ public class TranslateUpdater : UnityEngine.MonoBehaviour
 		for (int i = 0; i < languageList.Length; i++)
 		{
 			versions[i] = new LanguageVersionData();
-			string[] array = languageList[i].Split(new char[] { ',' });
-			versions[i].id = array[0];
-			versions[i].label = array[1];
-			versions[i].version = int.Parse(array[2]);
+			string[] fields = languageList[i].Split(new char[] { ',' });
+			versions[i].id = fields[0];
+			versions[i].label = fields[1];
+			versions[i].version = int.Parse(fields[2]);
 			// Non-ASCII characters, such as a byte-order mark, are dropped from the id so it can
 			// equal Trl.ID().
 			Encoding encoding = Encoding.GetEncoding("us-ascii", new EncoderReplacementFallback(string.Empty), new DecoderExceptionFallback());
