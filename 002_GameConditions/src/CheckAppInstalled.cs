@@ -33,7 +33,7 @@ public class CheckAppInstalled : MonoBehaviour
 		try
 		{
 			UnityEngine.AndroidJavaClass unityPlayer = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			UnityEngine.AndroidJavaObject activity = ((UnityEngine.AndroidJavaObject)unityPlayer).GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
+			UnityEngine.AndroidJavaObject activity = unityPlayer.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
 			UnityEngine.AndroidJavaObject packageManager = activity.Call<UnityEngine.AndroidJavaObject>("getPackageManager", new object[0]);
 			launchIntent = packageManager.Call<UnityEngine.AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
 		}

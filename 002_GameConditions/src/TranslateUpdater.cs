@@ -32,7 +32,7 @@ public class TranslateUpdater : UnityEngine.MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) gameObject);
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		// Runs before Trl.Init so that cached translations older than defaultVersion are already
 		// gone.
 		ClearOldVersion();
