@@ -56,9 +56,9 @@ public class CloudSave_Game : CloudSave_GameInterface
 
 	public override GameObject GetCloudStatusLineObject()
 	{
-		GameObject gameObject = GameObject.Find("Main Camera");
+		GameObject mainCamera = GameObject.Find("Main Camera");
 		// Returns null when either the camera or the status text child is missing.
-		return (!gameObject) ? null : (gameObject.transform.Find("Screen_Main/Cloud_Status_Text") ? gameObject.transform.Find("Screen_Main/Cloud_Status_Text").gameObject : null);
+		return (!mainCamera) ? null : (mainCamera.transform.Find("Screen_Main/Cloud_Status_Text") ? mainCamera.transform.Find("Screen_Main/Cloud_Status_Text").gameObject : null);
 	}
 
 	public override bool ShowCloudSavesConflictMessageBox()
@@ -66,18 +66,18 @@ public class CloudSave_Game : CloudSave_GameInterface
 		// The dialog is shown only in the main menu; false tells the caller nothing was shown.
 		if (string.Equals(SceneManager.GetActiveScene().name, "mainmenu", StringComparison.OrdinalIgnoreCase))
 		{
-			GameObject gameObject = GameObject.Find("Main Camera");
-			if ((bool)gameObject)
+			GameObject mainCamera = GameObject.Find("Main Camera");
+			if ((bool)mainCamera)
 			{
-				Transform transform = gameObject.transform.Find("CloudConfictMessage");
-				if ((bool)transform)
+				Transform conflictMessage = mainCamera.transform.Find("CloudConfictMessage");
+				if ((bool)conflictMessage)
 				{
-					UnityEngine.Component component = gameObject.GetComponent("MUI_setup_ShowHide");
+					UnityEngine.Component component = mainCamera.GetComponent("MUI_setup_ShowHide");
 					if ((bool)component)
 					{
 						component.SendMessage("MUISetupHideAll", true, SendMessageOptions.DontRequireReceiver);
 					}
-					transform.gameObject.SetActive(true);
+					conflictMessage.gameObject.SetActive(true);
 					return true;
 				}
 			}
@@ -120,13 +120,13 @@ public class CloudSave_Game : CloudSave_GameInterface
 
 	public override string GetSavePreviewLabels()
 	{
-		string empty = string.Empty;
+		string labels = string.Empty;
 		// One label per line, in the same order as the values from GetSavePreview.
-		empty = ((!(empty == string.Empty)) ? (empty + "\n" + Trl.Get("tCash")) : Trl.Get("tCash"));
-		empty += "\n" + Trl.Get("tUpgrades");
-		empty += "\n" + Trl.Get("tMissions");
-		empty += "\n" + Trl.Get("tStars");
-		return empty + "\n" + Trl.Get("tScore");
+		labels = ((!(labels == string.Empty)) ? (labels + "\n" + Trl.Get("tCash")) : Trl.Get("tCash"));
+		labels += "\n" + Trl.Get("tUpgrades");
+		labels += "\n" + Trl.Get("tMissions");
+		labels += "\n" + Trl.Get("tStars");
+		return labels + "\n" + Trl.Get("tScore");
 	}
 
 	public override string GetSavePreview(string save)
@@ -134,17 +134,17 @@ public class CloudSave_Game : CloudSave_GameInterface
 		// save must not be null; an empty save gives an empty preview.
 		if (save.Length > 0)
 		{
-			string empty = string.Empty;
+			string preview = string.Empty;
 			// CountSaveData fills six counters; indices 0 to 4 are shown, with 0 and 4 formatted
 			// as cash.
-			int[] array = new int[6];
-			SaveLoad.CountSaveData(save, array);
-			empty = ((!(empty == string.Empty)) ? (empty + "\n" + Format.Cash(array[0])) : Format.Cash(array[0]));
-			empty = empty + "\n" + array[1];
-			empty = empty + "\n" + array[2];
-			empty = empty + "\n" + array[3];
-			empty = empty + "\n" + Format.Cash(array[4]);
-			return empty;
+			int[] counts = new int[6];
+			SaveLoad.CountSaveData(save, counts);
+			preview = ((!(preview == string.Empty)) ? (preview + "\n" + Format.Cash(counts[0])) : Format.Cash(counts[0]));
+			preview = preview + "\n" + counts[1];
+			preview = preview + "\n" + counts[2];
+			preview = preview + "\n" + counts[3];
+			preview = preview + "\n" + Format.Cash(counts[4]);
+			return preview;
 		}
 		return string.Empty;
 	}
@@ -164,35 +164,35 @@ public class CloudSave_Game : CloudSave_GameInterface
 		{
 			return CompareSaveResult.Better;
 		}
-		int[] array = new int[6];
-		int[] array2 = new int[6];
-		SaveLoad.CountSaveData(save1, array);
-		SaveLoad.CountSaveData(save2, array2);
-		int num = 0;
-		int num2 = 0;
-		for (int i = 0; i < array.Length; i++)
+		int[] counts1 = new int[6];
+		int[] counts2 = new int[6];
+		SaveLoad.CountSaveData(save1, counts1);
+		SaveLoad.CountSaveData(save2, counts2);
+		int aheadCount = 0;
+		int behindCount = 0;
+		for (int i = 0; i < counts1.Length; i++)
 		{
 			// Index 0 only counts when both saves agree on index 1.
-			if (i == 0 && array[1] != array2[1])
+			if (i == 0 && counts1[1] != counts2[1])
 			{
 				continue;
 			}
-			if (array[i] > array2[i])
+			if (counts1[i] > counts2[i])
 			{
-				num++;
+				aheadCount++;
 			}
-			else if (array[i] < array2[i])
+			else if (counts1[i] < counts2[i])
 			{
-				num2++;
+				behindCount++;
 			}
 		}
 		// Newer only if some counter is higher and none lower; {5,3} against {4,3} is newer, {5,2}
 		// against {4,3} is Conflict.
-		if (num <= 0)
+		if (aheadCount <= 0)
 		{
-			return (num2 > 0) ? CompareSaveResult.Worse : CompareSaveResult.Equal;
+			return (behindCount > 0) ? CompareSaveResult.Worse : CompareSaveResult.Equal;
 		}
-		if (num2 <= 0)
+		if (behindCount <= 0)
 		{
 			return CompareSaveResult.Better;
 		}
