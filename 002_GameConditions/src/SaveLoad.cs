@@ -66,31 +66,31 @@ public static void ClearUpgradesAndMissions()
 	missionsNum=MissionManager.GetMissionsNum();
 	for (i=0; i<missionsNum; i++)
 		{
-		int num =i;
-			if(SaveWrapper.HasKey("Mission"+num))
-				SaveWrapper.DeleteKey("Mission"+num);
-			if(SaveWrapper.HasKey("WaveMax"+num))
-				SaveWrapper.DeleteKey("WaveMax"+num);
-		num = i+1000;
-			if(SaveWrapper.HasKey("Mission"+num))
-				SaveWrapper.DeleteKey("Mission"+num);
-			if(SaveWrapper.HasKey("WaveMax"+num))
-				SaveWrapper.DeleteKey("WaveMax"+num);
-		num = i+2000;
-			if(SaveWrapper.HasKey("Mission"+num))
-				SaveWrapper.DeleteKey("Mission"+num);
-			if(SaveWrapper.HasKey("WaveMax"+num))
-				SaveWrapper.DeleteKey("WaveMax"+num);	
-		num = i+3000;
-			if(SaveWrapper.HasKey("Mission"+num))
-				SaveWrapper.DeleteKey("Mission"+num);
-			if(SaveWrapper.HasKey("WaveMax"+num))
-				SaveWrapper.DeleteKey("WaveMax"+num);
-		num = i+4000;
-			if(SaveWrapper.HasKey("Mission"+num))
-				SaveWrapper.DeleteKey("Mission"+num);
-			if(SaveWrapper.HasKey("WaveMax"+num))
-				SaveWrapper.DeleteKey("WaveMax"+num);
+		int missionId =i;
+			if(SaveWrapper.HasKey("Mission"+missionId))
+				SaveWrapper.DeleteKey("Mission"+missionId);
+			if(SaveWrapper.HasKey("WaveMax"+missionId))
+				SaveWrapper.DeleteKey("WaveMax"+missionId);
+		missionId = i+1000;
+			if(SaveWrapper.HasKey("Mission"+missionId))
+				SaveWrapper.DeleteKey("Mission"+missionId);
+			if(SaveWrapper.HasKey("WaveMax"+missionId))
+				SaveWrapper.DeleteKey("WaveMax"+missionId);
+		missionId = i+2000;
+			if(SaveWrapper.HasKey("Mission"+missionId))
+				SaveWrapper.DeleteKey("Mission"+missionId);
+			if(SaveWrapper.HasKey("WaveMax"+missionId))
+				SaveWrapper.DeleteKey("WaveMax"+missionId);	
+		missionId = i+3000;
+			if(SaveWrapper.HasKey("Mission"+missionId))
+				SaveWrapper.DeleteKey("Mission"+missionId);
+			if(SaveWrapper.HasKey("WaveMax"+missionId))
+				SaveWrapper.DeleteKey("WaveMax"+missionId);
+		missionId = i+4000;
+			if(SaveWrapper.HasKey("Mission"+missionId))
+				SaveWrapper.DeleteKey("Mission"+missionId);
+			if(SaveWrapper.HasKey("WaveMax"+missionId))
+				SaveWrapper.DeleteKey("WaveMax"+missionId);
 		}
 }
 
