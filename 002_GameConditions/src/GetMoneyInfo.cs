@@ -21,9 +21,8 @@ public class GetMoneyInfo : MonoBehaviour
 		{
 			// Shows the reward offer only while a video is ready; otherwise blanks the label so no
 			// stale offer remains.
-			string text = (AdManager.IsAvailableRewardVideoAd() ? Trl.Get("tGetMoneyInfo") + "$2000" : string.Empty);
-			((TextMesh)GetComponent(typeof(TextMesh))).text = text;
-			yield return new WaitForSeconds((float)1);
+			((TextMesh)GetComponent(typeof(TextMesh))).text = (AdManager.IsAvailableRewardVideoAd() ? Trl.Get("tGetMoneyInfo") + "$2000" : string.Empty);
+			yield return new WaitForSeconds(1f);
 		}
 	}
 
