@@ -6,19 +6,19 @@ using UnityEngine;
 [Serializable]
 public class CashInShop : MonoBehaviour
 {
-	private string tc;
+	private string cashLabel;
 
 	private TextMesh tm;
 
 	public CashInShop()
 	{
-		tc = string.Empty;
+		cashLabel = string.Empty;
 	}
 
 	public virtual void Start()
 	{
 		tm = (TextMesh)GetComponent(typeof(TextMesh));
-		tc = string.Concat(Trl.Get("tCash"), ": ");
+		cashLabel = string.Concat(Trl.Get("tCash"), ": ");
 		StartCoroutine(CashCoroutine());
 	}
 
@@ -29,7 +29,7 @@ public class CashInShop : MonoBehaviour
 	{
 		while (true)
 		{
-			tm.text = string.Concat(tc, Format.Cash(SaveWrapper.GetInt("Cash")));
+			tm.text = string.Concat(cashLabel, Format.Cash(SaveWrapper.GetInt("Cash")));
 			yield return new WaitForSeconds(0.5f);
 		}
 	}
