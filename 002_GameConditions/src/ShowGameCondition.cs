@@ -90,63 +90,63 @@ public class ShowGameCondition : MonoBehaviour
 	{
 		BoxCollider boxCollider = null;
 		Renderer renderer = null;
-		int num = 0;
+		int index = 0;
 		// currEnabled starts true, so a first show call changes nothing, and repeated hide calls
-		// do not collect the components again.
+		// do not collect the colliderComponents again.
 		if (enable != currEnabled)
 		{
 			currEnabled = enable;
 			if (!enable)
 			{
 				disabledColliders.Clear();
-				Component[] components = GetComponents(typeof(BoxCollider));
-				for (int i = 0; i < components.Length; i++)
+				Component[] colliderComponents = GetComponents(typeof(BoxCollider));
+				for (int i = 0; i < colliderComponents.Length; i++)
 				{
-					boxCollider = (BoxCollider)components[i];
+					boxCollider = (BoxCollider)colliderComponents[i];
 					boxCollider.enabled = false;
 					disabledColliders.Add(boxCollider);
 				}
-				components = GetComponentsInChildren(typeof(BoxCollider), true);
-				for (int j = 0; j < components.Length; j++)
+				colliderComponents = GetComponentsInChildren(typeof(BoxCollider), true);
+				for (int j = 0; j < colliderComponents.Length; j++)
 				{
-					boxCollider = (BoxCollider)components[j];
+					boxCollider = (BoxCollider)colliderComponents[j];
 					boxCollider.enabled = false;
 					disabledColliders.Add(boxCollider);
 				}
 				disabledRenderers.Clear();
-				Component[] components2 = GetComponents(typeof(Renderer));
-				for (int k = 0; k < components2.Length; k++)
+				Component[] rendererComponents = GetComponents(typeof(Renderer));
+				for (int k = 0; k < rendererComponents.Length; k++)
 				{
-					renderer = (Renderer)components2[k];
+					renderer = (Renderer)rendererComponents[k];
 					renderer.enabled = false;
 					disabledRenderers.Add(renderer);
 				}
-				components2 = GetComponentsInChildren(typeof(Renderer), true);
-				for (int l = 0; l < components2.Length; l++)
+				rendererComponents = GetComponentsInChildren(typeof(Renderer), true);
+				for (int l = 0; l < rendererComponents.Length; l++)
 				{
-					renderer = (Renderer)components2[l];
+					renderer = (Renderer)rendererComponents[l];
 					renderer.enabled = false;
 					disabledRenderers.Add(renderer);
 				}
 			}
 			else
 			{
-				num = 0;
-				while (num < disabledColliders.Count)
+				index = 0;
+				while (index < disabledColliders.Count)
 				{
 					// Components destroyed while hidden test false and are skipped.
-					if (disabledColliders[num])
+					if (disabledColliders[index])
 					{
-						disabledColliders[num].enabled = true;
+						disabledColliders[index].enabled = true;
 					}
-					num++;
+					index++;
 				}
 				disabledColliders.Clear();
-				for (num = 0; num < disabledRenderers.Count; num++)
+				for (index = 0; index < disabledRenderers.Count; index++)
 				{
-					if (disabledRenderers[num])
+					if (disabledRenderers[index])
 					{
-						disabledRenderers[num].enabled = true;
+						disabledRenderers[index].enabled = true;
 					}
 				}
 				disabledRenderers.Clear();
