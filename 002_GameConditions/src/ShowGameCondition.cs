@@ -92,7 +92,7 @@ public class ShowGameCondition : MonoBehaviour
 		Renderer renderer = null;
 		int index = 0;
 		// currEnabled starts true, so a first show call changes nothing, and repeated hide calls
-		// do not collect the colliderComponents again.
+		// do not collect the components again.
 		if (enable != currEnabled)
 		{
 			currEnabled = enable;
