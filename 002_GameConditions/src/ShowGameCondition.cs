@@ -48,7 +48,6 @@ public class ShowGameCondition : MonoBehaviour
 
 	public virtual void UpdateShow(bool fromAwake)
 	{
-		ShowGameCondition showGameCondition = this;
 		// An unassigned or destroyed callback object counts as passing; the keyboard rules must
 		// still hold for the object to show.
 		if (!showOnlyIfCallbackObject || CheckShowOnlyIfCallback())
@@ -59,7 +58,7 @@ public class ShowGameCondition : MonoBehaviour
 				{
 					if (!fromAwake)
 					{
-						showGameCondition.EnableCollidersAndRenderers(true);
+						EnableCollidersAndRenderers(true);
 					}
 					return;
 				}
@@ -71,7 +70,7 @@ public class ShowGameCondition : MonoBehaviour
 		}
 		else if (!fromAwake)
 		{
-			showGameCondition.EnableCollidersAndRenderers(false);
+			EnableCollidersAndRenderers(false);
 		}
 	}
 
