@@ -77,7 +77,7 @@ public class BaseGenerator : MonoBehaviour
 
 	public virtual GameObject Rnd(GameObject[] arr)
 	{
-		return arr[UnityEngine.Random.Range(0,((Array)arr).Length)];
+		return arr[UnityEngine.Random.Range(0,arr.Length)];
 	}
 
 	public virtual void  buildRoom(int x, int y, int type)

@@ -21,9 +21,9 @@ public class DialogWindow : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		button = (Button)((Component)transform.Find("ButtonOK")).GetComponent(typeof(Button));
-		textMesh = (TextMesh)((Component)transform.Find("Text")).GetComponent(typeof(TextMesh));
-		textDMesh = (TextMesh)((Component)transform.Find("TextD")).GetComponent(typeof(TextMesh));
+		button = (Button)transform.Find("ButtonOK").GetComponent(typeof(Button));
+		textMesh = (TextMesh)transform.Find("Text").GetComponent(typeof(TextMesh));
+		textDMesh = (TextMesh)transform.Find("TextD").GetComponent(typeof(TextMesh));
 		buttons.SetActive(true);
 		gameObject.SetActive(false);
 	}
@@ -49,14 +49,14 @@ public class DialogWindow : MonoBehaviour
 		transform.parent.position = position;
 		textMesh.text = text;
 		textDMesh.text = textD;
-		((Component)button).gameObject.SetActive(true);
+		button.gameObject.SetActive(true);
 		button.SetText(buttonText);
 		button.SetParentFunParam(buttonGO, fun, param);
 	}
 
 	public virtual void DisableStart()
 	{
-		((Component)button).gameObject.SetActive(false);
+		button.gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -66,9 +66,9 @@ public class DialogWindow : MonoBehaviour
 	public virtual IEnumerator Hide()
 	{
 		Button.Lock();
-		((Component)transform.parent).gameObject.SendMessage("FadeOut", 0.3f);
+		transform.parent.gameObject.SendMessage("FadeOut", 0.3f);
 		yield return new WaitForSeconds(0.3f);
-		((Component)transform.parent).gameObject.SendMessage("FadeIn", 0.3f);
+		transform.parent.gameObject.SendMessage("FadeIn", 0.3f);
 		Button.Unlock();
 		buttons.SetActive(true);
 		gameObject.SetActive(false);

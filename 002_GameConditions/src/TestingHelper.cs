@@ -38,10 +38,10 @@ public class TestingHelper : UnityEngine.MonoBehaviour
 		// themselves.
 		if ((bool) instance)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object) base.gameObject);
+			UnityEngine.Object.Destroy(base.gameObject);
 			return;
 		}
-		UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) base.gameObject);
+		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
 		instance = this;
 	}
 

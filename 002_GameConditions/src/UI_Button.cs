@@ -93,9 +93,9 @@ public partial class UI_Button : MonoBehaviour
 		}
 		// Each listed radio button is told to switch off after this one switched on; listing this
 		// button itself would turn it straight back off.
-		if (((Array)radioButtons).Length > 0)
+		if (radioButtons.Length > 0)
 		{
-			for (int i = 0; i < ((Array)radioButtons).Length; i++)
+			for (int i = 0; i < radioButtons.Length; i++)
 			{
 				radioButtons[i].SendMessage("CheckboxOff");
 			}
