@@ -85,19 +85,19 @@ public class TestingHelper : UnityEngine.MonoBehaviour
 		}
 		if (interfaceHidden)
 		{
-			UnityEngine.GameObject gameObject = UnityEngine.GameObject.Find("MUI_Camera");
-			if (!gameObject)
+			UnityEngine.GameObject uiCamera = UnityEngine.GameObject.Find("MUI_Camera");
+			if (!uiCamera)
 			{
 				// Fallback camera. If neither object exists, the flag still flips but nothing is
 				// hidden.
-				gameObject = UnityEngine.GameObject.Find("Player/Camera_UI");
+				uiCamera = UnityEngine.GameObject.Find("Player/Camera_UI");
 			}
-			if ((bool) gameObject)
+			if ((bool) uiCamera)
 			{
-				gameObject.SetActive(false);
+				uiCamera.SetActive(false);
 				// Kept because GameObject.Find cannot locate an inactive object to re-enable
 				// later.
-				hiddenCam = gameObject;
+				hiddenCam = uiCamera;
 			}
 		}
 		else if ((bool) hiddenCam)
@@ -115,25 +115,25 @@ public class TestingHelper : UnityEngine.MonoBehaviour
 	{
 		// TakeScreenshot reuses screenNum without incrementing it, so this must run first.
 		screenNum++;
-		string str = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, MUI_Screen.width), "x"), MUI_Screen.height);
+		string resolutionName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, MUI_Screen.width), "x"), MUI_Screen.height);
 		if (MUI_setup_Scaler.currTestResolutionsIndex >= 0 || allRes)
 		{
-			str = MUI_setup_Scaler.testResolutions[0].screenshotName;
+			resolutionName = MUI_setup_Scaler.testResolutions[0].screenshotName;
 		}
-		string text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Screenshot_", screenNum.ToString("0000")), "_"), str), ".png");
+		string fileName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Screenshot_", screenNum.ToString("0000")), "_"), resolutionName), ".png");
 	}
 
 	public virtual void TakeScreenshot(string suffix)
 	{
-		string str = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, MUI_Screen.width), "x"), MUI_Screen.height);
+		string resolutionName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, MUI_Screen.width), "x"), MUI_Screen.height);
 		// A negative index means no test resolution is active, so the real screen size names the
 		// file, e.g. "Screenshot_0007_1024x768.png".
 		if (MUI_setup_Scaler.currTestResolutionsIndex >= 0)
 		{
-			str = MUI_setup_Scaler.testResolutions[MUI_setup_Scaler.currTestResolutionsIndex].screenshotName;
+			resolutionName = MUI_setup_Scaler.testResolutions[MUI_setup_Scaler.currTestResolutionsIndex].screenshotName;
 		}
-		string text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Screenshot_", screenNum.ToString("0000")), "_"), str), suffix), ".png");
-		UnityEngine.Application.CaptureScreenshot(text);
+		string fileName = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Screenshot_", screenNum.ToString("0000")), "_"), resolutionName), suffix), ".png");
+		UnityEngine.Application.CaptureScreenshot(fileName);
 	}
 
 	public virtual IEnumerator TakeScreenshotAllRes()
