@@ -41,14 +41,14 @@ public class ExtrasScreen : MonoBehaviour
 		if (!PlayerPrefs.HasKey("LinkClicked" + offerID))
 		{
 			PlayerPrefs.SetInt("LinkClicked" + offerID, reward);
-			int num = 0;
+			int cash = 0;
 			// A missing Cash key counts as zero.
 			if (SaveWrapper.HasKey("Cash"))
 			{
-				num = SaveWrapper.GetInt("Cash");
+				cash = SaveWrapper.GetInt("Cash");
 			}
-			num += reward;
-			SaveWrapper.SetInt("Cash", num);
+			cash += reward;
+			SaveWrapper.SetInt("Cash", cash);
 		}
 	}
 
