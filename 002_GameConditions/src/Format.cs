@@ -6,14 +6,14 @@ public class Format : MonoBehaviour
 {
 	public static string Cash(int i)
 	{
-		string text = "$";
+		string prefix = "$";
 		// -1234 gives "-$1,234"; grouping follows the current culture.
 		if (i < 0)
 		{
 			i *= -1;
-			text = "-$";
+			prefix = "-$";
 		}
-		return text + i.ToString("N0");
+		return prefix + i.ToString("N0");
 	}
 
 	public virtual void Main()
