@@ -108,9 +108,8 @@ public class Drone : MonoBehaviour
 	public virtual void InitDrone(float h)
 	{
 		heigth = h;
-		float temp = h;
 		Vector3 vp = transform.position;
-		vp.y = temp;
+		vp.y = h;
 		transform.position = vp;
 		CreateBoundaries();
 		home = center;
@@ -128,9 +127,8 @@ public class Drone : MonoBehaviour
 		transform.Rotate(0f, h * 90f, 0f);
 		vDrift = transform.forward / 4;
 		transform.position = home;
-		float temp2 = heigth;
 		Vector3 vp2 = transform.position;
-		vp2.y = temp2;
+		vp2.y = heigth;
 		transform.position = vp2;
 	}
 
@@ -257,9 +255,8 @@ public class Drone : MonoBehaviour
 		transform.position = transform.position + (vSpeed + vDrift) * Time.deltaTime;
 		Clamp();
 		// Height is forced after the bounds clamp so vertical drift never builds up.
-		float temp = heigth;
 		Vector3 vp = transform.position;
-		vp.y = temp;
+		vp.y = heigth;
 		transform.position = vp;
 	}
 
@@ -303,13 +300,11 @@ public class Drone : MonoBehaviour
 
 	public virtual void Clamp()
 	{
-		float temp = Mathf.Clamp(transform.position.x, min.x, max.x);
 		Vector3 vp = transform.position;
-		vp.x = temp;
+		vp.x = Mathf.Clamp(transform.position.x, min.x, max.x);
 		transform.position = vp;
-		float temp2 = Mathf.Clamp(transform.position.z, min.y, max.y);
 		Vector3 vp2 = transform.position;
-		vp2.z = temp2;
+		vp2.z = Mathf.Clamp(transform.position.z, min.y, max.y);
 		transform.position = vp2;
 	}
 }
