@@ -149,9 +149,8 @@ public class Grenade : MonoBehaviour
 		if (time <= flyTime)
 		{
 			transform.position = startPos + velocity * time;
-			float temp = startPos.y + Mathf.Sin(3.14f * time / flyTime) * height;
 			Vector3 vp = transform.position;
-			vp.y = temp;
+			vp.y = startPos.y + Mathf.Sin(3.14f * time / flyTime) * height;
 			transform.position = vp;
 			// With rotate 1 or more the grenade spins that many degrees per second about x instead
 			// of facing the target.
