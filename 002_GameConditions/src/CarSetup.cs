@@ -9,8 +9,7 @@ public class CarSetup : MonoBehaviour
 	public virtual void Start()
 	{
 		// The upper bound is exclusive, giving indices 0 to Length-1; an empty array throws.
-		int num = Random.Range(0, mat.Length);
-		body.material = mat[num];
+		body.material = mat[Random.Range(0, mat.Length)];
 		// This removes only the script, not the car.
 		Object.Destroy(this);
 	}
