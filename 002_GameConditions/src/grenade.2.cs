@@ -94,10 +94,10 @@ public class grenade : UnityEngine.MonoBehaviour
     
     public void Bum ()
     {
-        UnityEngine.Vector3 a = transform.position;
-        a.y = 0.2f + explOffset;
+        UnityEngine.Vector3 explPos = transform.position;
+        explPos.y = 0.2f + explOffset;
         if (explPrefab) {
-            UnityEngine.Object.Instantiate(explPrefab, a, UnityEngine.Quaternion.identity);
+            UnityEngine.Object.Instantiate(explPrefab, explPos, UnityEngine.Quaternion.identity);
         }
         if (sfxPrefab) {
             UnityEngine.GameObject expl = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(sfxPrefab, transform.position, UnityEngine.Quaternion.identity);
@@ -133,9 +133,8 @@ public class grenade : UnityEngine.MonoBehaviour
             transform.position = startPos + velocity * time;
             // Arc height is 0 at time 0 and time flyTime and peaks at height halfway; 3.14 makes
             // the end value slightly above zero rather than exactly zero.
-            float yAdd = startPos.y + UnityEngine.Mathf.Sin(3.14f * time / flyTime) * height;
             UnityEngine.Vector3 v3pos = transform.position;
-            v3pos.y = yAdd;
+            v3pos.y = startPos.y + UnityEngine.Mathf.Sin(3.14f * time / flyTime) * height;
             transform.position = v3pos;
             // Falling below ground explodes early, before flyTime runs out.
             if (transform.position.y < 0) {
