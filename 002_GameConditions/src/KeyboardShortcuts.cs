@@ -65,7 +65,7 @@ public class KeyboardShortcuts : MonoBehaviour {
         Debug.LogError("KeyboardShortcuts.GetKey - unknown shortcut " + shortcut );
         // KeyCode 0 is KeyCode.None, so an unknown shortcut reads as no key pressed rather than
         // throwing.
-        return (KeyCode)0;
+        return KeyCode.None;
     } //GetKeyCode
 
     public static string GetKeyName(KbdShortcut shortcut) {
@@ -157,7 +157,7 @@ public class KeyboardShortcuts : MonoBehaviour {
 
     public static void BlockBackShortcut() {
         // Sets the MUI_Input back key to none until UpdateBackShortcut restores it.
-        MUI_Input.backKeyCode = (KeyCode)0;
+        MUI_Input.backKeyCode = KeyCode.None;
     } //BlockBackShortcut()
 
     public static void UpdateBackShortcut() {
@@ -171,7 +171,7 @@ public class KeyboardShortcuts : MonoBehaviour {
         // clear those customized shortcuts with the same key
         for( i = 0; i < customShortcutKeys.Length; i++ ) {
             if( customShortcutKeys[i].key == key ) {
-                customShortcutKeys[i].key = (KeyCode)0;
+                customShortcutKeys[i].key = KeyCode.None;
             } //if
         } //for
         // set changed shortcut
