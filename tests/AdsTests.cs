@@ -118,7 +118,7 @@ namespace Tests
             Load("start");
             Run(1f);
             Assert.True(AdManager.IsIronSourceOfferWallAvailable());
-            AdManager.ShowIronSkyOfferWall();
+            AdManager.ShowIronSourceOfferWall();
             Run(4f);
             Assert.Equal(IronSource.OfferCredits, Cash);
             NoErrors();

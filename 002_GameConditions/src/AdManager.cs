@@ -150,7 +150,7 @@ using Boo.Lang;
 			adinCubeInitialized = true;
 
 			AdinCube.Banner.Load(AdinCube.Banner.Size.SIZE_320x50, AdinCube.Banner.Position.BOTTOM_CENTER);
-			bool useIronSkyWatch = false;
+			bool useIronSourceWatch = false;
 			
 			if (PlayerPrefs.HasKey("IronSourceConfig"))
 			{
@@ -162,7 +162,7 @@ using Boo.Lang;
 				string[] source = ironSourceConfig.Split(" "[0]);
 				if (source.Length >= 1)
 				{
-					useIronSkyWatch = source[0] == "1";
+					useIronSourceWatch = source[0] == "1";
 				}
 
 				if (source.Length >= 2)
@@ -171,7 +171,7 @@ using Boo.Lang;
 				}
 			}
 
-			if (useIronSkyWatch)
+			if (useIronSourceWatch)
 			{
 				Debug.Log("Ads: IronSource.Agent.init ironSourceOfferWallEnabled=" + ironSourceOfferWallEnabled + " userId=" + SystemInfo.deviceUniqueIdentifier);
 
@@ -1199,7 +1199,7 @@ using Boo.Lang;
 		return ironSourceInitialized && ironSourceOfferWallEnabled && IronSource.Agent.isOfferwallAvailable();
 	}
 
-	public static void ShowIronSkyOfferWall()
+	public static void ShowIronSourceOfferWall()
 	{
 		if (ironSourceInitialized && ironSourceOfferWallEnabled)
 		{
