@@ -1,4 +1,4 @@
-// The four ad demo scenes of 001_part: each holds a camera and its script.
+// The four ad demo scenes: each holds a camera and its script.
 using StandIn;
 
 namespace Host
